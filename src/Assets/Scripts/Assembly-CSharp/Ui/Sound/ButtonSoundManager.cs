@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Ui.Sound
+{
+	public class ButtonSoundManager : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ActorSave : ActorBase {
+
+    public void Save()
+    {
+
+    }
+
+    public void Restore()
+    {
+
+    }
+}

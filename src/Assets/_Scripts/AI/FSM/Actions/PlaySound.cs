@@ -1,0 +1,19 @@
+using NodeCanvas.Framework;
+using ParadoxNotion.Design;
+using Assets.Scripts.Messaging;
+using Assets.Scripts.Audio;
+using Assets.Scripts.Audio.AudioBank;
+
+
+namespace NodeCanvas.Tasks.Actions
+{
+    [Category("PartyHard2/Sound")]
+    [Name("Play Sound")]
+    public class PlaySound : ActionTask
+    {
+        protected override void OnExecute()
+        {
+            EndAction(true);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class CameraMotor : MonoBehaviour
+{
+    public abstract void Init();
+}

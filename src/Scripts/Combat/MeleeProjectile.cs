@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MeleeProjectile : ProjectileBase
+{
+	public override void Launch()
+	{
+		CreateDamageDealer(transform.position);
+		Destroy(gameObject);
+    }
+}

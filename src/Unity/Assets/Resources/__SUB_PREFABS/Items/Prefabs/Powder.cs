@@ -1,0 +1,19 @@
+using Interactables.Base.Interactions;
+using UnityEngine;
+
+public class PowderItem : Interactables.Items.Base.Item
+{
+    protected override Interactables.Base.Interactions.Interaction GetInventoryUseInteraction()
+    {
+        return null;
+    }
+
+    protected override Interactables.Base.Interactions.Interaction GetWorldUseInteraction()
+    {
+        return null;
+    }
+    protected override Interactables.Base.Interactions.Interaction GetInventoryUseAim()
+    {
+        return null;
+    }
+}

@@ -1,0 +1,6 @@
+public class EpisodeControllerMessenger : EpisodeControllerBase
+{
+    public void Init() {
+        Messenger.episode.Clear();
+    }
+}
