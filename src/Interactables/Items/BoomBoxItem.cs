@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.Misc.EmmiterPool;
 using Assets.Scripts.TwitchControllers;
 using Interactables.Base;

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Linq;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.Misc.EmmiterPool;
 using Assets.Scripts.TwitchControllers;
 using Interactables.Base;

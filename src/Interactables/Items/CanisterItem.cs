@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Interactables.Base;
 using Interactables.Base.Interactions;
 using Interactables.Items.Base;

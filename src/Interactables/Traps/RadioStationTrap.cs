@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Controllers.Game.AchievementController;
-using Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
+using static Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
 using Interactables.Base.Interactions;
 using Interactables.Items;
 using Interactables.Items.Base;

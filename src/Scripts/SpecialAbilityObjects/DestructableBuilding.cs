@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 
 public class DestructableBuilding : MonoBehaviour
 {

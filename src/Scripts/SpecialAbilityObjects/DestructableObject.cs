@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 
 public class DestructableObject : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using EpisodeController;
+using static EpisodeController;
 using FMOD.Studio;
 using FMODUnity;
 using UnityEngine;

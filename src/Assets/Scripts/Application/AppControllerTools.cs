@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
-using EpisodeController;
+using static EpisodeController;
 
 public class GameContext
 {

@@ -4,7 +4,7 @@ using Interactables.Base;
 using Interactables.Base.Interactions;
 using System.Collections.Generic;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using PigeonCoopToolkit.AllTheTags.Internal;
 
 using Ui;

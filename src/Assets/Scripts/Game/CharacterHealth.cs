@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.Controllers.Game;
 using Assets.Scripts.Controllers.Game.AchievementController;
 using Assets.Scripts.LevelChallenges;

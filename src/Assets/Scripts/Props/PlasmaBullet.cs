@@ -1,4 +1,4 @@
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.TwitchControllers;
 using Assets.Scripts.UI;
 using DG.Tweening;

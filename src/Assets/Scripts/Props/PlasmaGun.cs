@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.Characters.NpcCharacter.Behavior;
 using Assets.Scripts.TwitchControllers;
 using Assets.Scripts.TypingDictionary;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.Misc.EmmiterPool;
 using Assets.Scripts.TypingDictionary;
 using Assets.Scripts.TypingDictionary.TypingEvents;

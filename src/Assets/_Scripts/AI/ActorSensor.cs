@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Assets.Scripts.Messaging;
 using System.Collections;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using PigeonCoopToolkit.AllTheTags;
 
 public class ActorSensor : ActorBase

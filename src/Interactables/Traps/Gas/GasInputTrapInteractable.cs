@@ -7,7 +7,7 @@ using Ui;
 using UnityEngine;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Controllers.Game.AchievementController;
-using Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
+using static Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
 
 namespace Interactables.Traps.Gas
 {

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using Assets.Scripts.Extensions;
 using Assets.Scripts.Messages;
 using Interactables.Base.Interactions;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
 using Ai;
-using Assets.Scripts.Audio.AudioBank;
 using Assets.Scripts.Controllers.Connotations;
 using Audio.Clearers;
 using FMOD.Studio;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Ai;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using Assets.Scripts.Controllers.Connotations;
 using Assets.Scripts.Extensions;
 using Characters.Player;

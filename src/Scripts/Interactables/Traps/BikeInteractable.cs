@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Controllers.Game.AchievementController;
-using Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
+using static Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
 using Interactables.Base;
 using Interactables.Base.Interactions;
 using NodeCanvas.StateMachines;

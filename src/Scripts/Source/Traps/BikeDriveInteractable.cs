@@ -3,7 +3,7 @@ using Ui;
 using Interactables.Base;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using Interactables.Base.Interactions;
 using PigeonCoopToolkit.AllTheTags.Internal;
 using Assets.Scripts.Controllers.Game.AchievementController;

@@ -8,7 +8,7 @@ using Ui;
 using Ui.Ingame;
 using Ui.Ingame.Objectives;
 using Assets.Scripts.Ui.LevelSelect;
-using Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
+using static Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
 using Assets.Scripts.TwitchControllers;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Interactables.Base.Interactions;
 using Interactables.Items.Base;
 using System.Collections;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.TwitchControllers;
 
 namespace Interactables.Items {

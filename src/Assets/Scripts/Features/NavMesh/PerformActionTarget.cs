@@ -1,4 +1,4 @@
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using PigeonCoopToolkit.AllTheTags.Internal;

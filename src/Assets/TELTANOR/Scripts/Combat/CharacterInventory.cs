@@ -1,6 +1,6 @@
 using System;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using Interactables;
 using Interactables.Base;
 using Interactables.Items.Base;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using Interactables.Base;
 using Interactables.Base.Interactions;
 using Interactables.Items.Base;

@@ -3,7 +3,7 @@ using Interactables.Base;
 using Interactables.Base.Interactions;
 using Interactables.Traps;
 using UnityEngine;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using Ui;
 using Light = UnityEngine.Light;
 

@@ -1,4 +1,4 @@
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using UnityEngine;
 
 public class CharacterAnimatorRelay : MonoBehaviour

@@ -1,7 +1,7 @@
 using Ui.Ingame;
 using UnityEngine;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 
 public class CharacterCarrier : CharacterBase
 {

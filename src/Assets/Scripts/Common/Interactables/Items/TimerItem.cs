@@ -1,5 +1,5 @@
 namespace Interactables.Items {
-    using Assets.Scripts.Audio.AudioBank;
+    using Assets.Scripts.Audio;
     using Interactables.Base;
     using Interactables.Base.Interactions;
     using Interactables.Items.Base;

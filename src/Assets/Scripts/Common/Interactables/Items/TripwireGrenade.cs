@@ -1,6 +1,6 @@
 namespace Interactables.Items
 {
-    using Assets.Scripts.Audio.AudioBank;
+    using Assets.Scripts.Audio;
     using Interactables.Base.Interactions;
     using Interactables.Items.Base;
     using TinyMessenger;

@@ -3,7 +3,7 @@ using Debug = UnityEngine.Debug;
 using Assets.Scripts.Controllers.Game.AchievementController;
 using TinyMessenger.Messages;
 using UnityEngine;
-using Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
+using static Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
 public class TransportEvent : EventBase
 {
     public delegate void OnTransportArrivedDel();

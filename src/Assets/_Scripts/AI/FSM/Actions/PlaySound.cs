@@ -2,7 +2,6 @@ using NodeCanvas.Framework;
 using ParadoxNotion.Design;
 using Assets.Scripts.Messaging;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Audio.AudioBank;
 
 
 namespace NodeCanvas.Tasks.Actions

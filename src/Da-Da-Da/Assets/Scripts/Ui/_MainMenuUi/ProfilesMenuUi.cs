@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Ui.Base;
 using Ui.UiController;
 using Assets.Scripts.Ui.DialoguesAndCutscenes;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.Ui.CharacterSelect;
 using Assets.Scripts.Ui.LevelSelect;
 

@@ -2,7 +2,7 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using Rewired;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 public class StreetCameraController : MonoBehaviour
 {
     private Animator anim;

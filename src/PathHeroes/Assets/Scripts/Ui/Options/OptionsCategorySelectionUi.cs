@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using DG.Tweening;
 using I2.Loc;
 using Ui.Options;

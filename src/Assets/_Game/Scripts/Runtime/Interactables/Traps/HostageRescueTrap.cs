@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using DG.Tweening;
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using Fungus;
 using Interactables.Base.Interactions;
 

@@ -1,4 +1,4 @@
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using Interactables.Base.Interactions;
 using DranenorGames.CodeZapperUtils.RuntimeDebugTool.Debugger;
 using DranenorGames.CodeZapperUtils.RuntimeDebugTool.Debugger.Values;

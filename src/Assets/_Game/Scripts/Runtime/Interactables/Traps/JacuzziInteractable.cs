@@ -1,4 +1,3 @@
-using Assets.Scripts.Audio.AudioBank;
 using Assets.Scripts.Policies;
 using Interactables.Base.Interactions;
 using Interactables.Base;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Fungus;
 using Ui;
-using Assets.Scripts.Audio.AudioBank;
 using Assets.Scripts.Misc.EmmiterPool;
 using Assets.Scripts.PlayerCharacterScripts;
 using Interactables.Traps;

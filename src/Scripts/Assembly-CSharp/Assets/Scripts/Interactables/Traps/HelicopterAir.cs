@@ -1,4 +1,4 @@
-using Assets.Scripts.Audio.AudioBank;
+using static Assets.Scripts.Audio.AudioBank;
 using Assets.Scripts.LevelChallenges;
 using FMOD.Studio;
 using PigeonCoopToolkit.AllTheTags.Internal;

@@ -8,7 +8,7 @@ using Interactables.Base.Interactions;
 using Ui;
 using Ui.Ingame;
 using Assets.Scripts.Controllers.Game;
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.Controllers.Game.AchievementController;
 using Assets.Scripts.Controllers.Game.Game.Menu;
 

@@ -1,6 +1,6 @@
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Assets.Scripts.Controllers.Game.AchievementController;
-using Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
+using static Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
 using Interactables.Base;
 using Interactables.Base.Interactions;
 using PigeonCoopToolkit.AllTheTags.Internal;

@@ -1,4 +1,4 @@
-using Assets.Scripts.Audio.AudioBank;
+using Assets.Scripts.Audio;
 using Interactables.Base;
 using Interactables.Base.Interactions;
 using Interactables.Items;

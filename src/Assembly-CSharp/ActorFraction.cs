@@ -1,0 +1,5 @@
+public enum ActorFraction
+{
+    NONE,
+    COP
+}

@@ -1,0 +1,4 @@
+public interface Moveable
+{
+    void SetMovementAllowed(bool newState);
+}

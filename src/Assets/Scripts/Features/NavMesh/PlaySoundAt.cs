@@ -1,0 +1,5 @@
+public enum PlaySoundAt
+{
+    START,
+    END
+}

@@ -1,0 +1,5 @@
+public enum IntegrationId
+{
+    ALIEN_FX,
+    TWITCH
+}

@@ -1,0 +1,5 @@
+public enum DialogSpeaker
+{
+    CHARACTER_A,
+    CHARACTER_B
+}

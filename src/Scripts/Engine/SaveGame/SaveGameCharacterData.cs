@@ -1,0 +1,10 @@
+namespace Engine.SaveGame
+{
+    /// <summary>
+    /// A character entry of a save slot.
+    /// </summary>
+    [System.Serializable]
+    public class SaveGameCharacterData
+    {
+    }
+}

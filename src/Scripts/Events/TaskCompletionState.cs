@@ -1,0 +1,6 @@
+public enum TaskCompletionState
+{
+    PENDING,
+    PROGRESS,
+    COMPLETED
+}

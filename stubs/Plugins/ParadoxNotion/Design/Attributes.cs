@@ -1,0 +1,41 @@
+// Stand-in of ParadoxNotion.Design: the editor attributes put on tasks and their fields (plain markers).
+using System;
+
+namespace ParadoxNotion.Design
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public class CategoryAttribute : Attribute
+    {
+        public readonly string category;
+        public CategoryAttribute(string category) { this.category = category; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class NameAttribute : Attribute
+    {
+        public readonly string name;
+        public readonly int priority;
+        public NameAttribute(string name, int priority = 0) { this.name = name; this.priority = priority; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class DescriptionAttribute : Attribute
+    {
+        public readonly string description;
+        public DescriptionAttribute(string description) { this.description = description; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SliderFieldAttribute : Attribute
+    {
+        public readonly float min;
+        public readonly float max;
+        public SliderFieldAttribute(float min, float max) { this.min = min; this.max = max; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class RequiredFieldAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class BlackboardOnlyAttribute : Attribute { }
+}
