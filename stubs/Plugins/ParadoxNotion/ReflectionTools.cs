@@ -54,11 +54,6 @@ namespace ParadoxNotion
                 result = asGo != null ? asGo.GetComponent(to) : asComp.GetComponent(to);
                 return true;
             }
-            if (to == typeof(Vector3) && (asGo != null || asComp != null))
-            {
-                result = asGo != null ? asGo.transform.position : asComp.transform.position;
-                return true;
-            }
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(to))
             {
                 try
@@ -66,9 +61,7 @@ namespace ParadoxNotion
                     result = to.IsEnum ? Enum.ToObject(to, value) : Convert.ChangeType(value, to);
                     return true;
                 }
-                catch (Exception)
-                {
-                }
+                catch (Exception) { }
             }
             result = null;
             return false;

@@ -23,21 +23,13 @@ namespace NodeCanvas.BehaviourTrees
     {
         public Connection decoratedConnection;
 
-        public Node decoratedNode
-        {
-            get { return decoratedConnection != null ? decoratedConnection.targetNode : null; }
-        }
-
         public T SetChild<T>(T child) where T : Node
         {
             decoratedConnection = new Connection { targetNode = child };
             return child;
         }
 
-        protected override Status OnExecute(Component agent, IBlackboard blackboard)
-        {
-            return decoratedConnection != null ? decoratedConnection.Execute(agent, blackboard) : Status.Optional;
-        }
+        protected override Status OnExecute(Component agent, IBlackboard blackboard) => decoratedConnection != null ? decoratedConnection.Execute(agent, blackboard) : Status.Optional;
 
         internal override void Relink(Dictionary<Node, Node> map)
         {
@@ -51,11 +43,7 @@ namespace NodeCanvas.BehaviourTrees
     public class ActionNode : Node
     {
         public ActionTask action;
-
-        protected override Status OnExecute(Component agent, IBlackboard blackboard)
-        {
-            return action != null ? action.Execute(agent, blackboard) : Status.Optional;
-        }
+        protected override Status OnExecute(Component agent, IBlackboard blackboard) => action != null ? action.Execute(agent, blackboard) : Status.Optional;
 
         internal override Node Duplicate()
         {

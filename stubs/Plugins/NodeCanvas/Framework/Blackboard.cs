@@ -41,11 +41,7 @@ namespace NodeCanvas.Framework
     public class Variable<T> : Variable
     {
         public new T value;
-
-        public override Type varType
-        {
-            get { return typeof(T); }
-        }
+        public override Type varType => typeof(T);
 
         protected override object objectValue
         {
@@ -113,15 +109,8 @@ namespace NodeCanvas.Framework
             return v != null && ReflectionTools.TryConvert(v.value, typeof(T), out var o) ? (T)o : default(T);
         }
 
-        public Variable SetValue(string name, object value)
-        {
-            return Set(name, value, value != null ? value.GetType() : typeof(object));
-        }
-
-        public Variable SetValue<T>(string name, T value)
-        {
-            return Set(name, value, typeof(T) == typeof(object) && value != null ? value.GetType() : typeof(T));
-        }
+        public Variable SetValue(string name, object value) => Set(name, value, value != null ? value.GetType() : typeof(object));
+        public Variable SetValue<T>(string name, T value) => Set(name, value, typeof(T) == typeof(object) && value != null ? value.GetType() : typeof(T));
 
         Variable Set(string name, object value, Type typeIfNew)
         {
@@ -158,10 +147,7 @@ namespace NodeCanvas.Framework
             return variables.Remove(name);
         }
 
-        public string[] GetVariableNames()
-        {
-            return variables.Keys.ToArray();
-        }
+        public string[] GetVariableNames() => variables.Keys.ToArray();
     }
 
     public abstract class BBParameter
@@ -176,15 +162,7 @@ namespace NodeCanvas.Framework
 
         public IBlackboard bb { get; set; }
 
-        public bool useBlackboard
-        {
-            get { return _name != null; }
-        }
-
-        public bool isDefined
-        {
-            get { return _name != null; }
-        }
+        public bool useBlackboard => _name != null;
 
         public bool isNull
         {
@@ -195,10 +173,7 @@ namespace NodeCanvas.Framework
             }
         }
 
-        public bool isNone
-        {
-            get { return _name == null && isNull; }
-        }
+        public bool isNone => _name == null && isNull;
 
         public abstract Type varType { get; }
 
@@ -211,19 +186,14 @@ namespace NodeCanvas.Framework
             return copy;
         }
 
-        public override string ToString()
-        {
-            return _name != null ? "$" + _name : isNull ? "None" : objectValue.ToString();
-        }
+        public override string ToString() => _name != null ? "$" + _name : isNull ? "None" : objectValue.ToString();
     }
 
     public class BBParameter<T> : BBParameter
     {
         T _value;
 
-        public BBParameter()
-        {
-        }
+        public BBParameter() { }
 
         public BBParameter(T value)
         {
@@ -246,19 +216,8 @@ namespace NodeCanvas.Framework
             }
         }
 
-        public override Type varType
-        {
-            get { return typeof(T); }
-        }
-
-        protected override object objectValue
-        {
-            get { return value; }
-        }
-
-        public static implicit operator BBParameter<T>(T value)
-        {
-            return new BBParameter<T>(value);
-        }
+        public override Type varType => typeof(T);
+        protected override object objectValue => value;
+        public static implicit operator BBParameter<T>(T value) => new BBParameter<T>(value);
     }
 }

@@ -24,25 +24,10 @@ namespace NodeCanvas.Framework
         public Graph graph { get; internal set; }
 
         public Status status { get; protected set; } = Status.Resting;
-
-        public virtual void OnGraphStarted()
-        {
-        }
-
-        public Status Execute(Component agent, IBlackboard blackboard)
-        {
-            return status = OnExecute(agent, blackboard);
-        }
-
-        protected virtual Status OnExecute(Component agent, IBlackboard blackboard)
-        {
-            return Status.Optional;
-        }
-
-        protected Coroutine StartCoroutine(IEnumerator routine)
-        {
-            return ((MonoBehaviour)graph.agent).StartCoroutine(routine);
-        }
+        public virtual void OnGraphStarted() { }
+        public Status Execute(Component agent, IBlackboard blackboard) => status = OnExecute(agent, blackboard);
+        protected virtual Status OnExecute(Component agent, IBlackboard blackboard) => Status.Optional;
+        protected Coroutine StartCoroutine(IEnumerator routine) => ((MonoBehaviour)graph.agent).StartCoroutine(routine);
 
         internal virtual Node Duplicate()
         {
@@ -51,19 +36,13 @@ namespace NodeCanvas.Framework
             return copy;
         }
 
-        internal virtual void Relink(Dictionary<Node, Node> map)
-        {
-        }
+        internal virtual void Relink(Dictionary<Node, Node> map) { }
     }
 
     public class Connection
     {
         public Node targetNode;
-
-        public Status Execute(Component agent, IBlackboard blackboard)
-        {
-            return targetNode.Execute(agent, blackboard);
-        }
+        public Status Execute(Component agent, IBlackboard blackboard) => targetNode.Execute(agent, blackboard);
     }
 
     public abstract class Graph : ScriptableObject
@@ -78,7 +57,6 @@ namespace NodeCanvas.Framework
         static readonly HashSet<string> warned = new HashSet<string>();
         static bool hooked;
         internal static Graph current;
-
         readonly List<EventData> events = new List<EventData>();
         int updateCount;
         Action<bool> onFinish;
@@ -239,10 +217,7 @@ namespace NodeCanvas.Framework
             }
         }
 
-        public EventData GetReceivedEvent(string eventName)
-        {
-            return events.FindLast(e => e.name == eventName && e.lastUpdate >= updateCount);
-        }
+        public EventData GetReceivedEvent(string eventName) => events.FindLast(e => e.name == eventName && e.lastUpdate >= updateCount);
 
         internal Graph Instantiate(Component owner)
         {
@@ -266,25 +241,11 @@ namespace NodeCanvas.Framework
             return copy;
         }
 
-        protected virtual void OnInstantiated(Graph copy, Dictionary<Node, Node> map)
-        {
-        }
-
-        protected virtual void OnGraphStarted()
-        {
-        }
-
-        protected virtual void OnGraphUpdate()
-        {
-        }
-
-        protected virtual void OnGraphStopped()
-        {
-        }
-
-        protected virtual void OnGraphPaused()
-        {
-        }
+        protected virtual void OnInstantiated(Graph copy, Dictionary<Node, Node> map) { }
+        protected virtual void OnGraphStarted() { }
+        protected virtual void OnGraphUpdate() { }
+        protected virtual void OnGraphStopped() { }
+        protected virtual void OnGraphPaused() { }
     }
 
     public abstract class GraphOwner : MonoBehaviour
@@ -308,20 +269,9 @@ namespace NodeCanvas.Framework
             }
         }
 
-        protected Graph runningGraph
-        {
-            get { return instance != null && ReferenceEquals(instance.agent, this) ? instance : null; }
-        }
-
-        public bool isRunning
-        {
-            get { return runningGraph != null && runningGraph.isRunning; }
-        }
-
-        public bool isPaused
-        {
-            get { return runningGraph != null && runningGraph.isPaused; }
-        }
+        protected Graph runningGraph => instance != null && ReferenceEquals(instance.agent, this) ? instance : null;
+        public bool isRunning => runningGraph != null && runningGraph.isRunning;
+        public bool isPaused => runningGraph != null && runningGraph.isPaused;
 
         public void StartBehaviour()
         {

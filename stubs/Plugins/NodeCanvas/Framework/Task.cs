@@ -34,24 +34,14 @@ namespace NodeCanvas.Framework
             }
         }
 
-        FieldInfo[] BBFields
-        {
-            get { return ReflectionTools.GetFieldsOfType(GetType(), typeof(BBParameter)); }
-        }
+        FieldInfo[] BBFields => ReflectionTools.GetFieldsOfType(GetType(), typeof(BBParameter));
 
         public Component ownerAgent { get; private set; }
 
         public IBlackboard blackboard { get; private set; }
 
-        public Component agent
-        {
-            get { return _agent; }
-        }
-
-        public virtual Type agentType
-        {
-            get { return typeof(Component); }
-        }
+        public Component agent => _agent;
+        public virtual Type agentType => typeof(Component);
 
         public string name
         {
@@ -62,20 +52,8 @@ namespace NodeCanvas.Framework
             }
         }
 
-        protected virtual string info
-        {
-            get { return name; }
-        }
-
-        public string summaryInfo
-        {
-            get { return info; }
-        }
-
-        protected virtual string OnInit()
-        {
-            return null;
-        }
+        protected virtual string info => name;
+        protected virtual string OnInit() => null;
 
         internal bool Bind(Component owner, IBlackboard bb)
         {
@@ -120,19 +98,11 @@ namespace NodeCanvas.Framework
             return copy;
         }
 
-        internal virtual void OnCloned()
-        {
-        }
+        internal virtual void OnCloned() { }
 
-        MonoBehaviour routineHost
-        {
-            get { return ownerAgent as MonoBehaviour ?? _agent as MonoBehaviour; }
-        }
+        MonoBehaviour routineHost => ownerAgent as MonoBehaviour ?? _agent as MonoBehaviour;
 
-        protected Coroutine StartCoroutine(IEnumerator routine)
-        {
-            return routineHost.StartCoroutine(routine);
-        }
+        protected Coroutine StartCoroutine(IEnumerator routine) => routineHost.StartCoroutine(routine);
 
         protected void StopCoroutine(Coroutine routine)
         {
@@ -149,11 +119,6 @@ namespace NodeCanvas.Framework
                 routineHost.StopCoroutine(routine);
             }
         }
-
-        public override string ToString()
-        {
-            return info;
-        }
     }
 
     public abstract class ActionTask : Task
@@ -162,18 +127,11 @@ namespace NodeCanvas.Framework
         float endTime;
 
         public Status status { get; private set; } = Status.Resting;
-
-        public bool isRunning
-        {
-            get { return status == Status.Running; }
-        }
+        public bool isRunning => status == Status.Running;
 
         public bool isPaused { get; private set; }
 
-        public float elapsedTime
-        {
-            get { return (isRunning ? Time.time : endTime) - startTime; }
-        }
+        public float elapsedTime => (isRunning ? Time.time : endTime) - startTime;
 
         public Status Execute(Component agent, IBlackboard bb)
         {
@@ -231,34 +189,16 @@ namespace NodeCanvas.Framework
             isPaused = false;
         }
 
-        protected virtual void OnExecute()
-        {
-        }
-
-        protected virtual void OnUpdate()
-        {
-        }
-
-        protected virtual void OnStop()
-        {
-        }
-
-        protected virtual void OnPause()
-        {
-        }
+        protected virtual void OnExecute() { }
+        protected virtual void OnUpdate() { }
+        protected virtual void OnStop() { }
+        protected virtual void OnPause() { }
     }
 
     public abstract class ActionTask<T> : ActionTask where T : class
     {
-        public override Type agentType
-        {
-            get { return typeof(T); }
-        }
-
-        public new T agent
-        {
-            get { return base.agent as T; }
-        }
+        public override Type agentType => typeof(T);
+        public new T agent => base.agent as T;
     }
 
     public abstract class ConditionTask : Task
@@ -281,10 +221,7 @@ namespace NodeCanvas.Framework
             return invert ? !result : result;
         }
 
-        protected virtual bool OnCheck()
-        {
-            return true;
-        }
+        protected virtual bool OnCheck() => true;
 
         protected void YieldReturn(bool value)
         {
@@ -294,14 +231,7 @@ namespace NodeCanvas.Framework
 
     public abstract class ConditionTask<T> : ConditionTask where T : class
     {
-        public override Type agentType
-        {
-            get { return typeof(T); }
-        }
-
-        public new T agent
-        {
-            get { return base.agent as T; }
-        }
+        public override Type agentType => typeof(T);
+        public new T agent => base.agent as T;
     }
 }

@@ -11,12 +11,7 @@ namespace NodeCanvas.StateMachines
 
         public FSMState currentState { get; private set; }
 
-        public FSMState previousState { get; private set; }
-
-        public string currentStateName
-        {
-            get { return currentState != null ? currentState.name : null; }
-        }
+        public string currentStateName => currentState != null ? currentState.name : null;
 
         public ActionState AddActionState(string name, params ActionTask[] actions)
         {
@@ -38,7 +33,6 @@ namespace NodeCanvas.StateMachines
             {
                 currentState.Exit();
             }
-            previousState = currentState;
             currentState = state;
             state.Enter();
         }
@@ -132,21 +126,9 @@ namespace NodeCanvas.StateMachines
     public abstract class FSMState : Node
     {
         public List<FSMConnection> transitions = new List<FSMConnection>();
-
-        public FSM fsm
-        {
-            get { return (FSM)graph; }
-        }
-
-        public bool isFinished
-        {
-            get { return status == Status.Success || status == Status.Failure; }
-        }
-
-        internal virtual bool repeatsActions
-        {
-            get { return false; }
-        }
+        public FSM fsm => (FSM)graph;
+        public bool isFinished => status == Status.Success || status == Status.Failure;
+        internal virtual bool repeatsActions => false;
 
         public FSMConnection AddTransition(FSMState to, ConditionTask condition)
         {
@@ -155,10 +137,7 @@ namespace NodeCanvas.StateMachines
             return connection;
         }
 
-        public FSMConnection AddEventTransition(FSMState to, string eventName)
-        {
-            return AddTransition(to, new CheckEvent(eventName));
-        }
+        public FSMConnection AddEventTransition(FSMState to, string eventName) => AddTransition(to, new CheckEvent(eventName));
 
         internal void Enter()
         {
@@ -187,21 +166,10 @@ namespace NodeCanvas.StateMachines
             status = success ? Status.Success : Status.Failure;
         }
 
-        protected virtual void OnEnter()
-        {
-        }
-
-        protected virtual void OnUpdate()
-        {
-        }
-
-        protected virtual void OnExit()
-        {
-        }
-
-        protected virtual void OnPause()
-        {
-        }
+        protected virtual void OnEnter() { }
+        protected virtual void OnUpdate() { }
+        protected virtual void OnExit() { }
+        protected virtual void OnPause() { }
 
         internal override void Relink(Dictionary<Node, Node> map)
         {
@@ -226,10 +194,7 @@ namespace NodeCanvas.StateMachines
         HashSet<ActionTask> finished = new HashSet<ActionTask>();
         HashSet<ActionTask> started = new HashSet<ActionTask>();
 
-        internal override bool repeatsActions
-        {
-            get { return repeatStateActions; }
-        }
+        internal override bool repeatsActions => repeatStateActions;
 
         protected override void OnEnter()
         {

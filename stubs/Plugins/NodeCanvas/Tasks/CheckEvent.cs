@@ -8,25 +8,15 @@ namespace NodeCanvas.Tasks.Conditions
     {
         [RequiredField]
         public BBParameter<string> eventName;
-
-        public CheckEvent()
-        {
-        }
+        public CheckEvent() { }
 
         public CheckEvent(string eventName)
         {
             this.eventName = eventName;
         }
 
-        protected override string info
-        {
-            get { return "[" + eventName + "]"; }
-        }
-
-        protected override bool OnCheck()
-        {
-            return Graph.current != null && Graph.current.GetReceivedEvent(eventName.value) != null;
-        }
+        protected override string info => "[" + eventName + "]";
+        protected override bool OnCheck() => Graph.current != null && Graph.current.GetReceivedEvent(eventName.value) != null;
     }
 
     public class CheckEvent<T> : ConditionTask
