@@ -155,7 +155,7 @@ public class EpisodeController : EpisodeControllerBase
             AlienFxIntegration.instance.PlayScenario(Integrations.AlienFx.Scenarios.AlienFxScenarioId.DEATH);
         }
 
-        if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Normal)
+        if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single)
         {
             timeMachine.SlowTime();
         }
@@ -190,7 +190,7 @@ public class EpisodeController : EpisodeControllerBase
             AlienFxIntegration.instance.PlayScenario(Integrations.AlienFx.Scenarios.AlienFxScenarioId.BUSTED);
         }
 
-        if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Normal)
+        if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single)
         {
             timeMachine.SlowTime();
         }

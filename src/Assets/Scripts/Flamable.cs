@@ -13,6 +13,7 @@ using Interactables.Traps;
 using PigeonCoopToolkit.Effects.Trails;
 
 using UnityEngine;
+using Assets.Scripts.Lib.Transport;
 
 public class Flamable : MonoBehaviour
 

@@ -7,6 +7,7 @@ using Assets.Scripts.Misc.EmmiterPool;
 using Assets.Scripts.TwitchControllers;
 using Interactables.Base;
 using Interactables.Base.Interactions;
+using Interactions = Interactables.Base.Interactions;
 using Interactables.Items.Base;
 using NodeCanvas.StateMachines;
 using PigeonCoopToolkit.AllTheTags.Internal;

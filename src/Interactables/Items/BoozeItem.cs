@@ -5,6 +5,7 @@ using Assets.Scripts.Misc.EmmiterPool;
 using Assets.Scripts.TwitchControllers;
 using Interactables.Base;
 using Interactables.Base.Interactions;
+using Interactions = Interactables.Base.Interactions;
 using Interactables.Base.Misc;
 using Interactables.Items.Base;
 using PigeonCoopToolkit.AllTheTags.Internal;

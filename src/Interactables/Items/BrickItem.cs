@@ -1,5 +1,6 @@
 using System.Collections;
 using Interactables.Base.Interactions;
+using Interactions = Interactables.Base.Interactions;
 using Interactables.Items.Base;
 using UnityEngine;
 

@@ -3,6 +3,7 @@ using System.Collections;
 using Assets.Scripts.Audio;
 using Interactables.Base;
 using Interactables.Base.Interactions;
+using Interactions = Interactables.Base.Interactions;
 using Interactables.Items.Base;
 using UnityEngine;
 using Ui;

@@ -40,7 +40,7 @@ public class ShadowDanceSkill : SkillBase
 
 		currentOwner.animations.anim.SetBool("SkillInUse", true);
 		AppController.instance.audio.PlayOneShot(AudioBank.AudioSample.Ultra, new Vector3());
-		if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.OnePlayer)
+		if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single)
 		{
 			EpisodeController.instance.timeMachine.SlowTime();
 		}
@@ -86,8 +86,8 @@ public class ShadowDanceSkill : SkillBase
 				effect.bloodScreenPower = 0.0f;
 				
                 float damageNew = (float)damage;
-                if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.OnePlayer && AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.Hard ||
-                AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Multiplayer && AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.Easy)
+                if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single && AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.Hard ||
+                AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Multiplayer && AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.Normal)
                 {
                     damageNew *= 2.1f;                    
                 }

@@ -57,7 +57,7 @@ namespace Ui.Ingame
         public StaminaIndicator[] staminaIndicator;
         public StaminaIndicator[] staminaIndicatorPredator;
         public SkillButtonUi[] skillButton;
-        public PoliceEventUi policeEventUi;
+        public PoliceEventUi.PoliceEventUi policeEventUi;
         public RestartLabelUi restartLabel;
         public PosterImageUi posterImageUi;
         public ObjectiveOverlayUi objectivesOverlay;

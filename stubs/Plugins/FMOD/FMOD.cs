@@ -1,4 +1,5 @@
 // Stand-in of FMOD Studio for Unity: a silent device keeping event instances (playing or not), parameters and bus volumes.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using FMOD;
@@ -180,12 +181,19 @@ namespace FMODUnity
         }
     }
 
+    [Serializable]
+    public class ParamRef
+    {
+        public string Name;
+        public float Value;
+    }
+
     public class StudioEventEmitter : MonoBehaviour
     {
         public string Event = "";
+        public ParamRef[] Params = new ParamRef[0];
 
         EventInstance instance;
-        readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 
         public void Play()
         {
@@ -195,9 +203,9 @@ namespace FMODUnity
                 return;
             }
             instance = RuntimeManager.CreateInstance(Event);
-            foreach (var p in parameters)
+            foreach (var p in Params)
             {
-                instance.state.parameters[p.Key] = p.Value;
+                instance.state.parameters[p.Name] = p.Value;
             }
             instance.set3DAttributes(RuntimeUtils.To3DAttributes(transform.position));
             instance.start();
@@ -213,9 +221,20 @@ namespace FMODUnity
             }
         }
 
+        public bool IsPlaying()
+        {
+            return instance.state != null && instance.state.playing;
+        }
+
         public void SetParameter(string name, float value)
         {
-            parameters[name] = value;
+            var param = Array.Find(Params, p => p.Name == name);
+            if (param == null)
+            {
+                param = new ParamRef { Name = name };
+                Params = Params.Concat(new[] { param }).ToArray();
+            }
+            param.Value = value;
             if (instance.state != null)
             {
                 instance.state.parameters[name] = value;

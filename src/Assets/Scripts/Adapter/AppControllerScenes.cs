@@ -103,7 +103,7 @@ public class AppControllerScenes : AppControllerBase {
         AppController.instance.audio.SwitchAudioMode(AppControllerAudio.AudioMode.GamePlay);
     }
 
-    public void LoadMainMenu(Action action) {
+    public void LoadMainMenu(Action action = null) {
         loading = true;
 
         StartCoroutine(LoadMainMenuCor(action));

@@ -1,5 +1,6 @@
 using Interactables.Base;
 using PigeonCoopToolkit.AllTheTags.Internal;
+using Assets.Scripts.Lib.Transport;
 
 public class Actor : ActorBase
 {

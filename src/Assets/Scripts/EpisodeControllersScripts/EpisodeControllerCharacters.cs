@@ -72,7 +72,7 @@ public class EpisodeControllerCharacters : EpisodeControllerBase
             mainCharacter = AppController.instance.saveGame.saveGameSlotController.GetCurrentSaveGameData()
                 .GetPlayerType();
             
-            if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Default)
+            if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single)
             {
                 var prefab = GetPlayerPrefabByType(mainCharacter);
                 players.Add(Instantiate(prefab, locations.currentLocation.GetSpawnEnterance(mainCharacter).transform.position,
@@ -632,7 +632,7 @@ public class EpisodeControllerCharacters : EpisodeControllerBase
 		if (character != null)
 		{
 			liftedCharacter.animations.HideVisualPart();
-            if(AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Default 
+            if(AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single 
                 || (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Multiplayer && IsAnyPlayerAliveAndNotBusted() == false))
             {
                 IngameUi.instance.multiplayerTimerUI.StopTimer();

@@ -163,7 +163,7 @@ public class CharacterHealth : CharacterBase, DamageTarget
     {
 		base.Init();
 
-		if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.SinglePlayer && AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.Hard)
+		if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single && AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.Hard)
 		{
 			this.PhysicalDamage = 0.5f;
 		}

@@ -65,7 +65,7 @@ public class SubwayActorSpawner : MonoBehaviour
     {
         foreach (var item in entrance.GetInteractions(actorOccupant))
         {
-            if (item.GetInteractionType() == Interaction.InteractionType.ACTIVATE)
+            if (item.GetInteractionType() == InteractionType.ACTIVATE)
             {
                 item.ActivateInteraction(actorOccupant.gameObject);
                 break;
@@ -86,7 +86,7 @@ public class SubwayActorSpawner : MonoBehaviour
 
         foreach (var item in entrance.GetInteractions(actor))
         {
-            if (item.GetInteractionType() == Interaction.InteractionType.ACTIVATE)
+            if (item.GetInteractionType() == InteractionType.ACTIVATE)
             {
                 item.ActivateInteraction(actor.gameObject);
                 break;

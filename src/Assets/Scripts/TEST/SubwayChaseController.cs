@@ -8,6 +8,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Ui.Ingame;
 using UI;
+using Interactables.Items.Base;
 
 public class SubwayController : MonoBehaviour {
 

@@ -1,5 +1,6 @@
 using TinyMessenger.Messages;
 using UnityEngine;
+using Assets.Scripts.Lib.Transport;
 
 //Основанный на UnityEngine.Animator Motor для Transport
 public class AnimationTransportMotor : TransportMotorBase {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using TinyMessenger.Messages;
 using UnityEngine;
+using Assets.Scripts.Lib.Transport;
 
 public class SimpleCurveTransportMotor : TransportMotorBase {
     public float enterTime;

@@ -1,5 +1,6 @@
 using Interactables.Base;
 using UnityEngine;
+using Assets.Scripts.Lib.Transport;
 
 public class TransportInteractable : TransportBase {
     //Список всех интерактивных объектов из дочеренних объектов транспорта

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.Lib.Transport;
 
 //Основной класс для TransportMotor
 //Включает всю логику движения транспорта

@@ -4,6 +4,7 @@ using Assets.Scripts.Interactables.Other;
 using Assets.Scripts.Audio;
 using UnityEngine;
 using UnityEngine.Events;
+using Assets.Scripts.Lib.Transport;
 
 public class TransportMovement : TransportBase {
     //Ссылки на путевые точки транспорта

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.Lib.Transport;
 
 //Компонент для расширение навигационного графа при движении объекта
 [RequireComponent(typeof(Collider))]

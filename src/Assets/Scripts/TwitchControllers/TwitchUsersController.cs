@@ -173,7 +173,7 @@ namespace Assets.Scripts.TwitchControllers
 
         public void AddTwitchAction(string user, TwitchAction.TwitchActionE action)
         {
-            if (user == null || EpisodeController.instance.gameResult != EpisodeController.GameResultE.NONE)
+            if (user == null || EpisodeController.instance.gameResult != EpisodeController.GameResult.NONE)
             {
 
                 return;

@@ -5,6 +5,7 @@ using AiAsset;
 using Assets.Scripts.Entities;
 using Assets.Scripts.Entities.Location;
 using NodeCanvas.Tasks.Actions;
+using Assets.Scripts.Lib.Transport;
 
 namespace NodeCanvas.Tasks.Actions
 {

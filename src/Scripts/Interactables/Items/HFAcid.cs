@@ -8,6 +8,7 @@ using FMOD.Studio;
 using Interactables.Base.Interactions;
 using Interactables.Items.Base;
 using UnityEngine;
+using Interactables.Base;
 
 namespace Interactables.Items
 {

@@ -13,6 +13,7 @@ using Interactables.Base.Interactions;
 using Interactables.Items.Base;
 using UnityEngine;
 using DG.Tweening;
+using Interactables.Base;
 
 namespace Interactables.Items
 {

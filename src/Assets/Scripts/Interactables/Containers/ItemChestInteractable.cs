@@ -4,6 +4,7 @@ using Assets.Scripts.Audio;
 using Assets.Scripts.Misc.EmmiterPool;
 using PigeonCoopToolkit.AllTheTags.Internal;
 using Ui;
+using Interactables.Base;
 
 namespace Interactables.Containers
 {

@@ -4,6 +4,7 @@ using Interactables.Base.Interactions;
 using Interactables.Other;
 using Ui;
 using UnityEngine.Events;
+using Interactables.Base;
 
 namespace Interactables.Containers
 {

@@ -4,6 +4,7 @@ using Interactables.Base.Interactions;
 using System.Collections;
 using Ui;
 using UnityEngine.Events;
+using Interactables.Base;
 
 namespace Interactables.Containers
 {

@@ -114,7 +114,7 @@ namespace Interactables.Items
             effect = EpisodeController.instance.cameras.currentCamera.cam.gameObject.GetComponent<ShadowDanceCameraEffect>();
             var initalPosition = owner.transform.position;
 
-            if(AppController.instance.context.CurrentGameType == GameType.MULTIPLAYER)
+            if(AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Multiplayer)
             {
                 EpisodeController.instance.timeMachine.SlowTime();
             }

@@ -3,6 +3,7 @@ using Interactables.Base;
 using Interactables.Base.Interactions;
 using Ui;
 using UnityEngine;
+using Assets.Scripts.Lib.Transport;
 
 namespace Assets.Scripts.Interactables.Other
 {

@@ -9,6 +9,7 @@ using Pathfinding.Util;
 using PigeonCoopToolkit.AllTheTags.Internal;
 using UnityEngine;
 using PigeonCoopToolkit.AllTheTags;
+using Interactables.Base;
 
 namespace Interactables.Items
 {

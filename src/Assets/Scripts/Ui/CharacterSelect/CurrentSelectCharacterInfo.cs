@@ -48,7 +48,7 @@ public class CurrentSelectCharacterInfo : MonoBehaviour
 	{
 		string keyStr = string.Empty;
 
-		if (AppController.instance.context.CurrentGameType == GameContext.GameTypeE.SinglePlayer)
+		if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single)
 		{
 			keyStr = Ui.LocalizationStrings.Get("Button/SelectCharacterLabel", Ui.LocalizationStrings.Category_UI);
 		}

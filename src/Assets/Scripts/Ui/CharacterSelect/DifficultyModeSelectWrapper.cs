@@ -22,7 +22,7 @@ public class DifficultyModeSelectWrapper : MonoBehaviour
             difficultyMode = AppController.instance.saveGame.saveGameSlotController.GetActiveSaveGameData().DifficultyMode;
             if (AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.CoopEasy)
             {
-                difficultyMode = (int) AppControllerContext.GameModeE.Easy;
+                difficultyMode = (int) AppControllerContext.GameModeE.Normal;
             }
             difficultyModeExtended = difficultyMode;
             values = AppController.instance.context.options.GetDiffcultyModeListSingleGame();
@@ -32,7 +32,7 @@ public class DifficultyModeSelectWrapper : MonoBehaviour
             difficultyMode = (int)AppController.instance.context.CurrentGameMode;
             if (AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.Hard)
             {
-                difficultyMode = (int)AppControllerContext.GameModeE.Easy;
+                difficultyMode = (int)AppControllerContext.GameModeE.Normal;
             }
             difficultyModeExtended = difficultyMode;
             values = AppController.instance.context.options.GetDiffcultyModeListCoopGame();

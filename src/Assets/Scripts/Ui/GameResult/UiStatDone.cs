@@ -2,8 +2,8 @@ using UnityEngine;
 
 namespace Assets.Scripts.Ui.GameResult
 {
-    using Interactables.Containers;
-    using Interactables.Items.Base;
+    using global::Interactables.Containers;
+    using global::Interactables.Items.Base;
     using UnityEngine.UI;
     
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Messaging;
+using Assets.Scripts.Lib.Transport;
 
 public class CopSpawner : MonoBehaviour
 {

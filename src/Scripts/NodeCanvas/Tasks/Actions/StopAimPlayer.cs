@@ -22,7 +22,7 @@ namespace NodeCanvas.Tasks.Actions
 				if (aimArrow != null)
 				{
 					aimArrow.ShowContainer(false);
-					if (AppController.instance.context.CurrentGameType == GameType.Episode)
+					if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single)
 					{
 						EpisodeController.instance.timeMachine.UnslowTime();
 					}

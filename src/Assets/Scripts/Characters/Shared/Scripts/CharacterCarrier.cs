@@ -217,7 +217,7 @@ public class CharacterCarrier : CharacterBase
         if (_currentLiftable.CompareTag("PlayerCharacter"))
         {
             carryingPlayer = true;
-            if (AppController.instance.context.CurrentGameType == GameType.Standard)
+            if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single)
             {
                 IngameUi.instance.restartLabel.Show(_currentLiftable.GetComponent<PlayerCharacter>());
             }

@@ -4,6 +4,7 @@ using Assets.Scripts.Controllers.Game.AchievementController;
 using TinyMessenger.Messages;
 using UnityEngine;
 using static Assets.Scripts.Controllers.Game.AchievementController.StatsAndAchievements;
+using Assets.Scripts.Lib.Transport;
 public class TransportEvent : EventBase
 {
     public delegate void OnTransportArrivedDel();

@@ -16,7 +16,7 @@ namespace Interactables.Base.Interactions
 
 		public bool hideOverPlayerUI { get; set; }
 
-		public GenericInteraction(string contextHelp, InteractionType interactionType, InteractableObject outlinedTarget, InteractionActivationCallback callback, int priority)
+		public GenericInteraction(string contextHelp, InteractionType interactionType, InteractableObject outlinedTarget, InteractionActivationCallback callback, int priority = 0)
 		{
 			this.contextHelp = contextHelp;
 			this.outlinedTarget = outlinedTarget;

@@ -10,7 +10,7 @@ namespace Interactables.Base.Interactions
 
 		protected T target;
 
-		public TargetedInteraction(string contextHelp, InteractionType interactionType, InteractableObject outlinedTarget, TargetedInteractionActivationCallback<T> callback, int priority, T target) : base(contextHelp, interactionType, outlinedTarget, null, priority)
+		public TargetedInteraction(string contextHelp, InteractionType interactionType, InteractableObject outlinedTarget, TargetedInteractionActivationCallback<T> callback, int priority = 0, T target = null) : base(contextHelp, interactionType, outlinedTarget, null, priority)
 		{
 			targetedCallback = callback;
 			this.target = target;

@@ -129,7 +129,7 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 
 		private bool CanProgressAchievements()
 		{
-			return this.isInited && AppController.instance.context.CurrentGameType == GameType.MainManu && AppController.instance.saveGame.saveGameSlotController.GetCurrentSaveGameData().GetPlayerType() != EpisodeController.CharacterTypeE.PackMen && this.CheckTwitch();
+			return this.isInited && AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single && AppController.instance.saveGame.saveGameSlotController.GetCurrentSaveGameData().GetPlayerType() != EpisodeController.CharacterTypeE.PackMen && this.CheckTwitch();
 		}
 
 		private bool CheckTwitch()

@@ -36,7 +36,7 @@ public class PlayerReceiveDamageUi : MonoBehaviour
         if (isInit) return;
         isInit = true;
 
-        if (AppController.instance.context.CurrentGameType == GameType.SINGLE_PLAYER)
+        if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single)
         {
             PlayerCharacter character = EpisodeController.instance.characters.GetPlayerCharacter(0);
             character.health.onReceiveDamage += Show;

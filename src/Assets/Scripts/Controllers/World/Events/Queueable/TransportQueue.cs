@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Assets.Scripts.Lib.Transport;
 public class TransportQueue : MonoBehaviour
 {
     [System.Serializable]

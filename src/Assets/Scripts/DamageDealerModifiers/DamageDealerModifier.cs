@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface DamageDealerModifier
+{
+    void Apply(GameObject exclusion, string twitchID = "");
+}

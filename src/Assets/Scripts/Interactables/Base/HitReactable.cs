@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Interactables.Base
+{
+    public interface HitReactable
+    {
+        void HitReactionCallback(GameObject hitObj);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Interactables.Base.Interactions
+{
+    public interface InteractionDrive
+    {
+        void StopDrive(GameObject activator = null, Interaction interaction = null);
+    }
+}

@@ -1,0 +1,10 @@
+public enum DamageType
+{
+    PHYSICAL,
+    ELECTRIC,
+    ACID,
+    FIRE,
+    KNOCKOUT,
+    KNOCKOUT_EXCLUDE_SPECIAL_NPC,
+    PIERCINGIMUNE_PHYSICAL
+}
