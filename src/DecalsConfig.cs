@@ -24,7 +24,7 @@ public class DecalsConfig : ScriptableObject
         public int GetDecalLife(DecalFXObj.DecalE element)
         {
 
-            if (element == DecalFXObj.DecalE.None)
+            if (element == DecalFXObj.DecalE.No)
                 return 0;
             else if (element == DecalFXObj.DecalE.Fire || element == DecalFXObj.DecalE.BurningOil)
                 return BURNOIL_MARKS_LIFE;

@@ -165,7 +165,7 @@ public class Flamable : MonoBehaviour
         if (damageDealerPrefab == null)
             return;
 
-        if(ExplodeSound != AudioBank.AudioSample.Undefined)
+        if(ExplodeSound != AudioBank.AudioSample.None)
             AppController.instance.audio.PlayOneShot(ExplodeSound, gameObject);
         var go = Instantiate(damageDealerPrefab, transform.position, Quaternion.identity);
         var dd = go.GetComponent<DamageDealerBase>();

@@ -5,6 +5,7 @@ using UnityEngine;
 using PigeonCoopToolkit.AllTheTags.Internal;
 using System.Linq;
 using same;
+using System.Collections.Generic;
 
 namespace NodeCanvas.Tasks.Actions
 {

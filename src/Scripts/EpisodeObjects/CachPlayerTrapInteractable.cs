@@ -25,7 +25,7 @@ public class CachPlayerTrapInteractable : MonoBehaviour, InteractionSource {
     private void Start()
     {
         takeFreeContextHelpDLString = new DynamicLocalizedString(takeFreeContextHelp,
-            LocalizationStrings.Category.Interactable);
+            LocalizationStrings.Category_Interactable);
         col = GetComponent<BoxCollider>();
         after.SetActive(false);
         befor.SetActive(true);

@@ -70,6 +70,9 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+        // Types being added right now: requirements that form a cycle (A needs B, B needs A) are added once.
+        static readonly HashSet<Type> s_Adding = new HashSet<Type>();
+
         public Component AddComponent(Type type)
         {
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
@@ -78,14 +81,22 @@ namespace UnityEngine
                 return null;
             }
             if (typeof(Transform).IsAssignableFrom(type)) return ReplaceTransform(type);
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+            s_Adding.Add(type);
+            try
             {
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 {
-                    if (req == null || req.IsAbstract || GetComponent(req) != null) continue;
-                    if (typeof(Transform).IsAssignableFrom(req) && req.IsInstanceOfType(m_Transform)) continue;
-                    AddComponent(req);
+                    foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                    {
+                        if (req == null || req.IsAbstract || s_Adding.Contains(req) || GetComponent(req) != null) continue;
+                        if (typeof(Transform).IsAssignableFrom(req) && req.IsInstanceOfType(m_Transform)) continue;
+                        AddComponent(req);
+                    }
                 }
+            }
+            finally
+            {
+                s_Adding.Remove(type);
             }
             var c = (Component)Activator.CreateInstance(type, true);
             AttachComponent(c);

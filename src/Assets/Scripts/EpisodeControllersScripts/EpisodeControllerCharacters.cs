@@ -107,7 +107,7 @@ public class EpisodeControllerCharacters : EpisodeControllerBase
 			playerCharacterDic.Add(character.playerID, character);
 			charactersHT.Add(character.gameObject, character);
 			character.Init();
-            if (locations.currentLocation.GetSpawnEnterance(mainCharacter).DirectionSpawn == SpawnEndP.DirectionSpawnE.Back)
+            if (locations.currentLocation.GetSpawnEnterance(mainCharacter).DirectionSpawn == LocationEntrance.DirectionE.Left)
             {
                 character.movement.LookAtTarget(character.transform.position + new Vector3(-1000, character.transform.position.y, character.transform.position.z));
                 character.movement.direction = -1;

@@ -34,7 +34,7 @@ namespace Assets.Scripts.LevelChallenges
         {
             get
             {
-                return Ui.LocalizationStrings.Get(infoKey, Ui.LocalizationStrings.Category_UI).ToUpper();
+                return global::Ui.LocalizationStrings.Get(infoKey, global::Ui.LocalizationStrings.Category_UI).ToUpper();
             }
             set => infoKey = value;
         }

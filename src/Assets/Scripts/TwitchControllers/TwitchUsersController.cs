@@ -24,87 +24,87 @@ namespace Assets.Scripts.TwitchControllers
             _actionAchievements = new Dictionary<TwitchAction.TwitchActionE, TwitchActionAchievement>
             {
                 {
-                    TwitchAction.TwitchActionE.PUNCH, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Attack, new TwitchActionAchievement(
                         new List<string> {"[Name] had itchy fists!"},
                         new List<string> {"[Name] tried to pick a fight [Count] times!"}, "Apex Bully")
                 },
                 {
-                    TwitchAction.TwitchActionE.KICK, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.AttackPlayer, new TwitchActionAchievement(
                         new List<string> {"[Name] laid their hands on a Killer!"},
                         new List<string> {"[Name] tried to catch the killer [Count] times!"}, "Vigilante")
                 },
                 {
-                    TwitchAction.TwitchActionE.KILLER_JAB, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Knock, new TwitchActionAchievement(
                         new List<string> {"[Name] knocked someone out cold!"},
                         new List<string> {"[Name] landed [Count] KOs!"}, "Mayweather Jr.")
                 },
                 {
-                    TwitchAction.TwitchActionE.HANDCUFFS_ARREST, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Arrested, new TwitchActionAchievement(
                         new List<string> {"[Name]’s about to do their time!"},
                         new List<string> {"[Name] got cuffed [Count] times!"}, "Repeat Offender")
                 },
                 {
-                    TwitchAction.TwitchActionE.CALL_POLICE, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.CallCops, new TwitchActionAchievement(
                         new List<string> {"[Name]’s fingers dialed 911 first!"},
                         new List<string> {"[Name] let cops take care of it [Count] times!"}, "Snitch")
                 },
                 {
-                    TwitchAction.TwitchActionE.CYLINDER_SMOKE_ON, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Panic, new TwitchActionAchievement(
                         new List<string> {"[Name] was running for their life!"},
                         new List<string> {"[Name] chicken-panicked [Count] times!"}, "Dr. Wetpants")
                 },
                 {
-                    TwitchAction.TwitchActionE.VOMIT, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Vomit, new TwitchActionAchievement(
                         new List<string> {"[Name] showed us his lunch!"},
                         new List<string> {"[Name] showed us their dinner [Count] times!"}, "Boozesick Hero")
                 },
                 {
-                    TwitchAction.TwitchActionE.MASTURBATE, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Fuck, new TwitchActionAchievement(
                         new List<string> {"[Name] took their beaver for a walk!"},
                         new List<string> {"[Name] got it on [Count] times!"}, "Hormone Machine")
                 },
                 {
-                    TwitchAction.TwitchActionE.ATTRACT, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Attract, new TwitchActionAchievement(
                         new List<string> {"[Name] attracted some prey..."},
                         new List<string> {"[Name] lured [Count] partygoers..."}, "Mane Attraction")
                 },
                 {
-                    TwitchAction.TwitchActionE.BOOM, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Sponsor, new TwitchActionAchievement(
                         new List<string> {"[Name] funded the havoc!"},
                         new List<string> {"[Name] paid for [Count] incidents!"}, "Rich Daddy")
                 },
                 {
-                    TwitchAction.TwitchActionE.BOOM_USED, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.BlowUp, new TwitchActionAchievement(
                         new List<string> {"[Name] caused a big blast!"},
                         new List<string> {"[Name] made [Count] things go boom!"}, "Demolition Man")
                 },
                 {
-                    TwitchAction.TwitchActionE.DANCE, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Dance, new TwitchActionAchievement(
                         new List<string> {"[Name] owned the dance floor!"},
                         new List<string> {"[Name] did [Count] dances!"}, "Dancefloor Icon")
                 },
                 {
-                    TwitchAction.TwitchActionE.EAT, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Eat, new TwitchActionAchievement(
                         new List<string> {"[Name] grabbed a bite"},
                         new List<string> {"[Name] had [Count] dinners at one party!"}, "Bottomless Stomach")
                 },
                 {
-                    TwitchAction.TwitchActionE.SMOKE, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Smoke, new TwitchActionAchievement(
                         new List<string> {"[Name] smoked in public!"},
                         new List<string> {"[Name] felt dizzy after [Count] cigs"}, "Chain Smoker")
                 },
                 {
-                    TwitchAction.TwitchActionE.URINATE, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Urinate, new TwitchActionAchievement(
                         new List<string> {"[Name] relieved themselves..."},
                         new List<string> {"[Name] fired the golden laser [Count] times!"}, "The Urinator")
                 },
                 {
-                    TwitchAction.TwitchActionE.DRINK, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Drink, new TwitchActionAchievement(
                         new List<string> {"[Name] uncorked a strong spirit!"},
                         new List<string> {"[Name] just needed those [Count] sips..."}, "Pro Drunkard")
                 },
                 {
-                    TwitchAction.TwitchActionE.IDLE, new TwitchActionAchievement(
+                    TwitchAction.TwitchActionE.Rest, new TwitchActionAchievement(
                         new List<string> {"[Name] chilled like they don't care…"},
                         new List<string> {"[Name] took a break from carnage [Count] times"}, "Indolent Citizen")
                 }

@@ -111,9 +111,9 @@ namespace Interactables.Items
         {
             if(!success)
                 return;
-            AppController.instance.audio.PlayOneShot(AudioSample.ElecrtoShock);
+            AppController.instance.audio.PlayOneShot(AudioSample.ElectroShocker);
             EpisodeController.instance.cameras.currentCamera.AddShake(0.3f);
-	        _target.animations.ShowBloodStrike();
+	        _target.animations.ShowBloodStrike(1);
             if (ultimate)
             {
                 if(_target==null)

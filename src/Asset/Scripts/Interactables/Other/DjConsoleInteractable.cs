@@ -20,7 +20,7 @@ namespace Interactables.Other
         public void Awake()
         {
             io = GetComponent<InteractableObject>();
-            contextHelpDLString = new DynamicLocalizedString(contextHelp, LocalizationStrings.Category.Interactable);
+            contextHelpDLString = new DynamicLocalizedString(contextHelp, LocalizationStrings.Category_Interactable);
         }
 
 

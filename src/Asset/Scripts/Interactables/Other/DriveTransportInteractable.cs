@@ -32,8 +32,8 @@ namespace Assets.Scripts.Interactables.Other
         public void Awake()
         {
             io = GetComponent<InteractableObject>();
-            contextHelpDLString = new DynamicLocalizedString(contextHelp, LocalizationStrings.Category.Interactable);
-            exitContextHelpDLString = new DynamicLocalizedString(exitContextHelp, LocalizationStrings.Category.Interactable);
+            contextHelpDLString = new DynamicLocalizedString(contextHelp, LocalizationStrings.Category_Interactable);
+            exitContextHelpDLString = new DynamicLocalizedString(exitContextHelp, LocalizationStrings.Category_Interactable);
         }
 
         public IEnumerable<Interaction> GetInteractions(CharacterBase user)

@@ -65,7 +65,7 @@ namespace Interactables.Containers
 
             var res = new List<Interaction>();
             res.Add(new GenericInteraction(
-                contextHelpDLstring.Value,
+                contextHelpDLString.Value,
                 InteractionType.USE,
                 io,
                 PutBodyCallback,

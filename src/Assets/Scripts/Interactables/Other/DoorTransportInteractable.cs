@@ -23,8 +23,8 @@ namespace Assets.Scripts.Interactables.Other
         public void Awake()
         {
             io = GetComponent<InteractableObject>();
-            contextOpenDLString = new DynamicLocalizedString(contextOpenHelp, LocalizationStrings.Category.Interactable);
-            contextCloseDLString = new DynamicLocalizedString(contextCloseHelp, LocalizationStrings.Category.Interactable);
+            contextOpenDLString = new DynamicLocalizedString(contextOpenHelp, LocalizationStrings.Category_Interactable);
+            contextCloseDLString = new DynamicLocalizedString(contextCloseHelp, LocalizationStrings.Category_Interactable);
         }
 
 

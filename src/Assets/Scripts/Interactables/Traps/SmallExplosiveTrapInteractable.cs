@@ -53,7 +53,7 @@ namespace Interactables.Traps
 			}
 			_activated = true;
 			damagePs.gameObject.SetActive(true);
-			if (AudioOnActive == AudioBank.AudioSample.NONE) {
+			if (AudioOnActive == AudioBank.AudioSample.None) {
 				AudioOnActive = AudioBank.AudioSample.Fire;
 			}
 

@@ -81,7 +81,7 @@ namespace Interactables.Items
             PlayStrikeAnimation(left);
 
             target.health.ReceiveNonLethalDamage(10);
-            target.animations.ShowDustStrike();
+            target.animations.ShowDustStrike(1);
             EpisodeController.instance.characters.InformWitnessesAboutSuspiciousAction(target, player);
         }
 

@@ -8,7 +8,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Interactables.Containers;
-using Interactables.Items.Interactables;
+using Interactables.Items;
 using pumpkin.events;
 
 public class CharacterInventory : CharacterBase

@@ -62,7 +62,7 @@ namespace Interactables.Items
             if (curDurability <= 0.001)
             {
                 ownerHp.onReceiveDamage -= OnReceiveDamage;
-                ownerHp.GetComponent<CharacterInventory>().DestroyItems(this);
+                ownerHp.GetComponent<CharacterInventory>().DestroyItem(this);
             }
 
         }

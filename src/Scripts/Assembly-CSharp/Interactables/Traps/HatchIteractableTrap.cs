@@ -40,7 +40,7 @@ public class HatchIteractableTrap : TrapBase, InteractionSource {
     	anim.SetBool("open",true);
         disabledSwitch.enabled = true;
     	AppController.instance.audio.Play(gameObject, AudioSample.HatchOpen);
-	    SetUsed();
+	    SetUsed(activator);
     }
 }
 }

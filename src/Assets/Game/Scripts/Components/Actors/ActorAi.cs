@@ -260,7 +260,7 @@ public class ActorAi : ActorBase
         owner.SwitchBehaviour(defaultBehavior);
     }
 
-    public void SetNewBehavior(FSM behavior, bool reset)
+    public void SetNewBehavior(FSM behavior, bool reset = true)
     {
         if (behaviorLocked) return;
 

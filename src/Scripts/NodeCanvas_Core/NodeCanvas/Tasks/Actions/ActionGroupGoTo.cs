@@ -32,7 +32,7 @@ namespace NodeCanvas.Tasks.Actions
                 group = new List<GroupCharacter>();
             }
 
-            node = Location.current.nodes.GetAllFreeNodesOfType().FirstOrDefault(n => n.gameObject.HasTag(tag.value));
+            node = Location.current.nodes.GetAllFreeNodes().FirstOrDefault(n => n.gameObject.HasTag(tag.value));
 
             if (node == null)
             {

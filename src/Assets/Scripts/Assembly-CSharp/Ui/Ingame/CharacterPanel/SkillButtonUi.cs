@@ -29,7 +29,7 @@ namespace Ui.Ingame.CharacterPanel
             }
 
             anim.SetBool("Activated",
-                skill.state == SkillBase.State.NOT_AVAILABLE ||
+                skill.state == SkillBase.State.CHARGING ||
                 skill.state == SkillBase.State.IN_PROGRESS ? false : true);
 
             fillLine2.fillAmount = skill.rechargeRate / 2f;

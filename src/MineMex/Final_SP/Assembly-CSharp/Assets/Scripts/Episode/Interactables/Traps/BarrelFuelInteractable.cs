@@ -101,7 +101,7 @@ namespace Interactables.Traps
 					new GenericInteraction(this.contextHelpDLString.Value, InteractionType.USE, this.io, new GenericInteraction.InteractionActivationCallback(this.NoFuelItem), 5)
 				};
 			}
-			if (canisterItem.liquidType != DecalFXObj.DecalE.None && canisterItem.liquidType != this.liquidType)
+			if (canisterItem.liquidType != DecalFXObj.DecalE.No && canisterItem.liquidType != this.liquidType)
 			{
 				List<Interaction> result;
 				return result = new List<Interaction>
@@ -122,7 +122,7 @@ namespace Interactables.Traps
 
 		private void FillUp(GameObject activator, Interaction interaction)
 		{
-			if (this.canisterItem.liquidType == DecalFXObj.DecalE.None && this.canisterItem.currentCapasity <= 0f)
+			if (this.canisterItem.liquidType == DecalFXObj.DecalE.No && this.canisterItem.currentCapasity <= 0f)
 			{
 				this.canisterItem = this.CreateTargetItem(this.user.inventory);
 			}
