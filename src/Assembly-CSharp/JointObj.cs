@@ -1,6 +1,7 @@
 using Interactables.Base;
 using Interactables.Items.Base;
 using Interactables.Traps;
+using Pathfinding;
 using UnityEngine;
 using System.Collections.Generic;
 

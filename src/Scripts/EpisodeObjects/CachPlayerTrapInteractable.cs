@@ -65,7 +65,7 @@ public class CachPlayerTrapInteractable : MonoBehaviour, InteractionSource {
     {
         playerCharacter = EpisodeController.instance.characters.GetPlayerCharacter(0);
 
-        if (playerCharacter.CharacterType != CharacterTags.CharacterType.Player)
+        if (playerCharacter.CharacterType != EpisodeController.CharacterTypeE.Darius)
         {
             GetPlayerOff();
             Destroy(gameObject);

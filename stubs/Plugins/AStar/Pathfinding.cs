@@ -33,6 +33,19 @@ namespace Pathfinding
 {
     public delegate void OnPathDelegate(Path p);
 
+    // An obstacle that tells the graph to update where it stood when it goes away.
+    public class DynamicGridObstacle : MonoBehaviour
+    {
+        public void OnDestroy()
+        {
+            var coll = GetComponent<Collider>();
+            if (AstarPath.active != null && coll != null)
+            {
+                AstarPath.active.UpdateGraphs(coll.bounds);
+            }
+        }
+    }
+
     public class GraphNode
     {
         public Vector3 position;

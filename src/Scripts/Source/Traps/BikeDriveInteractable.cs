@@ -367,7 +367,7 @@ namespace Interactables.Traps
         public void StartDrive(GameObject activator, Interaction interaction)
         {
             owner = activator.GetComponent<PlayerCharacter>();
-            if (isBroke || owner.CharacterType != PlayerCharacterType.MAN)
+            if (isBroke || owner.CharacterType != EpisodeController.CharacterTypeE.Darius)
             {
                 owner.hud.Say(brokeContextDLString.Value);
                 owner = null;

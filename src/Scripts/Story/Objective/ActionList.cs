@@ -16,6 +16,11 @@ public class ActionList : MonoBehaviour
 
     public void Execute(Action onFinished)
     {
+        if (actions.Count == 0)
+        {
+            if (onFinished != null) onFinished();
+            return;
+        }
         StartCoroutine(Run(onFinished));
     }
 

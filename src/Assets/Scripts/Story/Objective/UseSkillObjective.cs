@@ -23,7 +23,7 @@ public class UseSkillObjective : ObjectiveBase
         {
             playerCheked = true;
             var player = EpisodeController.instance.characters.GetPlayerCharacter(0);
-            if (player.CharacterType != ACharacterType.PLAYER)
+            if (player.CharacterType != EpisodeController.CharacterTypeE.Darius)
             {
                 isFinished = true;
             }

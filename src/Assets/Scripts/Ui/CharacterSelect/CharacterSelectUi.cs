@@ -131,7 +131,7 @@ namespace Assets.Scripts.Ui.CharacterSelect
 
             var characterType = CharDatas.Chars[CharId].CharacterType;
             if (!AppController.instance.saveGame.saveGameSlotController.IsCharacterAvailable(characterType) &&
-                characterType != EpisodeController.CharacterTypeE.BasicVideoGirl)
+                characterType != EpisodeController.CharacterTypeE.Darius)
             {
                 return;
             }
