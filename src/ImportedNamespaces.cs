@@ -1,11 +1,13 @@
-// Namespaces that the game's items, traps, AI tasks, events, objectives and subway scripts import; their types live elsewhere.
+// Namespaces that the game's scripts import while their types live elsewhere.
 namespace Achievements { }
 namespace ActorAIBehaviour { }
 namespace ActorEffects { }
 namespace Ai { }
 namespace AiAsset { }
+namespace AlsaTia.Util { }
 namespace Assets.Scripts.BaseClasses { }
 namespace Assets.Scripts.CharacterControllers { }
+namespace Assets.Scripts.CharacterSelect { }
 namespace Assets.Scripts.Characters.Actors.Modifiers { }
 namespace Assets.Scripts.Characters.CharacterActor.Ai { }
 namespace Assets.Scripts.Characters.NpcCharacter.Behavior { }
@@ -16,6 +18,8 @@ namespace Assets.Scripts.Controllers.Connotations { }
 namespace Assets.Scripts.Controllers.Game.Game.Menu { }
 namespace Assets.Scripts.Database.Entities { }
 namespace Assets.Scripts.DecorationButItNeedToResetInRuntimeSoImParanoid { }
+namespace Assets.Scripts.Engine.UnityEngineWrapper.TimeWrapper { }
+namespace Assets.Scripts.Engine.Utils { }
 namespace Assets.Scripts.Entities.Location { }
 namespace Assets.Scripts.Episode.Controllers.Characters { }
 namespace Assets.Scripts.EpisodeInteraction { }
@@ -40,8 +44,15 @@ namespace Assets.Scripts.Quests.Chapters.Mansion11 { }
 namespace Assets.Scripts.Themes { }
 namespace Assets.Scripts.TypingDictionary.TypingEvents { }
 namespace Assets.Scripts.UI.ExtraLeves { }
+namespace Assets.Scripts.Ui.AddonReboot { }
+namespace Assets.Scripts.Ui.DialoguesAndCutscenes { }
+namespace Assets.Scripts.Ui.Game { }
+namespace Assets.Scripts.Ui.Ingame { }
+namespace Assets.Scripts.Ui.Progressbars { }
+namespace Assets.Scripts.Ui.Progressbars.Logic { }
 namespace Assets.Scripts.Ui.R2C { }
 namespace Assets.Scripts.Utils.Attributes { }
+namespace Assets.Scripts.UtilsAndExtensions { }
 namespace Audio.Clearers { }
 namespace Character.Abilites.Drawer { }
 namespace Characters.Actors.Animals.Cat { }
@@ -56,8 +67,8 @@ namespace Interactables.Base.Traps { }
 namespace Interactables.Battlefield { }
 namespace Interactables.Cameras { }
 namespace Interactables.ColliderFragmenters { }
-namespace Interactables.Items.Base.utils { }
 namespace Interactables.Items.Base.VolumeBuilders { }
+namespace Interactables.Items.Base.utils { }
 namespace Locations.Nodes { }
 namespace Messages { }
 namespace Subway.RTS { }
