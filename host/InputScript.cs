@@ -1,16 +1,24 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using Rewired;
+using Ui.Base;
 using UnityEngine;
 
 namespace Host
 {
-    /// <summary>
-    /// A plain input script, one command a line ('#' starts a comment):
-    ///   wait SECONDS                  run frames
-    ///   key KEYCODE                   a keyboard key pressed for one frame
-    ///   quit                          stop here
-    /// </summary>
+    // A plain input script, one command a line ('#' starts a comment); player 0 unless said otherwise:
+    //   wait SECONDS                  run frames
+    //   press ACTION                  a Rewired button down for one frame, then up
+    //   hold ACTION SECONDS           a Rewired button held down
+    //   axis ACTION VALUE SECONDS     a Rewired axis held at a value, then back to 0
+    //   key KEYCODE                   a keyboard key (legacy Input) down for one frame
+    //   click PATH                    a mouse click on the object found by GameObject.Find(PATH)
+    //   submit                        the UI module's submit on the selected object (UISubmit)
+    //   move left|right|up|down       the UI module's move from the selected object (UIHorizontal / UIVertical)
+    //   expect-screen NAME            fail the run (exit code 1) unless that screen is shown within 5 seconds
+    //   quit                          stop here
     public class InputScript
     {
         private readonly List<string[]> commands = new List<string[]>();
@@ -25,16 +33,30 @@ namespace Host
             }
         }
 
-        public void Run()
+        // Runs the commands; 0 when all went through, 1 when an expectation failed.
+        public int Run()
         {
             foreach (var c in commands)
             {
                 if (EngineLoop.QuitRequested)
-                    return;
+                    return 0;
+                Console.WriteLine("[script] " + string.Join(" ", c));
                 switch (c[0])
                 {
                     case "wait":
                         EngineLoop.RunSeconds(Number(c[1]));
+                        break;
+                    case "press":
+                        Hold(c[1], 0f);
+                        break;
+                    case "hold":
+                        Hold(c[1], Number(c[2]));
+                        break;
+                    case "axis":
+                        ReInput.Feed.SetAxis(0, c[1], Number(c[2]));
+                        EngineLoop.RunSeconds(Number(c[3]));
+                        ReInput.Feed.SetAxis(0, c[1], 0f);
+                        EngineLoop.Step();
                         break;
                     case "key":
                         var key = (KeyCode)Enum.Parse(typeof(KeyCode), c[1]);
@@ -43,12 +65,52 @@ namespace Host
                         Input.SetKey(key, false);
                         EngineLoop.Step();
                         break;
+                    case "click":
+                        var target = GameObject.Find(c[1]);
+                        if (target == null || !UiInputModule.Click(target))
+                            Console.WriteLine("[script] nothing to click at " + c[1]);
+                        EngineLoop.Step();
+                        break;
+                    case "submit":
+                        Hold("UISubmit", 0f);
+                        break;
+                    case "move":
+                        bool horizontal = c[1] == "left" || c[1] == "right";
+                        float value = c[1] == "left" || c[1] == "down" ? -1f : 1f;
+                        ReInput.Feed.SetAxis(0, horizontal ? "UIHorizontal" : "UIVertical", value);
+                        EngineLoop.Step();
+                        ReInput.Feed.SetAxis(0, horizontal ? "UIHorizontal" : "UIVertical", 0f);
+                        EngineLoop.Step();
+                        break;
+                    case "expect-screen":
+                        if (!EngineLoop.RunUntil(() => Shown(c[1]), Mathf.CeilToInt(5f / EngineLoop.FrameTime)))
+                        {
+                            Console.WriteLine("[script] FAILED: screen " + c[1] + " is not shown");
+                            return 1;
+                        }
+                        break;
                     case "quit":
-                        return;
+                        return 0;
                     default:
                         throw new FormatException("unknown input script command: " + string.Join(" ", c));
                 }
             }
+            return 0;
+        }
+
+        // A screen is shown when the game's screen object of that name is not hidden.
+        public static bool Shown(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<BaseUi>().Any(s => s.identifier == name && !s.hidden);
+        }
+
+        private static void Hold(string action, float seconds)
+        {
+            ReInput.Feed.SetButton(0, action, true);
+            EngineLoop.Step();
+            EngineLoop.RunSeconds(seconds);
+            ReInput.Feed.SetButton(0, action, false);
+            EngineLoop.Step();
         }
 
         private static float Number(string s)

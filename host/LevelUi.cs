@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using Interactables.Base.Interactions;
+using Ui.Shared;
+using System.Reflection;
+using Ui;
+using Ui.Base;
+using Ui.Ingame;
+using Ui.Ingame.Hud;
+using Ui.Ingame.Interactions;
+using Ui.Ingame.Objectives;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.LevelScene;
+
+namespace Host
+{
+    // The in-level screen (IngameUi) as the designer filled it: a ui element for every part its fields hold (two per player for the
+    // per-player arrays), and the prefabs it instantiates (character huds, interaction huds, objective rows, pointers, directions).
+    public static class LevelUi
+    {
+        const int Players = 2;
+
+        public static void Build(IngameUi ui)
+        {
+            ui.characterHudPrefab = Prefab<CharacterHudUi>("pref_CharacterHudUi");
+            ui.interactableHudPrefab = Prefab<InteractableHudUi>("pref_InteractableHudUi");
+            ui.timerUiPrefab = Prefab<TimerItemUi>("pref_TimerItemUi");
+            ui.pointerUiPrefab = Prefab<PointerUi>("pref_PointerUi");
+            ui.objectiveUiPrefab = Prefab<ObjectiveUi>("pref_ObjectiveUi");
+            ui.objectiveUiOptionalPrefab = Prefab<ObjectiveUi>("pref_ObjectiveUiOptional");
+            ui.objectiveDirectionPrefab = Prefab<ObjectiveDirection>("pref_ObjectiveDirection");
+            // The prompts over the players' heads live on a canvas of their own, beside the screen (they show while it hides).
+            var overPlayers = Element(ui.transform.parent.gameObject, "InteractionPlayerUi");
+            overPlayers.AddComponent<Canvas>();
+            ui.interactionPlayerUi = new InteractionUi[Players];
+            for (int i = 0; i < Players; i++)
+            {
+                ui.interactionPlayerUi[i] = Element(overPlayers, "interactionPlayerUi" + i).AddComponent<InteractionUi>();
+            }
+            Fill(ui, 3);
+            Prompts(ui.interactionUiSinglePlayer);
+            foreach (InteractionUi i in ui.interactionUi)
+            {
+                Prompts(i);
+            }
+            foreach (InteractionUi i in ui.interactionPlayerUi)
+            {
+                i.isOverPlayerUI = true;
+                Prompts(i);
+                var follow = Element(i.gameObject, "FollowPlayer");
+                follow.AddComponent<SetupInteractionPromptToFolowPlayer>();
+                Element(follow, "Prompts").AddComponent<UiFollowWorldTransform>();
+            }
+        }
+
+        // A key prompt per interaction type (use, pick up, use item, ...), with its icon and label.
+        static void Prompts(InteractionUi ui)
+        {
+            ui.promptsConfig = new List<InteractionUi.InteractionKeyPromptConfig>();
+            foreach (InteractionType type in Enum.GetValues(typeof(InteractionType)))
+            {
+                var prompt = Element(ui.gameObject, "Prompt_" + type).AddComponent<KeyPrompt>();
+                Fill(prompt, 0);
+                ui.promptsConfig.Add(new InteractionUi.InteractionKeyPromptConfig { interactionType = type, prompt = prompt });
+            }
+        }
+
+        // A ui prefab: the element with its component and the parts its fields hold; it follows a world object where it can.
+        static GameObject Prefab<T>(string name) where T : Component
+        {
+            var go = Element(null, name);
+            go.AddComponent<UiFollowWorldTransform>();
+            Fill(go.AddComponent<T>(), 2);
+            return go;
+        }
+
+        // A plain ui element: a rect with a canvas group, an image, a text and an animator, and a "Fill" image child.
+        static GameObject Element(GameObject parent, string name)
+        {
+            var go = parent != null ? Child(parent, name) : new GameObject(name);
+            Complete(go);
+            return go;
+        }
+
+        static void Complete(GameObject go)
+        {
+            foreach (Type t in new[] { typeof(RectTransform), typeof(CanvasGroup), typeof(Image), typeof(Text), typeof(Animator) })
+            {
+                if (go.GetComponent(t) == null)
+                {
+                    go.AddComponent(t);
+                }
+            }
+            if (go.transform.Find("Fill") == null)
+            {
+                Child(go, "Fill").AddComponent<Image>();
+            }
+        }
+
+        // Each empty public or [SerializeField] field holding a part gets an element of its own, named after the field.
+        static void Fill(Component c, int depth)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            Assembly game = typeof(AppController).Assembly;
+            for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(all))
+                {
+                    Type ft = f.FieldType;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector)) || f.IsDefined(typeof(NonSerializedAttribute)))
+                    {
+                        continue;
+                    }
+                    object value = f.GetValue(c);
+                    if (ft.IsArray && value == null || value is Array a && a.Length == 0)
+                    {
+                        Type et = ft.GetElementType();
+                        if (!Part(et))
+                        {
+                            continue;
+                        }
+                        var array = Array.CreateInstance(et, Players);
+                        for (int i = 0; i < Players; i++)
+                        {
+                            array.SetValue(Make(c, f.Name + i, et, depth), i);
+                        }
+                        f.SetValue(c, array);
+                    }
+                    else if (value as UnityEngine.Object == null && Part(ft))
+                    {
+                        f.SetValue(c, Make(c, f.Name, ft, depth));
+                    }
+                    else if (value is Component part && Part(ft))
+                    {
+                        Complete(part.gameObject); // a part the screen's builder made bare
+                        if (depth > 0 && ft.Assembly == game)
+                        {
+                            Fill(part, depth - 1);
+                        }
+                    }
+                }
+            }
+        }
+
+        static bool Part(Type t)
+        {
+            return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !typeof(BaseUi).IsAssignableFrom(t);
+        }
+
+        static object Make(Component owner, string name, Type t, int depth)
+        {
+            var go = Element(owner.gameObject, name);
+            if (t == typeof(GameObject))
+            {
+                return go;
+            }
+            Component part = go.GetComponent(t) ?? go.AddComponent(t);
+            if (depth > 0 && t.Assembly == typeof(AppController).Assembly)
+            {
+                Fill(part, depth - 1);
+            }
+            return part;
+        }
+    }
+}

@@ -1,0 +1,384 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Assets.Scripts.Ui.CharacterSelect;
+using Assets.Scripts.Ui.Combo;
+using Assets.Scripts.Ui.GameResult;
+using Assets.Scripts.Ui.LevelSelect;
+using Assets.Scripts.Ui.TwitchScreen;
+using Kino;
+using Rewired;
+using Ui.Base;
+using Ui.Credits;
+using Ui.GameLoader;
+using Ui.GameResult;
+using Ui.HowToPlay;
+using Ui.InGamePause;
+using Ui.Ingame;
+using Ui;
+using Ui.Intro;
+using Ui.LevelSelect;
+using Ui.MainMenu;
+using Ui.Options;
+using Ui.SplashScreen;
+using Ui.Technical;
+using Ui.Titles;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static Host.StreetMenu;
+
+namespace Host
+{
+    // The "UiController" prefab: the ui root with its event system, prompt cache and camera, and every screen as the code finds it.
+    public static class UiPrefab
+    {
+        public static GameObject Build()
+        {
+            var root = new GameObject("UiController");
+            root.AddComponent<Ui.UiController.UiController>();
+            var bank = ScriptableObject.CreateInstance<LevelObjectiveBank>();
+            bank.LevelObjectives = new List<LevelObjectives>();
+            root.AddComponent<LevelObjectivesController>().Bank = bank;
+            var events = Child(root, "EventSystem");
+            events.AddComponent<EventSystem>();
+            events.AddComponent<UiInputModule>();
+            Child(root, "PromptCache").AddComponent<DynamicPropmtImageCache>();
+            Child(root, "UiCamera").AddComponent<Camera>();
+
+            // The result screen first: other screens' objective panels take its statistics panel in their Awake.
+            var result = Screen<GameResultUi>(root, "GameResultUi", g => g.statisitcsPanel = StatisticsPanel(g.gameObject));
+            Buttons(result, "Restart", "ContinueToNextLevel", "ClickCommentButton");
+
+            var main = Screen<MainMenuUi>(root, "MainMenuUi", m => m.savegameSlotInfo = SlotInfo(m.gameObject));
+            On(main.continueButton, main, "ContinueStartButtonPress");
+            On(main.startButton, main, "ShowPlayMenu");
+            On(main.localcoopbutton, main, "SelectLocalCoop");
+            Buttons(main, "ShowOptions", "ShowHowToPlay", "ShowCredits", "ShowTwitchMenu", "ExitApplication");
+            main.defaultSelectedButton = main.continueButton;
+
+            var profiles = Screen<ProfilesMenuUi>(root, "ProfilesMenuUi", p => p.savegameSlotInfo = SlotInfo(p.gameObject));
+            for (int i = 1; i <= 3; i++)
+            {
+                var slot = Button(profiles.gameObject, "Slot" + i);
+                On(slot, profiles, "PressSlotButton");
+                profiles.defaultSelectedButton = profiles.defaultSelectedButton ?? slot;
+            }
+            Buttons(profiles, "PressBackButton");
+
+            var manage = Screen<ManageProfileMenuUi>(root, "ManageProfileMenuUi");
+            manage.defaultSelectedButton = Buttons(manage, "PressContinueButton", "PressDeleteButton", "PressBackButton");
+
+            var characters = Screen<CharacterSelectUi>(root, "CharacterSelectUi", c =>
+            {
+                ObjectivesPanel(c.gameObject, "ObjectivesPanel");
+                c.CharDatas = Child(c.gameObject, "CharDatas").AddComponent<CharacterDataController>();
+                foreach (EpisodeController.CharacterTypeE type in new[] { EpisodeController.CharacterTypeE.Darius, EpisodeController.CharacterTypeE.Predator,
+                    EpisodeController.CharacterTypeE.PandaMen, EpisodeController.CharacterTypeE.PackMen })
+                {
+                    c.CharDatas.Chars.Add(new CharacterData { Name = type.ToString(), CharacterType = type, Description = type + "_description", Features = type + "_features" });
+                }
+                var difficulty = Fill(Child(c.gameObject, "Difficulty").AddComponent<DifficultyModeSelectWrapper>());
+                difficulty.difficultyImages = new Sprite[] { new Sprite(), new Sprite(), new Sprite() };
+                On(Button(difficulty.gameObject, "DifficultyButton"), difficulty, "UpdateCurrentDifficulty");
+            });
+            characters.defaultSelectedButton = characters.CharacterSelectControl;
+            Buttons(characters, "SlideLeft", "SlideRight", "OnStartPressed", "OnBackPressed");
+
+            var levels = Screen<LevelSelectUi>(root, "LevelSelectUi", l =>
+            {
+                ObjectivesPanel(l.gameObject, "ObjectivesPanel");
+                Fill(Child(l.gameObject, "CurrentCharacter").AddComponent<CurrentSelectCharacterInfo>());
+            });
+            Buttons(levels.LevelSelectControl, "DecreaseValue", "IncreaseValue");
+            levels.defaultSelectedButton = Buttons(levels, "StartSingle", "OnChangeCharacterBtn", "GoBack");
+
+            Screen<OptionsNewUi>(root, "MenuSettings");
+            Screen<HowToPlayUi>(root, "HowToPlayUi");
+            Screen<CreditsUi>(root, "CreditsUi");
+            Screen<TwitchMenuUi>(root, "TwitchMenuUi", t =>
+            {
+                Part<InputField>(t.gameObject, "Bg/NameInput");
+                Part<InputField>(t.gameObject, "Bg/OauthInput");
+                Part<Text>(t.gameObject, "Bg/StatusLabelShadow");
+                Part<Text>(t.gameObject, "Bg/StatusLabelShadow/StatusLabel");
+            });
+            Buttons(Screen<WarningScreenUi>(root, "WarningScreenUi"), "OnYesPressed", "OnNoPressed");
+            Screen<GameLoaderUi>(root, "GameLoaderUi", g => Child(g.gameObject, "Progress").AddComponent<Slider>());
+            Screen<TechnicalUi>(root, "TechnicalUi");
+            Screen<TitlesUi>(root, "TitlesUi");
+            Screen<SplashScreenUi>(root, "SplashScreenUi");
+            Screen<IntroUi>(root, "IntroUi");
+            Screen<IngameUi>(root, "InGameUi");
+            Buttons(Screen<InGamePauseUi>(root, "InGamePauseUi"), "ContinueGame", "RestartFromCheckpoint", "RestartFromBeginning", "ShowOptions", "Exit");
+            Screen<CommentScreenUi>(root, "CommentScreenUi", c =>
+            {
+                Part<InputField>(c.gameObject, "Bg/EmailInput");
+                Part<InputField>(c.gameObject, "Bg/CommentInput");
+                Part<Text>(c.gameObject, "Bg/SendButton/Text");
+            });
+            Screen<ComboUi>(root, "ComboUi", c =>
+            {
+                var effects = c.gameObject.AddComponent<ComboTitleEffects>();
+                foreach (int points in new[] { 1, 5, 10, 15 })
+                {
+                    effects.ComboEffects.Add(new ComboTitleEffects.ComboTitleEffect(points, "COMBO X" + points));
+                }
+                effects.StealthEffects.Add(new ComboTitleEffects.ComboTitleEffect(1, "STEALTH"));
+                foreach (string group in new[] { "StaticCombo", "Message" })
+                {
+                    Part<RectTransform>(c.gameObject, group);
+                    foreach (string suffix in new[] { "", "_B", "_R" })
+                    {
+                        Part<Text>(c.gameObject, group + "/" + group + suffix);
+                    }
+                }
+            });
+            Screen<TwitchScreenUi>(root, "TwitchScreenUi");
+            return root;
+        }
+
+        // A screen: its component, the animator its Show/Hide drive, the parts built by `extra` and the parts its fields hold.
+        static T Screen<T>(GameObject root, string name, Action<T> extra = null) where T : BaseUi
+        {
+            var go = Child(root, name);
+            go.AddComponent<Canvas>();
+            var anim = go.AddComponent<Animator>();
+            anim.AddTransition("Hidden", "Hidden");
+            anim.AddTransition("!Hidden", "Shown", "Hidden");
+            anim.AddBehaviour("Hidden", ScriptableObject.CreateInstance<ScreenStates>());
+            anim.AddBehaviour("Shown", ScriptableObject.CreateInstance<ScreenStates>());
+            go.AddComponent<HiddenAtStart>();
+            var screen = go.AddComponent<T>();
+            extra?.Invoke(screen);
+            return Fill(screen);
+        }
+
+        // What the designer set in the inspector: each empty public or [SerializeField] field holding a part of the ui gets a child
+        // object of its own, named after the field (game parts get their own parts too, two levels deep).
+        static T Fill<T>(T c, int depth = 2) where T : Component
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            Assembly game = typeof(AppController).Assembly;
+            for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(all))
+                {
+                    Type ft = f.FieldType;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) as UnityEngine.Object != null
+                        || typeof(BaseUi).IsAssignableFrom(ft))
+                    {
+                        continue;
+                    }
+                    if (ft == typeof(GameObject))
+                    {
+                        f.SetValue(c, Child(c.gameObject, f.Name));
+                    }
+                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+                    {
+                        f.SetValue(c, NewPart(c.gameObject, f.Name, ft, depth));
+                    }
+                    else if (ft.IsArray && typeof(Component).IsAssignableFrom(ft.GetElementType()) && !ft.GetElementType().IsAbstract && f.GetValue(c) is Array parts)
+                    {
+                        for (int i = 0; i < parts.Length; i++)
+                        {
+                            parts.SetValue(parts.GetValue(i) as UnityEngine.Object ?? NewPart(c.gameObject, f.Name + i, ft.GetElementType(), depth), i);
+                        }
+                    }
+                    else if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null)
+                    {
+                        f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); // serialized collections are never null
+                    }
+                }
+            }
+            return c;
+        }
+
+        // A part of the ui: game parts are panels with a canvas group (and their own parts); some need named children the code finds.
+        static Component NewPart(GameObject parent, string name, Type type, int depth)
+        {
+            if (type == typeof(Button))
+            {
+                return Button(parent, name);
+            }
+            var go = Child(parent, name);
+            if (type.Assembly != typeof(AppController).Assembly)
+            {
+                return go.AddComponent(type);
+            }
+            go.AddComponent<CanvasGroup>();
+            if (type == typeof(ProgressBarController))
+            {
+                Part<RectTransform>(go, "Outline/FillBase");
+                Part<RectTransform>(go, "Outline/FillColor");
+                Part<RectTransform>(go, "CharMarker");
+                for (int i = 1; i <= 4; i++)
+                {
+                    Part<RectTransform>(go, "Marker_" + i);
+                }
+            }
+            if (type == typeof(PlayerReceiveDamageUi))
+            {
+                go.AddComponent<Animator>();
+            }
+            if (type == typeof(ArrestRampMover))
+            {
+                go.AddComponent<Ramp>();
+            }
+            Component part = go.AddComponent(type);
+            if (depth > 0)
+            {
+                Fill(part, depth - 1);
+            }
+            if (part is OptionsCategorySelectionUi o)
+            {
+                foreach (GameObject b in new[] { o.videoCategoryBtn, o.audioCategoryBtn, o.inputCategoryBtn, o.gameplayCategoryBtn })
+                {
+                    b.AddComponent<Image>();
+                    b.AddComponent<Button>();
+                    Part<Image>(b, "Active");
+                    Part<Image>(b, "LineImage");
+                }
+            }
+            return part;
+        }
+
+        // A button with its label.
+        static Button Button(GameObject parent, string name)
+        {
+            var b = Child(parent, name).AddComponent<Button>();
+            Child(b.gameObject, "Text").AddComponent<Text>();
+            return b;
+        }
+
+        // A button per handler, named after it, wired as in the inspector; returns the first.
+        static Button Buttons(Component screen, params string[] handlers)
+        {
+            Button first = null;
+            foreach (string h in handlers)
+            {
+                var b = Button(screen.gameObject, h + "Button");
+                On(b, screen, h);
+                first = first ?? b;
+            }
+            return first;
+        }
+
+        static void On(Button b, Component target, string method)
+        {
+            var call = b.gameObject.AddComponent<PersistentCall>();
+            call.target = target;
+            call.method = method;
+        }
+
+        // An object at a path under the parent ("Bg/Name"), made where missing, holding a T.
+        static T Part<T>(GameObject parent, string path) where T : Component
+        {
+            Transform t = parent.transform;
+            foreach (string name in path.Split('/'))
+            {
+                t = t.Find(name) ?? Child(t.gameObject, name).transform;
+            }
+            return t.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
+        }
+
+        static MainMenuSaveGameSlotInfo SlotInfo(GameObject screen)
+        {
+            var go = Child(screen, "SaveInfo");
+            go.AddComponent<CanvasGroup>();
+            return Fill(go.AddComponent<MainMenuSaveGameSlotInfo>());
+        }
+
+        // An objectives panel with its 15 rows ("pref_levelObjective (i)").
+        static ObjectivesPanel ObjectivesPanel(GameObject parent, string name)
+        {
+            var panel = Fill(Child(parent, name).AddComponent<ObjectivesPanel>());
+            for (int i = 1; i <= 15; i++)
+            {
+                Fill(Child(panel.ObjRoot, "pref_levelObjective (" + i + ")").AddComponent<CheckBoxExtendController>(), 0);
+            }
+            return panel;
+        }
+
+        static StatisticsPanelUi StatisticsPanel(GameObject screen)
+        {
+            var go = Child(screen, "StatisticsPanel");
+            ObjectivesPanel(go, "ObjectivesPanel");
+            ObjectivesPanel(go, "ChallengesPanel");
+            Part<Image>(go, "Bottom/Bg");
+            Part<CanvasGroup>(go, "Bottom/Stats");
+            Part<CanvasGroup>(go, "Bottom/Items");
+            return Fill(go.AddComponent<StatisticsPanelUi>());
+        }
+    }
+
+    // The screens' animator controller sets "Hidden" true by default: screens start hidden.
+    public class HiddenAtStart : MonoBehaviour
+    {
+        void Awake()
+        {
+            GetComponent<Animator>().SetBool("Hidden", true);
+        }
+    }
+
+    // The screens' show and hide animations end with the animation events OnShown / OnHidden.
+    public class ScreenStates : StateMachineBehaviour
+    {
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            BaseUi screen = animator.GetComponent<BaseUi>();
+            if (stateInfo.IsName("Shown"))
+            {
+                screen.OnShown();
+            }
+            else
+            {
+                screen.OnHidden();
+            }
+        }
+    }
+
+    // A persistent onClick listener set in the inspector: the target's method by name.
+    public class PersistentCall : MonoBehaviour
+    {
+        public Component target;
+        public string method;
+
+        void Awake()
+        {
+            MethodInfo m = target.GetType().GetMethod(method, Type.EmptyTypes);
+            GetComponent<Button>().onClick.AddListener(() => m.Invoke(target, null));
+        }
+    }
+
+    // The (Rewired) standalone input module: UISubmit and the UIHorizontal/UIVertical axes become submit and move events on the selected object.
+    public class UiInputModule : MonoBehaviour
+    {
+        MoveDirection last = MoveDirection.None;
+
+        void Update()
+        {
+            EventSystem es = EventSystem.current;
+            GameObject selected = es != null ? es.currentSelectedGameObject : null;
+            Player p = ReInput.players.GetPlayer(0);
+            if (p.GetButtonDown("UISubmit"))
+            {
+                ExecuteEvents.Execute(selected, new BaseEventData(es), ExecuteEvents.submitHandler);
+            }
+            float h = p.GetAxisRaw("UIHorizontal"), v = p.GetAxisRaw("UIVertical");
+            MoveDirection dir = h < -0.5f ? MoveDirection.Left : h > 0.5f ? MoveDirection.Right : v > 0.5f ? MoveDirection.Up : v < -0.5f ? MoveDirection.Down : MoveDirection.None;
+            if (dir != last && dir != MoveDirection.None)
+            {
+                ExecuteEvents.Execute(selected, new AxisEventData(es) { moveDir = dir }, ExecuteEvents.moveHandler);
+            }
+            last = dir;
+        }
+
+        // A mouse click on an object: a pointer click event.
+        public static bool Click(GameObject target)
+        {
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+            return ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
+        }
+    }
+}
