@@ -12,7 +12,7 @@ namespace Host
     //   wait SECONDS                  run frames
     //   press ACTION                  a Rewired button down for one frame, then up
     //   hold ACTION SECONDS           a Rewired button held down
-    //   axis ACTION VALUE SECONDS     a Rewired axis held at a value, then back to 0
+    //   axis ACTION VALUE SECONDS     a Rewired axis held at a value, then back to 0 ("_" for a space: Move_Horizontal)
     //   key KEYCODE                   a keyboard key (legacy Input) down for one frame
     //   click PATH                    a mouse click on the object found by GameObject.Find(PATH)
     //   submit                        the UI module's submit on the selected object (UISubmit)
@@ -53,9 +53,9 @@ namespace Host
                         Hold(c[1], Number(c[2]));
                         break;
                     case "axis":
-                        ReInput.Feed.SetAxis(0, c[1], Number(c[2]));
+                        ReInput.Feed.SetAxis(0, c[1].Replace('_', ' '), Number(c[2]));
                         EngineLoop.RunSeconds(Number(c[3]));
-                        ReInput.Feed.SetAxis(0, c[1], 0f);
+                        ReInput.Feed.SetAxis(0, c[1].Replace('_', ' '), 0f);
                         EngineLoop.Step();
                         break;
                     case "key":

@@ -14,13 +14,14 @@ namespace Host
 
         public static void Register()
         {
-            // The project's layer table (the game's hard-coded character mask 2560 is layers 9 and 11).
-            foreach (string layer in new[] { "Environment", "Actor", "Ground", "PlayerCharacter", "StaticObjects" })
+            // The project's layer table: the game's hard-coded masks put characters on 9 and 11 and interactables (actors too) on 11.
+            foreach (string layer in new[] { "Environment", "PlayerCharacter", "Ground", "Actor", "StaticObjects" })
             {
                 LayerMask.NameToLayer(layer);
             }
             SceneManager.RegisterScene(Name, Build);
             LevelPrefabs.Register();
+            LevelAi.Register();
         }
 
         // Every root is built inactive and activated at the end, so that all objects exist before the first Awake, as in a loaded scene.
@@ -39,6 +40,8 @@ namespace Host
             episode.AddComponent<EpisodeControllerDecals>();
             episode.AddComponent<EpisodeControllerMessenger>();
             var events = episode.GetComponent<EpisodeControllerEvents>();
+            events.disablePoliceEvent = true; // this level has no police raid nor ambulance: a report only marks the police as called
+            events.disableAmbulanceEvent = true;
             events.transportQueue = Child(episode, "TransportQueue").AddComponent<TransportQueue>();
             events.policeEventPrefabs = new List<GameObject>();
             events.ambulanceEventPrefabs = new List<GameObject>();
@@ -59,6 +62,8 @@ namespace Host
             cam.AddComponent<Kino.Bokeh>();
             cam.AddComponent<PostProcessingBehaviour>();
             cam.AddComponent<XrayScreenController>();
+            cam.AddComponent<cakeslice.OutlineEffect>();
+            cam.AddComponent<ShadowDanceCameraEffect>();
             Xray(cam, "XrayMaskCamera").AddComponent<XrayMaskCamera>();
             Xray(cam, "XrayReplacementCamera").AddComponent<XrayReplacementCamera>();
             Xray(cam, "XrayGrayscaleCamera").AddComponent<XrayGrayscaleCamera>();
@@ -67,16 +72,40 @@ namespace Host
             camRig.AddComponent<PolicePresenseCameraEffect>();
             location.locationCamera = camRig.AddComponent<GameCamera>();
             var handler = Child(locationGo, Location.CAMERA_HANDLERS_ROOT);
-            cameras.defaultHandler = Child(handler, "DefaultCameraHandler").AddComponent<CameraHandler>();
+            var chase = Child(handler, "DefaultCameraHandler");
+            chase.transform.rotation = Quaternion.Euler(35f, 0f, 0f);
+            chase.AddComponent<PlayerChaseCameraMotor>().shift = new Vector3(0f, 12f, -16f);
+            cameras.defaultHandler = chase.AddComponent<CameraHandler>();
+            var borders = Child(locationGo, "LocationBorders");
+            borders.transform.localScale = new Vector3(40f, 1f, 20f);
+            location.locationBorders = borders.AddComponent<LocationBorders>();
+            location.locationBorders.sideExtents = 20f;
+            location.locationBorders.topExtents = 10f;
+            location.locationBorders.bottomExtents = 20f;
 
             var entrances = Child(locationGo, Location.ENTRANCES_ROOT);
             var entrance = Child(entrances, "LocationEntrance_None").AddComponent<LocationEntrance>();
             entrance.transform.position = new Vector3(-8f, 0f, 0f);
 
             var nodes = Child(locationGo, Location.NODES_ROOT);
+            for (int i = 0; i < 6; i++)
+            {
+                Child(nodes, "LocationNode" + i).AddComponent<LocationNode>().transform.position = new Vector3(-4f + 4f * (i % 3), 0f, i < 3 ? 3f : -3f);
+            }
             Child(locationGo, Location.ACTIVE_ZONES_ROOT);
-            Child(locationGo, Location.ACTORS_ROOT);
-            Child(locationGo, Location.INTERACTABLE_OBJECTS_ROOT);
+
+            // The party guests: one dancing by the door, two wandering between the nodes and dancing.
+            var actors = Child(locationGo, Location.ACTORS_ROOT);
+            LevelPrefabs.Guest(actors, "Guest_Dancer", new Vector3(-5f, 0f, 0f), LevelAi.Dancer());
+            LevelPrefabs.Guest(actors, "Guest_1", new Vector3(4f, 0f, 3f), LevelAi.PartyGuest());
+            LevelPrefabs.Guest(actors, "Guest_2", new Vector3(6f, 0f, -3f), LevelAi.PartyGuest());
+
+            // An item of a few kinds, a trap and a body container.
+            var objects = Child(locationGo, Location.INTERACTABLE_OBJECTS_ROOT);
+            LevelPrefabs.Knife(objects, new Vector3(-7f, 0f, 0f));
+            LevelPrefabs.Booze(objects, new Vector3(-2f, 0f, 2f));
+            LevelPrefabs.StreetLamp(objects, new Vector3(2f, 0f, -2f));
+            LevelPrefabs.BodyContainer(objects, new Vector3(-6f, 0f, -1.5f));
 
             foreach (GameObject go in roots)
             {

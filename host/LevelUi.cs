@@ -6,6 +6,7 @@ using System.Reflection;
 using Ui;
 using Ui.Base;
 using Ui.Ingame;
+using Ui.Ingame.CharacterPanel;
 using Ui.Ingame.Hud;
 using Ui.Ingame.Interactions;
 using Ui.Ingame.Objectives;
@@ -20,10 +21,18 @@ namespace Host
     public static class LevelUi
     {
         const int Players = 2;
+        const int Slots = 4; // the lists of parts are the inventory's slots
 
         public static void Build(IngameUi ui)
         {
             ui.characterHudPrefab = Prefab<CharacterHudUi>("pref_CharacterHudUi");
+            var hud = ui.characterHudPrefab.GetComponent<CharacterHudUi>();
+            hud.alertsConfig = new List<CharacterHudUi.AlertIconConfig>();
+            foreach (CharacterHud.AlertEmotionId id in Enum.GetValues(typeof(CharacterHud.AlertEmotionId)))
+            {
+                var icon = Element(hud.alertsRoot.gameObject, "Alert_" + id).GetComponent<CanvasGroup>();
+                hud.alertsConfig.Add(new CharacterHudUi.AlertIconConfig { emotionId = id, canvasGroup = icon });
+            }
             ui.interactableHudPrefab = Prefab<InteractableHudUi>("pref_InteractableHudUi");
             ui.timerUiPrefab = Prefab<TimerItemUi>("pref_TimerItemUi");
             ui.pointerUiPrefab = Prefab<PointerUi>("pref_PointerUi");
@@ -39,6 +48,18 @@ namespace Host
                 ui.interactionPlayerUi[i] = Element(overPlayers, "interactionPlayerUi" + i).AddComponent<InteractionUi>();
             }
             Fill(ui, 3);
+            // The skill buttons' character portraits (missing art: blank sprites) and the portrait material.
+            foreach (SkillButtonUi skill in ui.skillButton)
+            {
+                skill.PortraitActive = new Material((Shader)null);
+                for (int i = 0; i < skill.PortraitDatas.Length; i++)
+                {
+                    skill.PortraitDatas[i] = new PlayerPortraitData
+                    {
+                        Type = (EpisodeController.CharacterTypeE)i, Portrait = Blank(), Active = Blank(), BackMask = Blank(), FrontMask = Blank()
+                    };
+                }
+            }
             Prompts(ui.interactionUiSinglePlayer);
             foreach (InteractionUi i in ui.interactionUi)
             {
@@ -54,12 +75,21 @@ namespace Host
             }
         }
 
-        // A key prompt per interaction type (use, pick up, use item, ...), with its icon and label.
+        static Sprite Blank()
+        {
+            return Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+        }
+
+        // A key prompt per interaction type the player's sensor reports (use, pick up, use item, aim, skill, accelerate, brake).
         static void Prompts(InteractionUi ui)
         {
             ui.promptsConfig = new List<InteractionUi.InteractionKeyPromptConfig>();
             foreach (InteractionType type in Enum.GetValues(typeof(InteractionType)))
             {
+                if (type == InteractionType.ACTIVATE)
+                {
+                    continue;
+                }
                 var prompt = Element(ui.gameObject, "Prompt_" + type).AddComponent<KeyPrompt>();
                 Fill(prompt, 0);
                 ui.promptsConfig.Add(new InteractionUi.InteractionKeyPromptConfig { interactionType = type, prompt = prompt });
@@ -98,7 +128,8 @@ namespace Host
             }
         }
 
-        // Each empty public or [SerializeField] field holding a part gets an element of its own, named after the field.
+        // Each empty public or [SerializeField] field holding a part gets an element of its own, named after the field
+        // (arrays: one per player; lists: one per inventory slot).
         static void Fill(Component c, int depth)
         {
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -126,6 +157,20 @@ namespace Host
                             array.SetValue(Make(c, f.Name + i, et, depth), i);
                         }
                         f.SetValue(c, array);
+                    }
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && (value == null || ((System.Collections.IList)value).Count == 0))
+                    {
+                        Type et = ft.GetGenericArguments()[0];
+                        if (!Part(et))
+                        {
+                            continue;
+                        }
+                        var list = (System.Collections.IList)Activator.CreateInstance(ft);
+                        for (int i = 0; i < Slots; i++)
+                        {
+                            list.Add(Make(c, f.Name + i, et, depth));
+                        }
+                        f.SetValue(c, list);
                     }
                     else if (value as UnityEngine.Object == null && Part(ft))
                     {

@@ -45,6 +45,7 @@ namespace Host
             DefineActions();
             LevelScene.Register();
             SceneManager.RegisterScene(StartupScene, StreetMenu.Build);
+            SceneManager.RegisterScene(StreetMenu.CutscenesScene, StreetMenu.BuildCutscenes);
             Resources.RegisterPrefab("InputController", StreetMenu.BuildInputController);
             Resources.RegisterPrefab(StreetMenu.SceneryPrefab, StreetMenu.BuildScenery);
             Resources.RegisterPrefab("UiController", UiPrefab.Build);

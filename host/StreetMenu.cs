@@ -5,6 +5,7 @@ using Ui.LevelSelect;
 using Ui.MainMenu;
 using UnityEngine;
 using UnityEngine.UI;
+using Ui;
 
 namespace Host
 {
@@ -12,6 +13,8 @@ namespace Host
     public static class StreetMenu
     {
         public const string SceneryPrefab = "LevelSelect/pref_levelSelectScenery";
+        public const string CutscenesScene = "scn_cutscenes";
+        static bool keyboardMapped;
 
         // Every root is built inactive and activated at the end, so that all objects exist before the first Awake, as in a loaded scene.
         public static void Build()
@@ -33,8 +36,6 @@ namespace Host
             app.AddComponent<AppControllerMessenger>();
             app.AddComponent<AppControllerSaveGame>();
             app.AddComponent<AppControllerLevels>();
-
-            Root(roots, "pref_Kickstarter").AddComponent<Kickstarter>();
 
             var street = Root(roots, "MainMenuController");
             var menu = street.AddComponent<MainMenuController>();
@@ -58,6 +59,35 @@ namespace Host
             }
         }
 
+        // The cutscene scene "scn_cutscenes" (the end credits): the camera rig flies past the credit objects, each followed by its text
+        // on the canvas, with the skip prompt; a back press or the end returns to the main menu.
+        public static void BuildCutscenes()
+        {
+            var roots = new List<GameObject>();
+            var camera = Root(roots, "Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            var canvas = Root(roots, "Canvas");
+            canvas.AddComponent<Canvas>();
+            var skip = Child(canvas, "SkipButton");
+            skip.AddComponent<Text>();
+            skip.AddComponent<SkipButtonCutscenes>();
+            var rig = Root(roots, "CreditsRig");
+            for (int i = 0; i < 3; i++)
+            {
+                var text = Child(canvas, "CreditsText" + i);
+                text.AddComponent<CanvasGroup>();
+                text.AddComponent<Text>().text = "CREDITS " + i;
+                text.AddComponent<CreditsUiFollowWorldTransform>();
+                Child(rig, "Credit" + i).AddComponent<CreditsSceneId>().id = i;
+            }
+            rig.AddComponent<TestCutsceneTween>();
+            foreach (GameObject go in roots)
+            {
+                go.SetActive(true);
+            }
+        }
+
         // The street camera's animator: "GoUp" flies from the logo to the top, where the state's behaviour shows the main menu;
         // the menus move it into the room (level select) and left (options), and back to the top.
         static void StreetCameraAnimator(Animator anim)
@@ -75,9 +105,23 @@ namespace Host
             anim.AddTransition("GoOutRoom", "Top");
         }
 
-        // The Rewired input manager prefab.
+        // The Rewired input manager prefab, with its default keyboard map of the gameplay actions (the data it holds, made once a process).
         public static GameObject BuildInputController()
         {
+            if (!keyboardMapped)
+            {
+                keyboardMapped = true;
+                foreach (var (action, positive, negative) in new[] { (0, "D", "A"), (1, "W", "S"), (2, "Space", null), (3, "E", null), (9, "F", null),
+                    (11, "G", null), (12, "Alpha1", null), (13, "Alpha2", null), (14, "Alpha3", null), (15, "Alpha4", null), (16, "LeftShift", null),
+                    (26, "Z", null), (27, "Tab", null), (28, "R", null), (29, "LeftControl", null), (30, "UpArrow", "DownArrow"), (31, "RightArrow", "LeftArrow") })
+                {
+                    ReInput.Feed.MapElement(ControllerType.Keyboard, "Default", action, positive, Pole.Positive, negative == null ? AxisRange.Full : AxisRange.Positive);
+                    if (negative != null)
+                    {
+                        ReInput.Feed.MapElement(ControllerType.Keyboard, "Default", action, negative, Pole.Negative, AxisRange.Negative);
+                    }
+                }
+            }
             var go = new GameObject("InputController");
             go.AddComponent<InputManager>();
             go.AddComponent<SaveKeyboardMappingPlayerPrefs>();

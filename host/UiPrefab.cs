@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Ui.CharacterSelect;
 using Assets.Scripts.Ui.Combo;
@@ -37,9 +38,7 @@ namespace Host
         {
             var root = new GameObject("UiController");
             root.AddComponent<Ui.UiController.UiController>();
-            var bank = ScriptableObject.CreateInstance<LevelObjectiveBank>();
-            bank.LevelObjectives = new List<LevelObjectives>();
-            root.AddComponent<LevelObjectivesController>().Bank = bank;
+            root.AddComponent<LevelObjectivesController>().Bank = ObjectiveBank();
             var events = Child(root, "EventSystem");
             events.AddComponent<EventSystem>();
             events.AddComponent<UiInputModule>();
@@ -57,13 +56,16 @@ namespace Host
             Buttons(main, "ShowOptions", "ShowHowToPlay", "ShowCredits", "ShowTwitchMenu", "ExitApplication");
             main.defaultSelectedButton = main.continueButton;
 
-            var profiles = Screen<ProfilesMenuUi>(root, "ProfilesMenuUi", p => p.savegameSlotInfo = SlotInfo(p.gameObject));
-            for (int i = 1; i <= 3; i++)
+            var profiles = Screen<ProfilesMenuUi>(root, "ProfilesMenuUi", p =>
             {
-                var slot = Button(profiles.gameObject, "Slot" + i);
-                On(slot, profiles, "PressSlotButton");
-                profiles.defaultSelectedButton = profiles.defaultSelectedButton ?? slot;
-            }
+                p.savegameSlotInfo = SlotInfo(p.gameObject);
+                for (int i = 1; i <= 3; i++)
+                {
+                    var slot = Button(p.gameObject, "Slot" + i);
+                    On(slot, p, "PressSlotButton");
+                    p.defaultSelectedButton = p.defaultSelectedButton ?? slot;
+                }
+            });
             Buttons(profiles, "PressBackButton");
 
             var manage = Screen<ManageProfileMenuUi>(root, "ManageProfileMenuUi");
@@ -93,7 +95,13 @@ namespace Host
             Buttons(levels.LevelSelectControl, "DecreaseValue", "IncreaseValue");
             levels.defaultSelectedButton = Buttons(levels, "StartSingle", "OnChangeCharacterBtn", "GoBack");
 
-            Screen<OptionsNewUi>(root, "MenuSettings");
+            var options = Screen<OptionsNewUi>(root, "MenuSettings", o => o.remapKeyboardController = OptionsContainers(o.gameObject));
+            Buttons(options, "ApplyOptions", "ResetButtonClick", "ReturnToMainMenu");
+            var categories = options.optionsCategorySelectionUi;
+            On(categories.videoCategoryBtn.GetComponent<Button>(), categories, "ShowVideoOptions");
+            On(categories.audioCategoryBtn.GetComponent<Button>(), categories, "ShowAudioOptions");
+            On(categories.inputCategoryBtn.GetComponent<Button>(), categories, "ShowControlsOptions");
+            On(categories.gameplayCategoryBtn.GetComponent<Button>(), categories, "ShowGameplayOptions");
             Screen<HowToPlayUi>(root, "HowToPlayUi");
             Screen<CreditsUi>(root, "CreditsUi");
             Screen<TwitchMenuUi>(root, "TwitchMenuUi", t =>
@@ -109,13 +117,14 @@ namespace Host
             Screen<TitlesUi>(root, "TitlesUi");
             Screen<SplashScreenUi>(root, "SplashScreenUi");
             Screen<IntroUi>(root, "IntroUi");
-            Screen<IngameUi>(root, "InGameUi");
+            Screen<IngameUi>(root, "InGameUi", LevelUi.Build);
             Buttons(Screen<InGamePauseUi>(root, "InGamePauseUi"), "ContinueGame", "RestartFromCheckpoint", "RestartFromBeginning", "ShowOptions", "Exit");
             Screen<CommentScreenUi>(root, "CommentScreenUi", c =>
             {
                 Part<InputField>(c.gameObject, "Bg/EmailInput");
                 Part<InputField>(c.gameObject, "Bg/CommentInput");
                 Part<Text>(c.gameObject, "Bg/SendButton/Text");
+                On(Part<Button>(c.gameObject, "Bg/SendButton"), c, "SendComment");
             });
             Screen<ComboUi>(root, "ComboUi", c =>
             {
@@ -166,7 +175,7 @@ namespace Host
                 {
                     Type ft = f.FieldType;
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) as UnityEngine.Object != null
-                        || typeof(BaseUi).IsAssignableFrom(ft))
+                        || typeof(BaseUi).IsAssignableFrom(ft) || ft == typeof(Selectable)) // a default selection points at a button the screen has
                     {
                         continue;
                     }
@@ -280,6 +289,88 @@ namespace Host
                 t = t.Find(name) ?? Child(t.gameObject, name).transform;
             }
             return t.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
+        }
+
+        // The level objectives the designer entered per level: two scored objectives, a hidden one and an optional one.
+        static LevelObjectiveBank ObjectiveBank()
+        {
+            var bank = ScriptableObject.CreateInstance<LevelObjectiveBank>();
+            bank.LevelObjectives = new List<LevelObjectives>();
+            for (int i = 1; i <= 3; i++)
+            {
+                var level = new LevelObjectives { LevelName = "scn_episode" + i };
+                foreach (var (title, stat, points, hidden, optional) in new[] {
+                    ("Objectives/KillEveryone", ObjectiveBase.ObjectiveDoneStat.Corrupt, 1500, false, false),
+                    ("Objectives/NoAlarm", ObjectiveBase.ObjectiveDoneStat.Stealth, 1500, false, true),
+                    ("Objectives/BurnTheHouse", ObjectiveBase.ObjectiveDoneStat.Drug, 1000, true, true),
+                    ("Objectives/FindTheGhost", ObjectiveBase.ObjectiveDoneStat.Mystic, 500, true, true) })
+                {
+                    level.LevelObjs.Add(new LevelObjective(level.LevelName, title, ObjectiveBase.ObjectiveState.NOT_ACTIVE, optional, hidden, stat, points));
+                }
+                bank.LevelObjectives.Add(level);
+            }
+            bank.SetItemToOpen(1, 1, "Molotov");
+            bank.SetItemToOpen(3, 1, "Poison");
+            return bank;
+        }
+
+        // The options' category containers, each with its select fields (the volume fields show a fill image, not a text),
+        // and the controls container's keyboard remapping: a button per field of the gameplay actions. Returns the remap controller.
+        static RemapKeyboardController OptionsContainers(GameObject screen)
+        {
+            var video = Child(screen, "VideoOptions").AddComponent<VideoOptionsContainer>();
+            video.defaultSelectedButton = video.resolutionSelect = Field(video.gameObject, "Resolution");
+            video.windowModeSelect = Field(video.gameObject, "WindowMode");
+            video.vsyncModeSelect = Field(video.gameObject, "Vsync");
+            video.brightnesModeSelect = Field(video.gameObject, "Brightness");
+            video.postprocessSelect = Field(video.gameObject, "PostProcess");
+            video.language = Field(video.gameObject, "Language");
+
+            var audio = Child(screen, "AudioOptions").AddComponent<AudioOptionsContainer>();
+            audio.defaultSelectedButton = audio.masterSound = Field(audio.gameObject, "MasterVolume", true);
+            audio.music = Field(audio.gameObject, "MusicVolume", true);
+            audio.sound = Field(audio.gameObject, "SoundVolume", true);
+            audio.voice = Field(audio.gameObject, "VoiceVolume", true);
+            audio.mute = Field(audio.gameObject, "Mute");
+            audio.subtitles = Field(audio.gameObject, "Subtitles");
+
+            var controls = Child(screen, "ControlsOptions").AddComponent<ControlsOptionsContainer>();
+            var remap = Fill(Child(controls.gameObject, "KeyboardRemap").AddComponent<RemapKeyboardController>());
+            foreach (InputAction action in ReInput.mapping.Actions.Where(a => a.categoryId == 0).OrderBy(a => a.id))
+            {
+                foreach (string pole in action.type == InputActionType.Axis ? new[] { "+", "-" } : new[] { "" })
+                {
+                    var b = Button(remap.gameObject, "Remap" + action.name.Replace(" ", "") + pole);
+                    On(b, b.gameObject.AddComponent<RemapButtonClick>(), "ButtonClick");
+                    controls.defaultSelectedButton = controls.defaultSelectedButton ?? b;
+                }
+            }
+            Fill(controls);
+
+            var gameplay = Child(screen, "GameplayOptions").AddComponent<GameplayOptionsContainer>();
+            gameplay.defaultSelectedButton = gameplay.availableActionsField = Field(gameplay.gameObject, "AvailableActions");
+            gameplay.gamepadVibration = Field(gameplay.gameObject, "GamepadVibration");
+            gameplay.player1InvertY = Field(gameplay.gameObject, "Player1InvertY");
+            gameplay.player1InvertX = Field(gameplay.gameObject, "Player1InvertX");
+            gameplay.player2InvertY = Field(gameplay.gameObject, "Player2InvertY");
+            gameplay.player2InvertX = Field(gameplay.gameObject, "Player2InvertX");
+            return remap;
+        }
+
+        static SelectField Field(GameObject parent, string name, bool volume = false)
+        {
+            var go = Child(parent, name);
+            var field = go.AddComponent<SelectField>();
+            field.values = new List<string>();
+            if (volume)
+            {
+                go.AddComponent<PHOptionsVolumeSlider>().volumeImage = Child(go, "Fill").AddComponent<Image>();
+            }
+            else
+            {
+                field.text = Child(go, "Text").AddComponent<Text>();
+            }
+            return field;
         }
 
         static MainMenuSaveGameSlotInfo SlotInfo(GameObject screen)

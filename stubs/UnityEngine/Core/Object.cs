@@ -142,7 +142,14 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(FindAll(type, false)).ToArray(); }
+        // The array is of the asked type, as Unity's is, so that callers may cast it (e.g. to GameObject[]).
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var list = new List<Object>(FindAll(type, false));
+            var array = (Object[])Array.CreateInstance(type, list.Count);
+            list.CopyTo(array);
+            return array;
+        }
 
         static IEnumerable<Object> FindAll(Type type, bool first)
         {

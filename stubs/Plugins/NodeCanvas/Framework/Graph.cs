@@ -252,6 +252,10 @@ namespace NodeCanvas.Framework
     {
         public Graph.UpdateMode updateMode = Graph.UpdateMode.NormalUpdate;
 
+        // What the owner does when first enabled: start its behaviour, or wait until the game starts it.
+        public enum EnableAction { EnableBehaviour, DoNothing }
+        public EnableAction enableAction = EnableAction.EnableBehaviour;
+
         Dictionary<Graph, Graph> instances;
         GraphOwner instancesOwner;
         Graph instance;
@@ -342,7 +346,7 @@ namespace NodeCanvas.Framework
 
         protected virtual void Start()
         {
-            if (!started)
+            if (!started && enableAction == EnableAction.EnableBehaviour)
             {
                 StartBehaviour();
             }

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Rewired;
+using UnityEngine;
+using Xunit;
+
+// The game runs in one static engine loop: the tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the host does, on a fresh persistent data path unless one is given (a restart), and feeds it input.
+public static class TestGame
+{
+    public static string Start(string data = null)
+    {
+        EngineLoop.Reset();
+        Resources.Root = Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "Resources");
+        Application.persistentDataPath = data ?? Directory.CreateTempSubdirectory("partyhard-test-").FullName;
+        Host.Program.Start();
+        EngineLoop.RunSeconds(1f);
+        return Application.persistentDataPath;
+    }
+
+    // A Rewired button down for one frame, then up.
+    public static void Press(string action)
+    {
+        ReInput.Feed.SetButton(0, action, true);
+        EngineLoop.Step();
+        ReInput.Feed.SetButton(0, action, false);
+        EngineLoop.Step();
+    }
+
+    public static void Move(string axis, float value)
+    {
+        ReInput.Feed.SetAxis(0, axis, value);
+        EngineLoop.Step();
+        ReInput.Feed.SetAxis(0, axis, 0f);
+        EngineLoop.Step();
+    }
+
+    public static void Key(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        EngineLoop.Step();
+        Input.SetKey(key, false);
+        EngineLoop.Step();
+    }
+
+    public static void Click(string path)
+    {
+        Assert.True(Host.UiInputModule.Click(GameObject.Find(path)), "nothing to click at " + path);
+        EngineLoop.Step();
+    }
+
+    public static void Until(Func<bool> done, string what)
+    {
+        Assert.True(EngineLoop.RunUntil(done, 300), what);
+    }
+
+    public static void Shown(string screen)
+    {
+        Until(() => Host.InputScript.Shown(screen), screen + " is not shown");
+    }
+
+    static string ThisFile([CallerFilePath] string path = null) => path;
+}
