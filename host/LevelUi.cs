@@ -115,7 +115,7 @@ namespace Host
 
         static void Complete(GameObject go)
         {
-            foreach (Type t in new[] { typeof(RectTransform), typeof(CanvasGroup), typeof(Image), typeof(Text), typeof(Animator) })
+            foreach (Type t in new[] { typeof(RectTransform), typeof(CanvasGroup), typeof(Image), typeof(Text), typeof(Animator), typeof(Animation) })
             {
                 if (go.GetComponent(t) == null)
                 {
