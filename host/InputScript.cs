@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Rewired;
 using Ui.Base;
 using UnityEngine;
@@ -18,6 +19,7 @@ namespace Host
     //   submit                        the UI module's submit on the selected object (UISubmit)
     //   move left|right|up|down       the UI module's move from the selected object (UIHorizontal / UIVertical)
     //   expect-screen NAME            fail the run (exit code 1) unless that screen is shown within 5 seconds
+    //   chat-server | viewer NICK TEXT | type PATH TEXT | twitch-status    the Twitch stream (TwitchScript)
     //   quit                          stop here
     public class InputScript
     {
@@ -27,7 +29,7 @@ namespace Host
         {
             foreach (var raw in lines)
             {
-                var line = raw.Split('#')[0].Trim();
+                var line = Regex.Split(raw, @"(?<!\\)#")[0].Replace("\\#", "#").Trim(); // "\#": a # that is not a comment
                 if (line.Length > 0)
                     commands.Add(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
             }
@@ -89,6 +91,7 @@ namespace Host
                             return 1;
                         }
                         break;
+                    case "chat-server": case "viewer": case "type": case "twitch-status": TwitchScript.Run(c); break;
                     case "quit":
                         return 0;
                     default:

@@ -47,14 +47,16 @@ namespace Host
             return fsm;
         }
 
-        // Look at the body found ("deadBody", set by the task), look for a suspect around it, panic, then back to the default behaviour.
+        // Look at the body found ("deadBody", set by the task), look for a suspect around it, call the police, panic, then back to the default behaviour.
         static FSM ProcessDeadBodyDiscovery()
         {
             var fsm = ScriptableObject.CreateInstance<FSM>();
             fsm.name = "ProcessDeadBodyDiscoveryTaskFsm";
             var look = fsm.AddActionState("ProcessDiscoveredBody", new ProcessDiscoveredBody { body = new BBParameter<CharacterBase> { name = "deadBody" } });
+            var call = fsm.AddActionState("CallPolice", new ReportBody());
             var run = fsm.AddActionState("RunInPanic", new RunInPanic { minTime = 2f, maxTime = 4f });
-            look.AddTransition(run, null);
+            look.AddTransition(call, null);
+            call.AddTransition(run, null);
             run.AddTransition(fsm.AddActionState("Finish", new FinishActorReactionTask()), null);
             return fsm;
         }

@@ -19,13 +19,14 @@ namespace Host
             {
                 LayerMask.NameToLayer(layer);
             }
-            SceneManager.RegisterScene(Name, Build);
+            SceneManager.RegisterScene(Name, () => Build(null));
             LevelPrefabs.Register();
             LevelAi.Register();
         }
 
         // Every root is built inactive and activated at the end, so that all objects exist before the first Awake, as in a loaded scene.
-        static void Build()
+        // level: another level's content (actors, objects, events) in place of this level's party; gets _EpisodeController and the location.
+        internal static void Build(System.Action<GameObject, GameObject> level)
         {
             var roots = new List<GameObject>();
 
@@ -39,6 +40,7 @@ namespace Host
             episode.AddComponent<EpisodeController>(); // its [RequireComponent]s bring characters, objectives, locations, cameras, ...
             episode.AddComponent<EpisodeControllerDecals>();
             episode.AddComponent<EpisodeControllerMessenger>();
+            episode.AddComponent<EpisodeLog>();
             var events = episode.GetComponent<EpisodeControllerEvents>();
             events.disablePoliceEvent = true; // this level has no police raid nor ambulance: a report only marks the police as called
             events.disableAmbulanceEvent = true;
@@ -94,23 +96,46 @@ namespace Host
             }
             Child(locationGo, Location.ACTIVE_ZONES_ROOT);
 
+            if (level != null)
+            {
+                level(episode, locationGo);
+            }
+            else
+            {
+                Party(locationGo);
+            }
+
+            foreach (GameObject go in roots)
+            {
+                go.SetActive(true);
+            }
+        }
+
+        static void Party(GameObject locationGo)
+        {
             // The party guests: one dancing by the door, two wandering between the nodes and dancing.
             var actors = Child(locationGo, Location.ACTORS_ROOT);
             LevelPrefabs.Guest(actors, "Guest_Dancer", new Vector3(-5f, 0f, 0f), LevelAi.Dancer());
             LevelPrefabs.Guest(actors, "Guest_1", new Vector3(4f, 0f, 3f), LevelAi.PartyGuest());
             LevelPrefabs.Guest(actors, "Guest_2", new Vector3(6f, 0f, -3f), LevelAi.PartyGuest());
 
-            // An item of a few kinds, a trap and a body container.
+            // The floor the characters walk and the throws land on.
+            var ground = Child(locationGo, "Ground");
+            ground.layer = LayerMask.NameToLayer("Ground");
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+            ground.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 40f);
+
+            // Items of a few kinds (booze and a lighter craft a molotov; pills for the air vent), traps and a body container.
             var objects = Child(locationGo, Location.INTERACTABLE_OBJECTS_ROOT);
-            LevelPrefabs.Knife(objects, new Vector3(-7f, 0f, 0f));
-            LevelPrefabs.Booze(objects, new Vector3(-2f, 0f, 2f));
+            LevelPrefabs.Booze(objects, new Vector3(-7f, 0f, 1f));
+            LevelPrefabs.Lighter(objects, new Vector3(-1f, 0f, 2f));
+            LevelPrefabs.Medicine(objects, new Vector3(0f, 0f, 1.5f));
+            LevelPrefabs.Medicine(objects, new Vector3(1f, 0f, 2f));
+            LevelPrefabs.Vent(objects, new Vector3(8f, 0f, 0f), new Vector3(5f, 1f, 0f), new Vector3(6f, 2f, 10f));
             LevelPrefabs.StreetLamp(objects, new Vector3(2f, 0f, -2f));
             LevelPrefabs.BodyContainer(objects, new Vector3(-6f, 0f, -1.5f));
-
-            foreach (GameObject go in roots)
-            {
-                go.SetActive(true);
-            }
+            var phone = Child(locationGo.transform.Find(Location.NODES_ROOT).gameObject, "LocationNode_Telephone").AddComponent<LocationNode>();
+            phone.nodeType = LocationNodeType.TELEPHONE; // where a guest runs to call the police
         }
 
         static GameObject Xray(GameObject cam, string name)
@@ -133,6 +158,46 @@ namespace Host
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
             return go;
+        }
+    }
+
+    // Tells on standard output, as the "[UI] Showing" lines tell the screens, the episode's messages of the player's jobs.
+    public class EpisodeLog : MonoBehaviour
+    {
+        bool subscribed;
+
+        void Update()
+        {
+            if (subscribed || !EpisodeController.instance.initialized)
+            {
+                return;
+            }
+            subscribed = true; // after EpisodeController.Init, which clears the episode's messenger
+            Log<GetItemMessage>("item taken");
+            Log<UseItemMessage>("item used");
+            Log<ItemCraftMessage>("item crafted");
+            Log<ActorDeathMessage>("actor died");
+            Log<BodyContainedMessage>("body hidden");
+            Log<ActorRemovedFromGameMessage>("actor removed");
+            PigeonCoopToolkit.AllTheTags.Internal.AllTheTags.onTagAdded += OnTag;
+        }
+
+        void OnDestroy()
+        {
+            PigeonCoopToolkit.AllTheTags.Internal.AllTheTags.onTagAdded -= OnTag;
+        }
+
+        static void OnTag(GameObject go, string tag)
+        {
+            if (go.GetComponent<Actor>() != null)
+            {
+                Debug.Log("[episode] " + go.name + " tagged " + tag);
+            }
+        }
+
+        static void Log<T>(string what) where T : EpisodeMessage
+        {
+            Messenger.episode.Subscribe<T>(m => Debug.Log("[episode] " + what + ": " + ((Component)m.Sender).name));
         }
     }
 }

@@ -33,6 +33,11 @@ namespace Host
                 var icon = Element(hud.alertsRoot.gameObject, "Alert_" + id).GetComponent<CanvasGroup>();
                 hud.alertsConfig.Add(new CharacterHudUi.AlertIconConfig { emotionId = id, canvasGroup = icon });
             }
+            // The floating icons (drunk, ...) fade in and out as they rise.
+            foreach (HudFloatingIcon icon in ui.characterHudPrefab.GetComponentsInChildren<HudFloatingIcon>(true))
+            {
+                icon.opacityCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.2f, 1f), new Keyframe(1f, 0f));
+            }
             ui.interactableHudPrefab = Prefab<InteractableHudUi>("pref_InteractableHudUi");
             ui.timerUiPrefab = Prefab<TimerItemUi>("pref_TimerItemUi");
             ui.pointerUiPrefab = Prefab<PointerUi>("pref_PointerUi");

@@ -44,6 +44,11 @@ namespace Host
         {
             DefineActions();
             LevelScene.Register();
+            PoliceLevel.Register();
+            ObjectivesLevel.Register();
+            TwitchScenes.Register();
+            TrapsLevel.Register();
+            BossLevel.Register();
             SceneManager.RegisterScene(StartupScene, StreetMenu.Build);
             SceneManager.RegisterScene(StreetMenu.CutscenesScene, StreetMenu.BuildCutscenes);
             Resources.RegisterPrefab("InputController", StreetMenu.BuildInputController);

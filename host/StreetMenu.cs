@@ -36,6 +36,9 @@ namespace Host
             app.AddComponent<AppControllerMessenger>();
             app.AddComponent<AppControllerSaveGame>();
             app.AddComponent<AppControllerLevels>();
+            Root(roots, "_LevelChallenges").AddComponent<Assets.Scripts.LevelChallenges.LevelChallengeObjectiveController>(); // lives on across scenes
+            app.AddComponent<Assets.Scripts.TwitchControllers.TwitchController>(); // the Twitch mode's hub: its [RequireComponent]s bring the chat connection, parser and users
+            Root(roots, "AchievementController").AddComponent<Assets.Scripts.Controllers.Game.AchievementController.AchievementController>(); // kept across scenes (Steam)
 
             var street = Root(roots, "MainMenuController");
             var menu = street.AddComponent<MainMenuController>();

@@ -48,6 +48,8 @@ namespace Host
             // The result screen first: other screens' objective panels take its statistics panel in their Awake.
             var result = Screen<GameResultUi>(root, "GameResultUi", g => g.statisitcsPanel = StatisticsPanel(g.gameObject));
             Buttons(result, "Restart", "ContinueToNextLevel", "ClickCommentButton");
+            result.GetComponent<Animator>().AddBehaviour("Shown", ScriptableObject.CreateInstance<ResultShownAnimation>());
+            result.winScreenPanel.gameObject.AddComponent<Animator>(); // plays "Dead", "Busted" or "Success"
 
             var main = Screen<MainMenuUi>(root, "MainMenuUi", m => m.savegameSlotInfo = SlotInfo(m.gameObject));
             On(main.continueButton, main, "ContinueStartButtonPress");
@@ -110,6 +112,7 @@ namespace Host
                 Part<InputField>(t.gameObject, "Bg/OauthInput");
                 Part<Text>(t.gameObject, "Bg/StatusLabelShadow");
                 Part<Text>(t.gameObject, "Bg/StatusLabelShadow/StatusLabel");
+                Buttons(t, "StartButtonPress", "OauthButtonPress", "OnBackPressed");
             });
             Buttons(Screen<WarningScreenUi>(root, "WarningScreenUi"), "OnYesPressed", "OnNoPressed");
             Screen<GameLoaderUi>(root, "GameLoaderUi", g => Child(g.gameObject, "Progress").AddComponent<Slider>());
@@ -118,7 +121,9 @@ namespace Host
             Screen<SplashScreenUi>(root, "SplashScreenUi");
             Screen<IntroUi>(root, "IntroUi");
             Screen<IngameUi>(root, "InGameUi", LevelUi.Build);
-            Buttons(Screen<InGamePauseUi>(root, "InGamePauseUi"), "ContinueGame", "RestartFromCheckpoint", "RestartFromBeginning", "ShowOptions", "Exit");
+            var pause = Screen<InGamePauseUi>(root, "InGamePauseUi");
+            Buttons(pause, "ContinueGame", "RestartFromCheckpoint", "RestartFromBeginning", "ShowOptions");
+            On(Button(pause.gameObject, "ExitToMenuButton"), pause, "Exit"); // the ui's one "ExitButton" is the Twitch screen's start button, found by name
             Screen<CommentScreenUi>(root, "CommentScreenUi", c =>
             {
                 Part<InputField>(c.gameObject, "Bg/EmailInput");
@@ -143,7 +148,7 @@ namespace Host
                     }
                 }
             });
-            Screen<TwitchScreenUi>(root, "TwitchScreenUi");
+            Screen<TwitchScreenUi>(root, "TwitchScreenUi", TwitchScenes.ScreenParts);
             return root;
         }
 
@@ -226,7 +231,7 @@ namespace Host
                     Part<RectTransform>(go, "Marker_" + i);
                 }
             }
-            if (type == typeof(PlayerReceiveDamageUi))
+            if (type == typeof(PlayerReceiveDamageUi) || type == typeof(WinScreenUi))
             {
                 go.AddComponent<Animator>();
             }
@@ -281,7 +286,7 @@ namespace Host
         }
 
         // An object at a path under the parent ("Bg/Name"), made where missing, holding a T.
-        static T Part<T>(GameObject parent, string path) where T : Component
+        internal static T Part<T>(GameObject parent, string path) where T : Component
         {
             Transform t = parent.transform;
             foreach (string name in path.Split('/'))
@@ -309,8 +314,9 @@ namespace Host
                 }
                 bank.LevelObjectives.Add(level);
             }
-            bank.SetItemToOpen(1, 1, "Molotov");
+            bank.SetItemToOpen(1, 1, "Item_Molotov");
             bank.SetItemToOpen(3, 1, "Poison");
+            ObjectivesLevel.AddObjectives(bank);
             return bank;
         }
 

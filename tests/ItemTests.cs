@@ -1,35 +1,163 @@
-using System;
 using System.Linq;
+using Interactables.Base.Interactions;
+using Interactables.Items;
 using Interactables.Items.Base;
+using Interactables.Traps.Gas;
 using Rewired;
-using Ui.Ingame;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class ItemTests
 {
-    readonly ITestOutputHelper o;
-    public ItemTests(ITestOutputHelper o) { this.o = o; }
-
-    [Fact]
-    public void Probe()
+    static PlayerCharacter Start()
     {
-        TestGame.Start();
-        var slots = AppController.instance.saveGame.saveGameSlotController;
-        slots.StartGameSlotId(1);
-        slots.GetCurrentSaveGameData().SetPlayerType(EpisodeController.CharacterTypeE.Darius);
-        var levels = AppController.instance.levels;
-        levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName(Host.LevelScene.Name);
-        levels.LoadSelectedLevel();
-        Assert.True(EngineLoop.RunUntil(() => EpisodeController.present && EpisodeController.instance.initialized && !IngameUi.instance.hidden, 500));
-        EngineLoop.RunSeconds(0.5f);
-        PlayerCharacter p = EpisodeController.instance.characters.GetPlayerCharacter(0);
-        o.WriteLine("player at " + p.transform.position);
-        var d = p.sensor.GetActiveInteractions();
-        foreach (var kv in d) o.WriteLine(kv.Key + " -> " + (kv.Value == null ? "null" : kv.Value.GetType().Name));
+        return TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
+    }
+
+    static T Lying<T>(int index = 0) where T : Item
+    {
+        return Object.FindObjectsOfType<T>().Where(i => i.owner == null).OrderBy(i => i.transform.position.x).ElementAt(index);
+    }
+
+    static void PickUp(PlayerCharacter player, Item item)
+    {
+        player.transform.position = item.transform.position + new Vector3(-0.5f, 0f, 0f);
+        EngineLoop.RunSeconds(0.2f);
         TestGame.Press("PickUp");
-        EngineLoop.RunSeconds(1f);
-        o.WriteLine("items: " + string.Join(",", p.inventory.items.Select(i => i == null ? "-" : i.name)));
+        TestGame.Until(() => item.owner == player.inventory, item.name + " is not picked up");
+        EngineLoop.RunSeconds(0.3f);
+    }
+
+    static void Hold(string action, float seconds)
+    {
+        ReInput.Feed.SetButton(0, action, true);
+        EngineLoop.RunSeconds(seconds);
+        ReInput.Feed.SetButton(0, action, false);
+        EngineLoop.Step();
+    }
+
+    static Interaction Offered(PlayerCharacter player, InteractionType type)
+    {
+        return player.sensor.GetActiveInteractions()[type];
+    }
+
+    // The knife waits in the first slot; a picked item takes the next free slot, its key selects it, and using it on a guest
+    // gives him the booze.
+    [Fact]
+    public void PickedItemTakesASlotAndIsSelectedAndUsed()
+    {
+        PlayerCharacter player = Start();
+        Assert.IsType<KnifeItem>(player.inventory.items[0]);
+        var booze = Lying<BoozeItem>();
+        PickUp(player, booze);
+        Assert.Same(booze, player.inventory.items[1]);
+        Assert.Equal(0, player.inventory.currentItemIndex);
+
+        TestGame.Press("Item1");
+        Assert.Same(booze, player.inventory.GetCurrentItem());
+        Actor guest = EpisodeController.instance.characters.GetAllActors().First(a => a.name == "Guest_Dancer");
+        player.transform.position = guest.transform.position + new Vector3(-1f, 0f, 0f);
+        EngineLoop.RunSeconds(0.2f);
+        TestGame.Press("UseItem");
+        Assert.True(guest.gameObject.HasTag("DRUNK"));
+        Assert.False(guest.health.IsDead());
+    }
+
+    // Thrown only while aiming: the booze leaves the hand, flies along the aim and breaks where it lands.
+    [Fact]
+    public void BoozeIsThrownWhileAiming()
+    {
+        PlayerCharacter player = Start();
+        var booze = Lying<BoozeItem>();
+        PickUp(player, booze);
+        player.transform.position = new Vector3(-2f, 0f, -5f);
+        TestGame.Press("Item1");
+        EngineLoop.RunSeconds(0.2f);
+        TestGame.Press("UseItem");
+        Assert.Same(booze, player.inventory.items[1]);
+
+        ReInput.Feed.SetButton(0, "Aim", true);
+        EngineLoop.RunSeconds(0.3f);
+        TestGame.Press("UseItem");
+        ReInput.Feed.SetButton(0, "Aim", false);
+        Assert.Null(player.inventory.items[1]);
+        Assert.Null(booze.owner);
+        TestGame.Until(() => booze.IsBroked(), "the thrown booze did not break");
+        Assert.True(booze.transform.position.x > player.transform.position.x + 2f);
+    }
+
+    // Four slots: a fifth item replaces the selected one, which falls to the floor, or the last slot's while the knife (which
+    // cannot be dropped) is selected.
+    [Fact]
+    public void FifthItemReplacesTheSelectedOneButNeverTheKnife()
+    {
+        PlayerCharacter player = Start();
+        var booze = Lying<BoozeItem>();
+        var lighter = Lying<LighterItem>();
+        var pills = Lying<MedicineItem>(0);
+        var morePills = Lying<MedicineItem>(1);
+        PickUp(player, booze);
+        PickUp(player, lighter);
+        PickUp(player, pills);
+
+        PickUp(player, morePills);
+        Assert.Same(morePills, player.inventory.items[3]);
+        Assert.Null(pills.owner);
+        Assert.IsType<KnifeItem>(player.inventory.items[0]);
+
+        TestGame.Press("Item1");
+        PickUp(player, pills);
+        Assert.Same(pills, player.inventory.items[1]);
+        Assert.Null(booze.owner);
+        Assert.Equal(4, player.inventory.GetItemsCount());
+    }
+
+    // Booze and a lighter craft a molotov when one of them is selected and Use is held: both are spent.
+    [Fact]
+    public void BoozeAndLighterCraftAMolotov()
+    {
+        PlayerCharacter player = Start();
+        var booze = Lying<BoozeItem>();
+        var lighter = Lying<LighterItem>();
+        PickUp(player, booze);
+        PickUp(player, lighter);
+        player.transform.position = new Vector3(-2f, 0f, -5f);
+        EngineLoop.RunSeconds(0.2f);
+        Hold("Use", 1.2f);
+        Assert.DoesNotContain(player.inventory.items, i => i is MolotovItem);
+
+        TestGame.Press("Item1");
+        Assert.True(player.inventory.inventoryCraftController.ReadyForCraft);
+        Hold("Use", 1.2f);
+        Assert.Contains(player.inventory.items, i => i is MolotovItem);
+        Assert.DoesNotContain(player.inventory.items, i => i is BoozeItem || i is LighterItem);
+        Assert.True(booze == null && lighter == null);
+    }
+
+    // Pills poison the air vent; while its gas works, more pills are refused, and taken again once it ends.
+    [Fact]
+    public void PillsPoisonTheVentAndAreRefusedWhileItWorks()
+    {
+        PlayerCharacter player = Start();
+        var pills = Lying<MedicineItem>(0);
+        var morePills = Lying<MedicineItem>(1);
+        PickUp(player, pills);
+        PickUp(player, morePills);
+        var vent = Object.FindObjectOfType<GasInputTrapInteractable>();
+        player.transform.position = vent.transform.position + new Vector3(-1.5f, 0f, 0f);
+        EngineLoop.RunSeconds(0.2f);
+        TestGame.Press("Item1");
+        Assert.NotNull(Offered(player, InteractionType.USE_ITEM));
+        TestGame.Press("UseItem");
+        Assert.True(pills == null);
+        TestGame.Until(() => vent.outputs[0].working, "the vent does not gas");
+
+        TestGame.Press("Item2");
+        Assert.Same(morePills, player.inventory.GetCurrentItem());
+        Assert.Null(Offered(player, InteractionType.USE_ITEM));
+        TestGame.Press("UseItem");
+        Assert.Same(morePills, player.inventory.GetCurrentItem());
+        TestGame.Until(() => !vent.outputs[0].working, "the gas does not end");
+        Assert.NotNull(Offered(player, InteractionType.USE_ITEM));
     }
 }

@@ -21,6 +21,21 @@ public static class TestGame
         return Application.persistentDataPath;
     }
 
+    // A new game on slot 1 with the character, the level started as LevelSelectUi starts it, until the in-level screen shows.
+    public static PlayerCharacter StartLevel(string scene, EpisodeController.CharacterTypeE character)
+    {
+        Start();
+        var slots = AppController.instance.saveGame.saveGameSlotController;
+        slots.StartGameSlotId(1);
+        slots.GetCurrentSaveGameData().SetPlayerType(character);
+        var levels = AppController.instance.levels;
+        levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName(scene);
+        levels.LoadSelectedLevel();
+        Until(() => EpisodeController.present && EpisodeController.instance.initialized && !Ui.Ingame.IngameUi.instance.hidden, "the level did not start");
+        EngineLoop.RunSeconds(0.5f);
+        return EpisodeController.instance.characters.GetPlayerCharacter(0);
+    }
+
     // A Rewired button down for one frame, then up.
     public static void Press(string action)
     {

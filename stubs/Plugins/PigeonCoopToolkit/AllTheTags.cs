@@ -1,7 +1,6 @@
 // Stand-in of Pigeon Coop Toolkit's AllTheTags: a set of string tags per GameObject, with add/remove events.
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 // The extension forms live in the global namespace: the game calls them with either namespace imported, or none.
@@ -32,15 +31,18 @@ namespace PigeonCoopToolkit.AllTheTags.Internal
 {
     public static class AllTheTags
     {
-        // Keyed weakly by the object, so a destroyed and dropped GameObject takes its tags with it.
-        static readonly ConditionalWeakTable<GameObject, HashSet<string>> tags = new ConditionalWeakTable<GameObject, HashSet<string>>();
+        // The tags live on the object (as the plug-in's tag component does), so an instantiated copy carries its original's tags.
+        public class Tags : Component
+        {
+            public List<string> list = new List<string>();
+        }
 
         public static event Action<GameObject, string> onTagAdded;
         public static event Action<GameObject, string> onTagRemoved;
 
         public static bool HasTag(GameObject gameObject, string tag)
         {
-            return (object)gameObject != null && tags.TryGetValue(gameObject, out var set) && set.Contains(tag);
+            return (object)gameObject != null && gameObject.GetComponent<Tags>() is Tags t && t.list.Contains(tag);
         }
 
         // True when the object carries every tag of the list.
@@ -62,15 +64,17 @@ namespace PigeonCoopToolkit.AllTheTags.Internal
             {
                 return;
             }
-            if (tags.GetValue(gameObject, _ => new HashSet<string>()).Add(tag) && onTagAdded != null)
+            var t = gameObject.GetComponent<Tags>() ?? gameObject.AddComponent<Tags>();
+            if (!t.list.Contains(tag))
             {
-                onTagAdded(gameObject, tag);
+                t.list.Add(tag);
+                onTagAdded?.Invoke(gameObject, tag);
             }
         }
 
         public static void RemoveTag(GameObject gameObject, string tag)
         {
-            if ((object)gameObject != null && tags.TryGetValue(gameObject, out var set) && set.Remove(tag) && onTagRemoved != null)
+            if ((object)gameObject != null && gameObject.GetComponent<Tags>() is Tags t && t.list.Remove(tag) && onTagRemoved != null)
             {
                 onTagRemoved(gameObject, tag);
             }

@@ -86,9 +86,22 @@ namespace Rewired
         protected Platform platform;
         protected WebplayerPlatform webplayerPlatform;
         protected bool isEditor;
+        public bool dontDestroyOnLoad = true;
+        static InputManager_Base s_Current;
 
+        // One input manager lives across scenes (the inspector's "Don't Destroy On Load"); a later copy removes itself.
         protected virtual void Awake()
         {
+            if (s_Current != null && s_Current != this)
+            {
+                Destroy(gameObject);
+                return;
+            }
+            s_Current = this;
+            if (dontDestroyOnLoad)
+            {
+                DontDestroyOnLoad(gameObject);
+            }
             DetectPlatform();
             CheckRecompile();
             GetExternalTools();

@@ -98,7 +98,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] m_Positions = new Vector3[0];
+        // A new line renderer holds two points, as Unity's does.
+        Vector3[] m_Positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
 
         public int positionCount
         {

@@ -249,7 +249,7 @@ public class TaskManager
 
                     targetExecutant = executant;
 
-                    FindNewExecutantForTask(oldTask);
+                    if (oldTask != null) FindNewExecutantForTask(oldTask);
 
                     break;
                 }

@@ -30,6 +30,7 @@ public class MainMenuController : MonoBehaviour
     private void Awake()
     {
         _instance = this;
+        Time.timeScale = 1f; // a level left from its pause menu has stopped time; the street runs
     }
 
     private void Start()

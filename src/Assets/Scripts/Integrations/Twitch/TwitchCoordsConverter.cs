@@ -38,9 +38,9 @@ namespace Integrations.Twitch
             float fx = Mathf.Clamp(x, 0, GridSize) / (float)GridSize;
             float fz = Mathf.Clamp(z, 0, GridSize) / (float)GridSize;
             Vector3 position = new Vector3(Mathf.Lerp(min.x, max.x, fx), min.y, Mathf.Lerp(min.z, max.z, fz));
-            RaycastHit hit;
+            RaycastHit hit; // the ground under the spot, not a character or prop standing on it
             float height = max.y - min.y + 10f;
-            if (Physics.Raycast(new Vector3(position.x, max.y + 10f, position.z), Vector3.down, out hit, height + 10f))
+            if (Physics.Raycast(new Vector3(position.x, max.y + 10f, position.z), Vector3.down, out hit, height + 10f, LayerMask.GetMask("Ground", "Environment")))
             {
                 position.y = hit.point.y;
             }

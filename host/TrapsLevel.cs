@@ -1,0 +1,261 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Interactables.Other;
+using Assets.Scripts.LevelChallenges;
+using Interactables.Base;
+using Interactables.Base.Misc;
+using Interactables.Containers;
+using Interactables.Hideouts;
+using Interactables.Shortcuts;
+using Interactables.Traps;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using static Host.LevelScene;
+
+namespace Host
+{
+    // The level scene "scn_episode3" (LevelMeta/level03): the traps and interactables. By the entrance a tutorial poster and an electric
+    // box by a leaking pipe (a guest in its area, one standing in the water); an explosive gift by a guest with a fuel barrel beyond it
+    // and a guest by the barrel; a chest, a crate and a closet full of guests; a garbage bin to hide in; a shortcut through the wall
+    // with its lock; a snowmobile facing a guest. The floor takes the decals (fire, water).
+    public static class TrapsLevel
+    {
+        public const string Name = "scn_episode3";
+        const int InteractableLayer = 19, FloorLayer = 17; // the decals land on the default/ground layers (0, 17)
+
+        public static void Register()
+        {
+            SceneManager.RegisterScene(Name, () => Build(Traps));
+            Resources.RegisterPrefab("LocationNode", () => new GameObject("LocationNode").AddComponent<LocationNode>().gameObject);
+            Resources.RegisterPrefab("Items/Item_Knife", () => Loose(h => LevelPrefabs.Knife(h, Vector3.zero).gameObject));
+            Resources.RegisterPrefab("Items/Item_Booze", () => Loose(h => LevelPrefabs.Booze(h, Vector3.zero).gameObject));
+            Resources.RegisterPrefab("Characters/pref_Guest", () => Loose(h => LevelPrefabs.Guest(h, "pref_Guest", Vector3.zero, LevelAi.Dancer()).gameObject));
+            // The level's chest loot: the booze is not given by chests here.
+            Resources.RegisterPrefab("pref_levelChest", () =>
+            {
+                var chest = new GameObject("pref_levelChest").AddComponent<LevelItemChest>();
+                chest.itemPrefabs = new List<GameObject> { Prefab("Items/Item_Knife"), Prefab("Items/Item_Booze") };
+                chest.disableItems = new List<GameObject> { Prefab("Items/Item_Booze") };
+                return chest.gameObject;
+            });
+            Resources.RegisterPrefab("DamageDealers/pref_Explosion", () => Splash("pref_Explosion", DamageType.PHYSICAL, 10, 2f, true));
+            Resources.RegisterPrefab("DamageDealers/pref_Flame", () => Splash("pref_Flame", DamageType.FIRE, 10, 2.5f, false));
+        }
+
+        static GameObject Prefab(string path)
+        {
+            return Resources.Load<GameObject>(path);
+        }
+
+        // A prefab made by a scene helper: built under a holder, then taken out of it.
+        static GameObject Loose(Func<GameObject, GameObject> build)
+        {
+            var go = build(new GameObject("holder"));
+            go.transform.SetParent(null, false);
+            return go;
+        }
+
+        // An explosion's damage: the damage of its type around it, and (the blast) setting off the explodables in reach.
+        static GameObject Splash(string name, DamageType type, int damage, float radius, bool blast)
+        {
+            var go = new GameObject(name);
+            var splash = go.AddComponent<SplashDamageDealer>();
+            splash.damageConfigs = new List<SplashDamageDealer.DamageConfig> { new SplashDamageDealer.DamageConfig { damage = damage, radius = radius, damageType = type } };
+            splash.affectsLayers = LayerMask.GetMask("PlayerCharacter", "Actor") | 1 << InteractableLayer;
+            if (blast)
+            {
+                var chain = go.AddComponent<ExplodableInitiatorDamageDealerModifier>();
+                chain.radius = 5f;
+                chain.affectsLayers = 1 << InteractableLayer;
+            }
+            return go;
+        }
+
+        static void Traps(GameObject episode, GameObject locationGo)
+        {
+            if (LevelChallengeObjectiveController.Instance == null)
+            {
+                new GameObject("_LevelChallenges").AddComponent<LevelChallengeObjectiveController>();
+            }
+            var floor = Child(locationGo, "Floor");
+            floor.layer = FloorLayer;
+            floor.transform.position = new Vector3(0f, -0.51f, 0f);
+            floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 20f);
+
+            var phone = Child(locationGo.transform.Find(Location.NODES_ROOT).gameObject, "LocationNode_Telephone").AddComponent<LocationNode>();
+            phone.nodeType = LocationNodeType.TELEPHONE; // where a guest runs to call the police
+            phone.transform.position = new Vector3(16f, 0f, -8f);
+
+            // The environment decals and how their elements react: electricity electrifies water, fire lights oil.
+            var decals = Child(episode, "EnvDecals").AddComponent<EnvDecalsController>();
+            decals.reactionsConfig = ScriptableObject.CreateInstance<ReactionsConfig>();
+            decals.reactionsConfig.SeriaLizedReactList = new List<DecalReactionData> {
+                new DecalReactionData(DecalFXObj.DecalE.Electricity, DecalFXObj.DecalE.Water, DecalFXObj.DecalE.ElectricWater),
+                new DecalReactionData(DecalFXObj.DecalE.Fire, DecalFXObj.DecalE.Oil, DecalFXObj.DecalE.BurningOil) };
+
+            var actors = Child(locationGo, Location.ACTORS_ROOT);
+            var objects = Child(locationGo, Location.INTERACTABLE_OBJECTS_ROOT);
+
+            var shocked = LevelPrefabs.Guest(actors, "Guest_Shock", new Vector3(-5f, 0f, 2f), LevelAi.Dancer());
+            LevelPrefabs.Guest(actors, "Guest_Wet", new Vector3(-5f, 0f, -2f), LevelAi.Dancer());
+            WaterElectroTrap(objects, new Vector3(-5f, 0f, 0f));
+            var poster = Interactable(objects, "Tutorial_UseTrap", new Vector3(-7f, 0f, -1.5f)).AddComponent<TutorialUseTrapInteractable>();
+            poster.gameObject.AddComponent<MeshRenderer>();
+            poster.contextHelp = "Read";
+            poster.captionText = "Use a trap on the guests";
+            poster.useText = "";
+            poster.border = Child(poster.gameObject, "Border");
+            poster.borderAnchor = Child(poster.gameObject, "BorderAnchor");
+            poster.borderAnchor.AddComponent<BoxCollider>();
+            poster.locationBorders = locationGo.GetComponent<Location>().locationBorders;
+            poster.targetActor = shocked;
+
+            LevelPrefabs.Guest(actors, "Guest_Boom", new Vector3(4f, 0f, 0f), LevelAi.Dancer());
+            LevelPrefabs.Guest(actors, "Guest_Burn", new Vector3(8.5f, 0f, 0f), LevelAi.Dancer());
+            ExplosiveTrap(objects, new Vector3(3f, 0f, 0f));
+            FuelBarrel(objects, new Vector3(7f, 0f, 0f));
+
+            var chest = Interactable(objects, "Chest", new Vector3(-12f, 0f, 0f)).AddComponent<ItemChestInteractable>();
+            chest.takeItemContextHelp = "Open";
+            chest.itemPrefabs = new List<GameObject> { Prefab("Items/Item_Booze"), Prefab("Items/Item_Knife"), Prefab("Items/Item_Booze") };
+            chest.dropPosition = Child(chest.gameObject, "Drop");
+            chest.dropPosition.transform.localPosition = new Vector3(1f, 0f, 0f);
+            chest.useDropPos = true;
+            var crate = Interactable(objects, "Crate", new Vector3(-12f, 0f, 4f)).AddComponent<ItemContainerInteractable>();
+            crate.takeItemContextHelp = "Search";
+            crate.itemPrefabs = new List<GameObject> { Prefab("Items/Item_Booze") };
+            var closet = Interactable(objects, "Closet", new Vector3(-12f, 0f, -4f)).AddComponent<ItemSpawnerInteractable>();
+            closet.takeItemContextHelp = "Open";
+            closet.spawnChars = new List<GameObject> { Prefab("Characters/pref_Guest") };
+            closet.spawnCount = 2;
+            closet.eventCooldown = 0.5f;
+            closet.dropPosition = Child(closet.gameObject, "Drop");
+            closet.dropPosition.transform.localPosition = new Vector3(1.5f, 0f, 0f);
+
+            var bin = Interactable(objects, "Hideout_GarbageBin", new Vector3(-8f, 0f, -4f));
+            bin.AddComponent<Animation>();
+            var hideout = bin.AddComponent<HideoutInteractable>();
+            hideout.contextHelp = "Hide";
+            hideout.exitContextHelp = "Get out";
+
+            Shortcut(objects, new Vector3(-6f, 0f, 6f), new Vector3(12f, 0f, 4f));
+            Snowmobile(objects, new Vector3(12f, 0f, -4f));
+            LevelPrefabs.Guest(actors, "Guest_Road", new Vector3(8f, 0f, -4f), LevelAi.Dancer());
+        }
+
+        // An interactable object: a 1 m box on the interactables' layer.
+        static GameObject Interactable(GameObject parent, string name, Vector3 position)
+        {
+            var go = Child(parent, name);
+            go.transform.position = position;
+            go.layer = InteractableLayer;
+            go.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+            go.AddComponent<InteractableObject>();
+            return go;
+        }
+
+        static GameObject Effect(GameObject parent, string name)
+        {
+            var go = Child(parent, name);
+            go.AddComponent<ParticleSystem>();
+            return go;
+        }
+
+        // An electric box by a leaking pipe: it shocks the guests in its area and electrifies the water the pipe spills.
+        static void WaterElectroTrap(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Trap_ElectricBox", position);
+            var trap = go.AddComponent<InstantWaterElectroTrapInteractable>();
+            trap.contextHelp = "Short-circuit";
+            trap.disableTime = 8f;
+            trap.activePs = Effect(go, "ActivePS");
+            trap.damageSparksPs = Effect(go, "SparksPS");
+            trap.attackPs = Effect(go, "AttackPS").GetComponent<ParticleSystem>();
+            var area = Child(go, "Trigger");
+            area.transform.localPosition = new Vector3(0f, 0.5f, 2f);
+            trap.trigger = area.AddComponent<BoxCollider>();
+            trap.trigger.size = new Vector3(3f, 3f, 2f);
+            var pipe = Child(go, "Pipe");
+            pipe.transform.localPosition = new Vector3(0f, 0f, -2f);
+            trap.DrawerWater = pipe.AddComponent<Drawer>();
+            trap.DrawerObj = trap.DrawerWater;
+            trap.DrawerObj.STAMP_SIZE = 1.5f;
+        }
+
+        // A gift that blows up when a guest comes near once it is armed: its blast kills around it and sets off the explodables in reach.
+        static void ExplosiveTrap(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Trap_Gift", position);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            var explodable = go.AddComponent<Explodable>();
+            explodable.explodeInstantly = true;
+            explodable.destroyOnExplode = new List<GameObject>();
+            Slot(go, Prefab("DamageDealers/pref_Explosion"));
+            var trap = go.AddComponent<TriggerExplosiveTrapInteractable>();
+            trap.contextHelp = "Arm";
+            trap.waitTime = 20f;
+            trap.radiusTriggered = 2f;
+            trap.panicRadius = 1f;
+            trap.damagePs = Effect(go, "FusePS").GetComponent<ParticleSystem>();
+        }
+
+        // A fuel barrel: set off, it bursts into flames that burn who stands by it and leave fire on the floor.
+        static void FuelBarrel(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Barrel_Fuel", position);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            var explodable = go.AddComponent<Explodable>();
+            explodable.destroyOnExplode = new List<GameObject>();
+            var flamable = go.AddComponent<Flamable>();
+            flamable.renderers = new List<MeshRenderer>();
+            flamable.ignoreChild = true;
+            flamable.damageDealerPrefab = Prefab("DamageDealers/pref_Flame");
+        }
+
+        static void Slot(GameObject go, GameObject damageDealer)
+        {
+            var slot = Child(go, "DamageSlot").AddComponent<ExplosionDamageDealerSlot>();
+            slot.damageDealerPrefab = damageDealer;
+        }
+
+        // A hole through the wall: its two entrances move the player from one to the other; its lock, once set, closes it.
+        static void Shortcut(GameObject parent, Vector3 a, Vector3 b)
+        {
+            var go = Child(parent, "Shortcut_Wall");
+            var shortcut = go.AddComponent<LevelShortcut>();
+            shortcut.contextHelp = "Crawl through";
+            shortcut.entranceA = Interactable(go, "EntranceA", a).AddComponent<LevelShortcutEntranceInteractable>();
+            shortcut.entranceB = Interactable(go, "EntranceB", b).AddComponent<LevelShortcutEntranceInteractable>();
+            var padlock = Child(go, "Lock");
+            padlock.transform.position = a + new Vector3(0f, 1f, 0.8f);
+            padlock.layer = InteractableLayer;
+            padlock.AddComponent<BoxCollider>();
+            shortcut.lockable = padlock.AddComponent<Lockable>();
+            var open = Child(padlock, "Open");
+            open.AddComponent<MeshRenderer>();
+            var locked = Child(padlock, "Locked");
+            locked.AddComponent<MeshRenderer>();
+            shortcut.lockable.enabledState = new[] { open };
+            shortcut.lockable.lockedState = new[] { locked };
+        }
+
+        // A snowmobile that, started, drives off to its left and runs over whoever is on its way.
+        static void Snowmobile(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Snowmobile", position);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            Child(go, "HeadLight").AddComponent<Light>();
+            var bumper = Child(go, "Bumper");
+            bumper.transform.localPosition = new Vector3(-1f, 1f, 0f);
+            var trigger = bumper.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            bumper.AddComponent<InteractableChildTrigger>();
+            var sled = go.AddComponent<SnowmobileInteractable>();
+            sled.contextHelp = "Start";
+            sled.speed = 6f;
+            sled.trigger = trigger;
+            sled.movePS = Effect(go, "MovePS").GetComponent<ParticleSystem>();
+            sled.collisionPS = Effect(go, "CollisionPS").GetComponent<ParticleSystem>();
+        }
+    }
+}

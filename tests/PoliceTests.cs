@@ -1,0 +1,97 @@
+using System.Linq;
+using PigeonCoopToolkit.AllTheTags.Internal;
+using Rewired;
+using Ui.Ingame;
+using UnityEngine;
+using Xunit;
+
+public class PoliceTests
+{
+    static PlayerCharacter StartLevel(string scene)
+    {
+        TestGame.Start();
+        var slots = AppController.instance.saveGame.saveGameSlotController;
+        slots.StartGameSlotId(1);
+        slots.GetCurrentSaveGameData().SetPlayerType(EpisodeController.CharacterTypeE.Darius);
+        var levels = AppController.instance.levels;
+        levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName(scene);
+        levels.LoadSelectedLevel();
+        TestGame.Until(() => EpisodeController.present && EpisodeController.instance.initialized && !IngameUi.instance.hidden, "the level did not start");
+        EngineLoop.RunSeconds(0.5f);
+        return EpisodeController.instance.characters.GetPlayerCharacter(0);
+    }
+
+    static Actor Guest(string name) => EpisodeController.instance.characters.GetAllActors().First(a => a.name == name);
+
+    static void WalkTo(PlayerCharacter player, float x)
+    {
+        ReInput.Feed.SetAxis(0, "Move Horizontal", 1f);
+        EngineLoop.RunUntil(() => player.transform.position.x >= x, 200);
+        ReInput.Feed.SetAxis(0, "Move Horizontal", 0f);
+        EngineLoop.Step();
+    }
+
+    static void Until(System.Func<bool> done, string what) => Assert.True(EngineLoop.RunUntil(done, 1500), what);
+
+    // The player stabs a guest in sight of another: the witness calls the police, who come by car with two cops; the cops search,
+    // recognize the player, beat him down and carry him to the car: the game ends in an arrest and the result screen shows.
+    [Fact]
+    public void AWitnessCallsThePoliceWhoComeByCarAndArrestThePlayer()
+    {
+        PlayerCharacter player = StartLevel(Host.PoliceLevel.Name);
+        var victim = Guest("Guest_Victim");
+        WalkTo(player, -7.3f);
+        TestGame.Press("PickUp");
+        WalkTo(player, victim.transform.position.x - 1.5f);
+        TestGame.Press("UseItem");
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(victim.health.IsDead());
+        var events = EpisodeController.instance.events;
+        Until(() => events.policeEvent != null, "nobody called the police");
+        Assert.True(AllTheTags.HasTag(victim.gameObject, "BODY_COUNTED"));
+        var car = events.policeEvent.currentTransport;
+        Until(() => EpisodeController.instance.characters.GetAllActors().Count(a => a.sourceTransport == car && a.gameObject.HasTag("POLICE")) == 2,
+            "no cops came by the police car");
+        Until(() => EpisodeController.instance.gameResult == EpisodeController.GameResult.ARREST, "the player was not arrested");
+        TestGame.Shown("GameResultUi");
+    }
+
+    // A report with the police switched off only marks them called; a report while the police are here calls no second raid.
+    [Fact]
+    public void ReportsCallThePoliceOnceAndNotWhenSwitchedOff()
+    {
+        StartLevel(Host.LevelScene.Name);
+        var events = EpisodeController.instance.events;
+        Messenger.episode.Publish(new PoliceReportMessage(null, null, null, false));
+        Assert.True(events.policeCall);
+        Assert.Null(events.policeEvent);
+
+        StartLevel(Host.PoliceLevel.Name);
+        events = EpisodeController.instance.events;
+        Messenger.episode.Publish(new PoliceReportMessage(null, null, null, false));
+        PoliceEvent raid = events.policeEvent;
+        Assert.NotNull(raid);
+        Messenger.episode.Publish(new PoliceReportMessage(null, null, null, false));
+        Assert.Same(raid, events.policeEvent);
+        Assert.True(events.PoliceSpawned);
+        Assert.Single(Object.FindObjectsOfType<PoliceEvent>());
+    }
+
+    // A guest told to panic runs the panic reaction; one who has found a body keeps to that reaction and ignores a panic.
+    [Fact]
+    public void PanicIsTheGuestsReactionUnlessHeFoundABody()
+    {
+        StartLevel(Host.PoliceLevel.Name);
+        var witness = Guest("Guest_Witness");
+        witness.actorReactions.SendPanicReaction();
+        Until(() => witness.ai.owner.behaviour.name == "ProcessPanicTaskFsm", "the guest did not panic");
+
+        StartLevel(Host.PoliceLevel.Name);
+        witness = Guest("Guest_Witness");
+        Guest("Guest_Victim").health.ReceiveDamage(10, DamageType.PHYSICAL, true);
+        Until(() => witness.ai.owner.behaviour.name == "ProcessDeadBodyDiscoveryTaskFsm", "the witness did not react to the body");
+        witness.actorReactions.SendPanicReaction();
+        EngineLoop.RunSeconds(0.5f);
+        Assert.Equal("ProcessDeadBodyDiscoveryTaskFsm", witness.ai.owner.behaviour.name);
+    }
+}
