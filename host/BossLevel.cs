@@ -51,12 +51,15 @@ namespace Host
             var health = boss.GetComponent<CharacterHealth>();
             health.maxHealth = health.maxConciousness = 10f;
             health.InvertDamage = true;
+            health.BlockRegen = true; // hurt only by its clones' deaths, and it keeps the harm
             var script = boss.gameObject.AddComponent<BossCustomScript>();
             script.BossHealthComp = health;
             boss.gameObject.AddComponent<BossDeathEvent>().ListToDisable = new List<GameObject> { barrier, spawner.gameObject };
             spawner.HallucinationBoss = boss;
 
             // The studio script beside the skeleton's animator: the leg attack's events spawn the clones and, at its end, finish the attack.
+            // Like the clip, the attack goes back to idle when played out, so a new attack ordered in the same frame the last one stopped
+            // (its "legattack" bool off and on again) plays again.
             var skeleton = boss.GetComponent<CharacterAnimations>().visuals.Find("skeleton").gameObject;
             var studio = skeleton.AddComponent<StuioScriptObjs>();
             studio.DarkDariusController = spawner;
@@ -67,7 +70,7 @@ namespace Host
             anim.defaultState = "Idle";
             anim.AddTransition("legattack", "LegAttack", "Idle");
             anim.AddTransition(null, "LegAttackEnd", "LegAttack");
-            anim.AddTransition("!legattack", "Idle", "LegAttackEnd");
+            anim.AddTransition(null, "Idle", "LegAttackEnd");
             anim.AddBehaviour("LegAttack", ScriptableObject.CreateInstance<AnimationEvent>().Named("SpawnDarkDarius"));
             anim.AddBehaviour("LegAttackEnd", ScriptableObject.CreateInstance<AnimationEvent>().Named("BossFinishLegBeh"));
         }

@@ -123,6 +123,7 @@ namespace Host
             go.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
             go.AddComponent<Seeker>();
             var actor = go.AddComponent<Actor>();
+            actor.activated = true; // the designer's inspector tick: Launch activates it (AI and physics on)
             go.AddComponent<Liftable>();
             go.AddComponent<ActorReactions>();
             go.AddComponent<InteractableObject>();
@@ -136,7 +137,7 @@ namespace Host
         }
 
         // Items lying in the level: the component, a collider and a body to fall with.
-        static T Pickup<T>(GameObject parent, string name, Vector3 position) where T : Item
+        internal static T Pickup<T>(GameObject parent, string name, Vector3 position) where T : Item
         {
             var go = parent != null ? Child(parent, name) : new GameObject(name);
             go.transform.localPosition = position;

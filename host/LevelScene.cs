@@ -50,6 +50,7 @@ namespace Host
             events.helicopterEventPrefabs = new List<GameObject>();
             Child(episode, "BloodDecals").AddComponent<FastDecalsRenderer>();
             Child(episode, "_Objectives");
+            LevelAudio.Triggers(Root(roots, "LevelAudioTriggers"));
             var cameras = episode.GetComponent<EpisodeControllerCameras>();
             cameras.activeHandlers = new List<CameraHandler>();
 

@@ -34,6 +34,24 @@ namespace Host
                 police.chaseCooldown = 30f;
                 return go;
             });
+            Resources.RegisterPrefab("Events/pref_HelicopterEvent", () =>
+            {
+                var go = new GameObject("pref_HelicopterEvent");
+                Transport(go.AddComponent<HelicopterEvent>(), Car, Cop, 1);
+                return go;
+            });
+            Resources.RegisterPrefab("Events/pref_CarpetEvent", () =>
+            {
+                var go = new GameObject("pref_CarpetEvent");
+                go.AddComponent<CarpetEvent>().carpetPrefab = BuildCarpet();
+                return go;
+            });
+            Resources.RegisterPrefab("Events/pref_TerminatorEvent", () =>
+            {
+                var go = new GameObject("pref_TerminatorEvent");
+                go.AddComponent<TerminatorEvent>().portalPrefab = new GameObject("pref_TerminatorPortal");
+                return go;
+            });
             Resources.RegisterPrefab("Events/pref_AmbulanceEvent", () =>
             {
                 var go = new GameObject("pref_AmbulanceEvent");
@@ -54,7 +72,7 @@ namespace Host
         }
 
         // This level's content in the common level scene: the events' prefabs and parking, the A* graph, the cops' check nodes and a
-        // telephone, the player's knife, and two dancing guests, the witness facing the other.
+        // telephone, the player's knife and a cellphone calling the terminator, and two dancing guests, the witness facing the other.
         static void Content(GameObject episode, GameObject location)
         {
             var events = episode.GetComponent<EpisodeControllerEvents>();
@@ -63,6 +81,14 @@ namespace Host
             events.ambulanceBodyLimit = 1;
             events.policeEventPrefabs.Add(Resources.Load<GameObject>("Events/pref_PoliceEvent"));
             events.ambulanceEventPrefabs.Add(Resources.Load<GameObject>("Events/pref_AmbulanceEvent"));
+            events.helicopterEventPrefabs.Add(Resources.Load<GameObject>("Events/pref_HelicopterEvent"));
+            events.carpetEventPrefab = Resources.Load<GameObject>("Events/pref_CarpetEvent");
+            events.carpetQueue = Child(episode, "CarpetQueue").AddComponent<CarpetQueue>();
+            events.carpetQueue.point1 = Child(events.carpetQueue.gameObject, "Point1").transform;
+            events.carpetQueue.point1.position = new Vector3(-30f, 4f, 0f);
+            events.carpetQueue.point2 = Child(events.carpetQueue.gameObject, "Point2").transform;
+            events.carpetQueue.point2.position = new Vector3(30f, 4f, 0f);
+            events.carpetQueue.randomSection = new List<Transform> { events.carpetQueue.point1, events.carpetQueue.point2 };
             var queue = events.transportQueue;
             queue.entrance = Child(queue.gameObject, "Entrance").transform;
             queue.exit = Child(queue.gameObject, "Exit").transform;
@@ -89,7 +115,28 @@ namespace Host
             var witness = LevelPrefabs.Guest(actors, "Guest_Witness", new Vector3(3f, 0f, 1f), PoliceAi.Guest());
             witness.activated = true;
             witness.transform.localScale = new Vector3(-1f, 1f, 1f);
-            LevelPrefabs.Knife(Child(location, Location.INTERACTABLE_OBJECTS_ROOT), new Vector3(-7f, 0f, 0f));
+            var objects = Child(location, Location.INTERACTABLE_OBJECTS_ROOT);
+            LevelPrefabs.Knife(objects, new Vector3(-7f, 0f, 0f));
+            var cellphone = LevelPrefabs.Pickup<Interactables.Items.CellphoneItem>(objects, "Item_Phone", new Vector3(-5f, 0f, 0.5f));
+            cellphone.eventsList.Add(Resources.Load<GameObject>("Events/pref_TerminatorEvent"));
+        }
+
+        // The flying carpet crossing the level: on its drop animation's end (State 1, the DefaultAnim event) it lets fall a bottle of booze.
+        static GameObject BuildCarpet()
+        {
+            var go = new GameObject("pref_Carpet");
+            var anim = go.AddComponent<Animator>();
+            anim.defaultState = "Fly";
+            anim.AddTransition("State==1", "Drop", "Fly");
+            anim.SetStateLength("Drop", 0.5f);
+            anim.AddTransition(null, "DropEnd", "Drop");
+            anim.AddBehaviour("DropEnd", ScriptableObject.CreateInstance<AnimationEvent>().Named("DefaultAnim"));
+            anim.AddTransition("State==0", "Fly", "DropEnd");
+            var carpet = go.AddComponent<Carpet>();
+            carpet.spawnPos = Child(go, "SpawnPos").transform;
+            carpet.raycastPos = Child(go, "RaycastPos").transform;
+            carpet.spawnItems = new List<GameObject> { Resources.Load<GameObject>("Items/pref_Booze") };
+            return go;
         }
 
         // A car of the emergencies: the transport's parts, a collider, a door for the actors and a trunk with a door for bodies.

@@ -49,6 +49,7 @@ namespace Host
             TwitchScenes.Register();
             TrapsLevel.Register();
             BossLevel.Register();
+            SubwayLevel.Register();
             SceneManager.RegisterScene(StartupScene, StreetMenu.Build);
             SceneManager.RegisterScene(StreetMenu.CutscenesScene, StreetMenu.BuildCutscenes);
             Resources.RegisterPrefab("InputController", StreetMenu.BuildInputController);

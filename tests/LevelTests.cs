@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Scripts.Audio;
 using Interactables.Base.Interactions;
 using Interactables.Containers;
 using Rewired;
@@ -19,6 +20,52 @@ public class LevelTests
         EngineLoop.RunSeconds(0.5f);
         ReInput.Feed.SetAxis(0, "Move Horizontal", 0f);
         Assert.True(player.transform.position.x > x + 1f);
+    }
+
+    // A level-1 guest comes alive at launch (AI and physics on): its FSM walks it from where it stands to a location node
+    // (a walk may time out on the way, then it dances there and walks on), where it dances.
+    [Fact]
+    public void GuestWalksToANodeAndDances()
+    {
+        TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
+        Actor guest = EpisodeController.instance.characters.GetAllActors().First(a => a.name == "Guest_2");
+        Vector3 start = guest.transform.position;
+        var owner = guest.GetComponent<NodeCanvas.StateMachines.FSMOwner>();
+        Assert.True(EngineLoop.RunUntil(() => owner.currentStateName == "Dance" && Vector3.Distance(guest.transform.position, start) > 1f
+            && Location.current.nodes.GetAllNodes().Any(n => Vector3.Distance(n.transform.position, guest.transform.position) < 1f), 1500),
+            "the guest does not dance at a node");
+    }
+
+    // The level camera follows the player: the chase handler tracks it and the game camera moves to the handler, keeping its offset.
+    [Fact]
+    public void TheCameraFollowsThePlayer()
+    {
+        PlayerCharacter player = TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
+        Transform cam = EpisodeController.instance.cameras.currentCamera.transform;
+        float offset = cam.position.x - player.transform.position.x, x = player.transform.position.x;
+        ReInput.Feed.SetAxis(0, "Move Horizontal", 1f);
+        EngineLoop.RunSeconds(1.5f);
+        ReInput.Feed.SetAxis(0, "Move Horizontal", 0f);
+        EngineLoop.RunSeconds(3f);
+        Assert.True(player.transform.position.x > x + 3f);
+        Assert.InRange(cam.position.x - player.transform.position.x, offset - 0.5f, offset + 0.5f);
+    }
+
+    // The music follows pause and continue: the menu button muffles the level music (cut-off and reverb up), again restores it.
+    [Fact]
+    public void PauseMufflesTheLevelMusicAndContinueRestoresIt()
+    {
+        TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
+        var audio = AppController.instance.audio;
+        Assert.Equal(0f, audio.GetTriggerParam(AudioBank.AudioSample.GameMusic, "CutOff"));
+        TestGame.Press("UIMenu");
+        TestGame.Shown("InGamePauseUi");
+        Assert.Equal(0.5f, audio.GetTriggerParam(AudioBank.AudioSample.GameMusic, "CutOff"));
+        Assert.Equal(0.5f, audio.GetTriggerParam(AudioBank.AudioSample.GameMusic, "Reverb"));
+        TestGame.Press("UIMenu");
+        TestGame.Shown("InGameUi");
+        Assert.Equal(0f, audio.GetTriggerParam(AudioBank.AudioSample.GameMusic, "CutOff"));
+        Assert.Equal(0f, audio.GetVolum(AudioBank.AudioChanel.Menu));
     }
 
     // The knife kills the dancing guest (counted as killed); a living guest cannot be lifted nor an empty-handed player hide

@@ -94,4 +94,44 @@ public class PoliceTests
         EngineLoop.RunSeconds(0.5f);
         Assert.Equal("ProcessDeadBodyDiscoveryTaskFsm", witness.ai.owner.behaviour.name);
     }
+    // The other world events: a report after three cops died calls a police helicopter besides the police (a count); a carpet
+    // message sends the flying carpet, which crosses the level, drops an item over the party and ends its event at the far side.
+    [Fact]
+    public void DeadCopsBringTheHelicopterAndTheCarpetDropsAnItem()
+    {
+        StartLevel(Host.PoliceLevel.Name);
+        var events = EpisodeController.instance.events;
+        for (int i = 0; i < 3; i++)
+        {
+            Messenger.episode.Publish(new PoliceBodyCountedMessage(null));
+        }
+        Messenger.episode.Publish(new PoliceReportMessage(null, null, null, false));
+        Assert.NotNull(events.policeEvent);
+        var helicopter = Assert.IsType<HelicopterEvent>(events.helicopterEvent);
+        Until(() => EpisodeController.instance.characters.GetAllActors().Any(a => a.sourceTransport == helicopter.currentTransport), "the helicopter brought nobody");
+
+        int bottles = Object.FindObjectsOfType<Interactables.Items.BoozeItem>().Length;
+        Messenger.episode.Publish(new CarpetMessage(null));
+        Assert.NotNull(events.carpetEvent);
+        Until(() => events.carpetEvent == null, "the carpet did not cross the level");
+        Assert.Equal(bottles + 1, Object.FindObjectsOfType<Interactables.Items.BoozeItem>().Length);
+    }
+    // The cellphone item, used from the inventory, is spent and starts one of its events: here the terminator's, which opens his portal.
+    [Fact]
+    public void ThePhoneCallsTheTerminator()
+    {
+        PlayerCharacter player = StartLevel(Host.PoliceLevel.Name);
+        var phone = Object.FindObjectOfType<Interactables.Items.CellphoneItem>();
+        player.transform.position = phone.transform.position + new Vector3(-0.5f, 0f, 0f);
+        EngineLoop.RunSeconds(0.2f);
+        TestGame.Press("PickUp");
+        Until(() => phone.owner == player.inventory, "the phone is not picked up");
+        EngineLoop.RunSeconds(0.3f);
+        TestGame.Press("Item1");
+        Assert.Same(phone, player.inventory.GetCurrentItem());
+        TestGame.Press("UseItem");
+        Until(() => Object.FindObjectOfType<TerminatorEvent>() != null, "the phone called nobody");
+        Assert.NotNull(GameObject.Find("pref_TerminatorPortal(Clone)"));
+        Assert.DoesNotContain(phone, player.inventory.items);
+    }
 }

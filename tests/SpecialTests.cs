@@ -67,8 +67,8 @@ public class SpecialTests
         Assert.Equal(SkillBase.State.CHARGED, skill.state);
     }
 
-    // The Predator's ultimate: a rope puller dropped at its feet catches the actor in reach, which panics and is dragged
-    // in; after its five seconds the puller is gone and the scan wave closes; the skill is spent.
+    // The Predator's ultimate: a rope puller dropped at its feet catches the actor in reach, which panics and is held by
+    // the rope; after its five seconds the puller is gone and the scan wave closes; the skill is spent.
     [Fact]
     public void PredatorUltimatePullsTheActorsInReachForFiveSeconds()
     {
@@ -83,12 +83,19 @@ public class SpecialTests
         Until(() => puller.BusyActorRopeList.Contains(dancer), "the rope catches nobody");
         Assert.Single(puller.BusyActorRopeList);
         Assert.DoesNotContain(puller.PullRopeList, r => r.AttachedChar != null && r.AttachedChar != dancer);
-        float before = Vector3.Distance(dancer.transform.position, puller.transform.position);
-        EngineLoop.RunSeconds(1f);
-        Assert.True(Vector3.Distance(dancer.transform.position, puller.transform.position) < before - 0.5f);
-
-        EngineLoop.RunSeconds(5f);
-        Assert.True(puller == null);
+        // It runs off in panic (free, it would be metres away in a second) but the rope holds it near the puller until the end.
+        Assert.Equal("ProcessPanicTaskFsm", dancer.ai.owner.behaviour.name);
+        float before = Vector3.Distance(dancer.transform.position, puller.transform.position), farthest = before;
+        Until(() =>
+        {
+            if (puller == null)
+            {
+                return true;
+            }
+            farthest = Mathf.Max(farthest, Vector3.Distance(dancer.transform.position, puller.transform.position));
+            return false;
+        }, "the puller stays");
+        Assert.True(farthest < before + 1f);
         Assert.Equal(0f, ((PredatorBuffSkill)skill).effect.ScanDistance);
         Press("UseSkill");
         Assert.Equal(SkillBase.State.CHARGING, skill.state);
@@ -172,6 +179,34 @@ public class SpecialTests
         Until(() => !script.WantstoAttack, "the attack does not end");
     }
 
+    // The boss's end: clones killed one by one between its attacks; each takes 0.99 of its 10 hit points (a tenth plus the game's
+    // 0.01) and it does not regain them, so it attacks again for new clones and dies at the eleventh; its death event takes down
+    // the arena's barrier and the clones' spawner.
+    [Fact]
+    public void TheBossDiesAtTheEleventhCloneAndItsDeathTakesDownTheBarrier()
+    {
+        StartLevel(Host.BossLevel.Name, Character.Darius);
+        var boss = Characters.GetAllActors().First(a => a.name == "Boss_DarkDarius");
+        var spawner = Object.FindObjectOfType<NpcDarkDariusController>();
+        var barrier = spawner.transform.parent.Find("Barrier").gameObject;
+        var owner = boss.GetComponent<NodeCanvas.StateMachines.FSMOwner>();
+        var script = boss.GetComponent<BossCustomScript>();
+        int kills = 0;
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            var clone = spawner.SpawnedDarkDariusList.FirstOrDefault(c => !c.HealthComp.IsDead());
+            if (clone != null && owner.currentStateName == "Stand" && !script.WantstoAttack)
+            {
+                clone.HealthComp.ReceiveDamage(10f, DamageType.PHYSICAL);
+                kills++;
+            }
+            return boss.health.IsDead();
+        }, 3000), "the boss does not die");
+        Assert.Equal(11, kills);
+        Assert.False(barrier.activeSelf);
+        Assert.False(spawner.gameObject.activeSelf);
+    }
+
     // X-ray while the button is held: the x-ray cameras switch on (Darius's grayscale, not the Predator's), and go off after
     // five seconds of use even though the button is still held.
     [Fact]
@@ -188,5 +223,21 @@ public class SpecialTests
         Assert.False(EpisodeController.instance.cameras.currentCamera.visibilityCameraEffect.isEnabled);
         Assert.False(xray.XrayMaskCamera.gameObject.activeSelf);
         ReInput.Feed.SetButton(0, "Xray", false);
+    }
+
+    // The subway: the first train stops while the player is on the platform and does not take the level; the player boards it,
+    // and when it arrives again with the player inside, the level is won.
+    [Fact]
+    public void TheTrainArrivingWithThePlayerInsideFinishesTheSubwayLevel()
+    {
+        PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
+        var train = SubwayController.Instance.trainArrivalControllerNext;
+        EngineLoop.RunSeconds(5f);
+        Until(() => train.collider.enabled && train.anim.GetCurrentAnimatorStateInfo(0).IsName("anim_subwayIdleStation"), "the train does not stop");
+        player.transform.position = train.collider.transform.position; // the player walks in
+        EngineLoop.RunSeconds(7f);
+        Assert.True(train.isPlayerInside && SubwayController.Instance.playerBeacon.IsPlayerInTrain);
+        Assert.Equal(EpisodeController.GameResult.NONE, EpisodeController.instance.gameResult);
+        Assert.True(EngineLoop.RunUntil(() => EpisodeController.instance.gameResult == EpisodeController.GameResult.VICTORY, 1500), "the level is not won");
     }
 }

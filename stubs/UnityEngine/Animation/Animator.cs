@@ -114,7 +114,7 @@ namespace UnityEngine
         }
 
         // Host API: move to toState (from fromState, or from any state when null) on the next frame when the condition holds:
-        // "name" = that trigger is set (it is consumed) or that bool is true, "!name" = that bool is false, null = the state's time is over.
+        // "name" = that trigger is set (it is consumed) or that bool is true, "!name" = that bool is false, "name==N" = that integer is N, null = the state's time is over.
         public void AddTransition(string condition, string toState, string fromState = null)
         {
             m_Transitions.Add(new Transition { condition = condition, to = toState, from = fromState });
@@ -261,6 +261,11 @@ namespace UnityEngine
             if (t.condition.StartsWith("!"))
             {
                 return !GetBool(t.condition.Substring(1));
+            }
+            int eq = t.condition.IndexOf("==");
+            if (eq > 0)
+            {
+                return GetInteger(t.condition.Substring(0, eq)) == int.Parse(t.condition.Substring(eq + 2));
             }
             return m_Triggers.Contains(t.condition) || GetBool(t.condition);
         }
