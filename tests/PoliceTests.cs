@@ -7,19 +7,7 @@ using Xunit;
 
 public class PoliceTests
 {
-    static PlayerCharacter StartLevel(string scene)
-    {
-        TestGame.Start();
-        var slots = AppController.instance.saveGame.saveGameSlotController;
-        slots.StartGameSlotId(1);
-        slots.GetCurrentSaveGameData().SetPlayerType(EpisodeController.CharacterTypeE.Darius);
-        var levels = AppController.instance.levels;
-        levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName(scene);
-        levels.LoadSelectedLevel();
-        TestGame.Until(() => EpisodeController.present && EpisodeController.instance.initialized && !IngameUi.instance.hidden, "the level did not start");
-        EngineLoop.RunSeconds(0.5f);
-        return EpisodeController.instance.characters.GetPlayerCharacter(0);
-    }
+    static PlayerCharacter StartLevel(string scene) => TestGame.StartLevel(scene, EpisodeController.CharacterTypeE.Darius);
 
     static Actor Guest(string name) => EpisodeController.instance.characters.GetAllActors().First(a => a.name == name);
 

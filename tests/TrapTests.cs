@@ -16,15 +16,7 @@ public class TrapTests
 {
     static PlayerCharacter StartLevel(Vector3 at)
     {
-        TestGame.Start();
-        var slots = AppController.instance.saveGame.saveGameSlotController;
-        slots.StartGameSlotId(1);
-        slots.GetCurrentSaveGameData().SetPlayerType(EpisodeController.CharacterTypeE.Darius);
-        var levels = AppController.instance.levels;
-        levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName(Host.TrapsLevel.Name);
-        levels.LoadSelectedLevel();
-        Until(() => EpisodeController.present && EpisodeController.instance.initialized && !IngameUi.instance.hidden, "the level did not start", 10f);
-        PlayerCharacter player = EpisodeController.instance.characters.GetPlayerCharacter(0);
+        PlayerCharacter player = TestGame.StartLevel(Host.TrapsLevel.Name, EpisodeController.CharacterTypeE.Darius);
         player.transform.position = at; // the player walks there
         EngineLoop.RunSeconds(0.3f);
         return player;
