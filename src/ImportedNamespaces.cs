@@ -51,6 +51,7 @@ namespace Assets.Scripts.Ui.Ingame { }
 namespace Assets.Scripts.Ui.Progressbars { }
 namespace Assets.Scripts.Ui.Progressbars.Logic { }
 namespace Assets.Scripts.Ui.R2C { }
+namespace Assets.Scripts.Ui.TwitchVoteSubway { }
 namespace Assets.Scripts.Utils.Attributes { }
 namespace Assets.Scripts.UtilsAndExtensions { }
 namespace Audio.Clearers { }
