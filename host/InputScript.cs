@@ -59,6 +59,8 @@ namespace Host
                         EngineLoop.RunSeconds(Number(c[3]));
                         ReInput.Feed.SetAxis(0, c[1].Replace('_', ' '), 0f);
                         EngineLoop.Step();
+                        if (EpisodeController.present && EpisodeController.instance.initialized)
+                            Console.WriteLine("[script] player at " + EpisodeController.instance.characters.GetPlayerCharacter(0).transform.position);
                         break;
                     case "key":
                         var key = (KeyCode)Enum.Parse(typeof(KeyCode), c[1]);

@@ -187,6 +187,25 @@ namespace Host
             return molotov;
         }
 
+        // A grenade: thrown, it goes off after its fuse and its blast kills around it.
+        public static GrenadeItem Grenade(GameObject parent, Vector3 position)
+        {
+            var grenade = Pickup<GrenadeItem>(parent, "Item_Grenade", position);
+            grenade.throwContextHelp = "Throw";
+            grenade.explosionDelayMin = grenade.explosionDelayMax = 2f;
+            grenade.damageDealerPrefab = Resources.Load<GameObject>("DamageDealers/pref_Explosion");
+            return grenade;
+        }
+
+        // An air balloon: swung at a guest next to the player, it knocks him out without killing him.
+        public static AirBalloonItem AirBalloon(GameObject parent, Vector3 position)
+        {
+            var balloon = Pickup<AirBalloonItem>(parent, "Item_AirBalloon", position);
+            balloon.useContextHelp = "Hit";
+            Child(balloon.gameObject, "Balloon").AddComponent<Animation>(); // plays anim_air_balloon_item_attack(_left)
+            return balloon;
+        }
+
         // Pills to poison the air of a vent: whoever stands in its outputs' zones is hit.
         public static MedicineItem Medicine(GameObject parent, Vector3 position)
         {

@@ -126,11 +126,19 @@ namespace Host
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
             ground.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 40f);
 
+            // The environment decals (a molotov's fire, ...) and the floor they are drawn on: their raycasts see layers 0 and 17 only.
+            Child(locationGo, "EnvDecals").AddComponent<EnvDecalsController>();
+            var decalFloor = Child(ground, "DecalFloor");
+            decalFloor.layer = 17;
+            decalFloor.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 40f);
+
             // Items of a few kinds (booze and a lighter craft a molotov; pills for the air vent), traps and a body container.
             var objects = Child(locationGo, Location.INTERACTABLE_OBJECTS_ROOT);
             LevelPrefabs.Booze(objects, new Vector3(-7f, 0f, 1f));
             LevelPrefabs.Lighter(objects, new Vector3(-1f, 0f, 2f));
             LevelPrefabs.Medicine(objects, new Vector3(0f, 0f, 1.5f));
+            LevelPrefabs.Grenade(objects, new Vector3(-3f, 0f, -2f));
+            LevelPrefabs.AirBalloon(objects, new Vector3(-4f, 0f, 2f));
             LevelPrefabs.Medicine(objects, new Vector3(1f, 0f, 2f));
             LevelPrefabs.Vent(objects, new Vector3(8f, 0f, 0f), new Vector3(5f, 1f, 0f), new Vector3(6f, 2f, 10f));
             LevelPrefabs.StreetLamp(objects, new Vector3(2f, 0f, -2f));
@@ -180,6 +188,7 @@ namespace Host
             Log<ActorDeathMessage>("actor died");
             Log<BodyContainedMessage>("body hidden");
             Log<ActorRemovedFromGameMessage>("actor removed");
+            Log<ActorPanicReactionMessage>("panic");
             PigeonCoopToolkit.AllTheTags.Internal.AllTheTags.onTagAdded += OnTag;
         }
 

@@ -17,7 +17,24 @@ namespace Host
     // The level scene "scn_episode3" (LevelMeta/level03): the traps and interactables. By the entrance a tutorial poster and an electric
     // box by a leaking pipe (a guest in its area, one standing in the water); an explosive gift by a guest with a fuel barrel beyond it
     // and a guest by the barrel; a chest, a crate and a closet full of guests; a garbage bin to hide in; a shortcut through the wall
-    // with its lock; a snowmobile facing a guest. The floor takes the decals (fire, water).
+    // with its lock; a snowmobile facing a guest; a toxic barrel by a guest, a chandelier over one; a meat grinder by one. The floor takes the decals (fire, water).
+    // An animation that shows a hidden child object (the clip turns it on when the state starts).
+    public class AnimatedShow : StateMachineBehaviour
+    {
+        public string child;
+
+        public AnimatedShow Of(string name)
+        {
+            child = name;
+            return this;
+        }
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            animator.transform.Find(child).gameObject.SetActive(true);
+        }
+    }
+
     public static class TrapsLevel
     {
         public const string Name = "scn_episode3";
@@ -141,6 +158,66 @@ namespace Host
             Shortcut(objects, new Vector3(-6f, 0f, 6f), new Vector3(12f, 0f, 4f));
             Snowmobile(objects, new Vector3(12f, 0f, -4f));
             LevelPrefabs.Guest(actors, "Guest_Road", new Vector3(8f, 0f, -4f), LevelAi.Dancer());
+
+            LevelPrefabs.Guest(actors, "Guest_Acid", new Vector3(0f, 0f, -8.5f), LevelAi.Dancer());
+            ToxicBarrel(objects, new Vector3(0f, 0f, -7f));
+            LevelPrefabs.Guest(actors, "Guest_Below", new Vector3(0f, 0f, 8.5f), LevelAi.Dancer());
+            Chandelier(objects, new Vector3(0f, 0f, 7f));
+            LevelPrefabs.Guest(actors, "Guest_Grind", new Vector3(18f, 0f, 7.5f), LevelAi.Dancer());
+            Grinder(objects, new Vector3(17f, 0f, 6f));
+        }
+
+        // A meat grinder: from the step in front of it the player pushes into it the guest at hand, who is ground (blood spurts).
+        static void Grinder(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Trap_MeatGrinder", position);
+            var grinder = go.AddComponent<MeatGrinder>();
+            grinder.trapContextHelp = "Push in";
+            grinder.bloodCount = 5;
+            grinder.bloodPos = Child(go, "BloodPos").transform;
+            grinder.bloodPosFront = Child(go, "BloodPosFront").transform;
+            grinder.trigger = go.GetComponent<BoxCollider>();
+            var step = Child(go, "Step");
+            step.transform.localPosition = new Vector3(0f, 0.5f, -1.2f);
+            step.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 1.2f);
+            step.GetComponent<BoxCollider>().isTrigger = true;
+            grinder.TriggerController = step.AddComponent<TriggerController>();
+        }
+
+        // A toxic barrel: tipped over, its "IsActive" animation spills the toxic water, whose acid dissolves the guests that get in it.
+        static void ToxicBarrel(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Trap_ToxicBarrel", position);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            var anim = go.AddComponent<Animator>();
+            anim.AddTransition("IsActive", "Spill");
+            anim.AddBehaviour("Spill", ScriptableObject.CreateInstance<AnimatedShow>().Of("ToxicWater"));
+            var trap = go.AddComponent<ToxicBarrelTrapInteractable>();
+            trap.contextHelp = "Tip over";
+            trap.maxVictimCount = 4;
+            trap.disableTime = 10f;
+            trap.fumePs = Effect(go, "FumePS").GetComponent<ParticleSystem>();
+            trap.toxicWater = Child(go, "ToxicWater");
+            trap.toxicWater.transform.localPosition = new Vector3(0f, 0.5f, -1.5f);
+            trap.trigger = trap.toxicWater.AddComponent<BoxCollider>();
+            trap.trigger.size = new Vector3(2f, 1f, 2f);
+            trap.toxicWater.SetActive(false);
+        }
+
+        // A chandelier on a rope: cut, its "IsActive" animation drops it, and the AnimationBreakTrigger event crushes who stands below.
+        static void Chandelier(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Trap_Chandelier", position);
+            var anim = go.AddComponent<Animator>();
+            anim.AddTransition("IsActive", "Fall");
+            anim.AddBehaviour("Fall", ScriptableObject.CreateInstance<AnimationEvent>().Named("AnimationBreakTrigger"));
+            var trap = go.AddComponent<FallTrapInteractable>();
+            trap.contextHelp = "Cut the rope";
+            trap.damagePs = Effect(go, "CrashPS").GetComponent<ParticleSystem>();
+            var below = Child(go, "Below");
+            below.transform.localPosition = new Vector3(0f, 1f, 1.5f);
+            trap.trigger = below.AddComponent<BoxCollider>();
+            trap.trigger.size = new Vector3(2f, 2f, 2f);
         }
 
         // An interactable object: a 1 m box on the interactables' layer.

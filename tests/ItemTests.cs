@@ -160,4 +160,64 @@ public class ItemTests
         TestGame.Until(() => !vent.outputs[0].working, "the gas does not end");
         Assert.NotNull(Offered(player, InteractionType.USE_ITEM));
     }
+    // A thrown grenade lies armed (no longer pickable) until its fuse burns out; its blast kills the guest it lands by.
+    [Fact]
+    public void ThrownGrenadeExplodesAndKillsAround()
+    {
+        PlayerCharacter player = Start();
+        var grenade = Lying<GrenadeItem>();
+        PickUp(player, grenade);
+        Actor guest = EpisodeController.instance.characters.GetAllActors().First(a => a.name == "Guest_Dancer");
+        player.transform.position = guest.transform.position + new Vector3(-4f, 0f, 0f);
+        TestGame.Press("Item1");
+        ReInput.Feed.SetButton(0, "Aim", true);
+        EngineLoop.RunSeconds(0.3f);
+        TestGame.Press("UseItem");
+        ReInput.Feed.SetButton(0, "Aim", false);
+        Assert.Null(grenade.owner);
+        EngineLoop.RunSeconds(1f);
+        Assert.False(guest.health.IsDead());
+        TestGame.Until(() => grenade == null, "the grenade does not go off");
+        Assert.True(guest.health.IsDead());
+    }
+    // A crafted molotov, thrown, breaks into a fire puddle on the floor that burns whoever stands in it.
+    [Fact]
+    public void ThrownMolotovLeavesFireThatBurns()
+    {
+        PlayerCharacter player = Start();
+        PickUp(player, Lying<BoozeItem>());
+        PickUp(player, Lying<LighterItem>());
+        TestGame.Press("Item1");
+        Hold("Use", 1.2f);
+        var molotov = (MolotovItem)player.inventory.items.First(i => i is MolotovItem);
+        Actor guest = EpisodeController.instance.characters.GetAllActors().First(a => a.name == "Guest_Dancer");
+        player.transform.position = guest.transform.position + new Vector3(-3f, 0f, 0f);
+        TestGame.Press("Item" + System.Array.IndexOf(player.inventory.items, molotov));
+        ReInput.Feed.SetButton(0, "Aim", true);
+        EngineLoop.RunSeconds(0.3f);
+        TestGame.Press("UseItem");
+        ReInput.Feed.SetButton(0, "Aim", false);
+        Assert.Null(molotov.owner);
+        TestGame.Until(() => Object.FindObjectsOfType<DecalFXObj>().Any(d => d.GetcurrElement() == DecalFXObj.DecalE.Fire), "no fire on the floor");
+        Assert.True(guest.health.currentHealth == guest.health.maxHealth);
+        guest.transform.position = Object.FindObjectsOfType<DecalFXObj>().First(d => d.GetcurrElement() == DecalFXObj.DecalE.Fire).transform.position;
+        TestGame.Until(() => guest.health.currentHealth < guest.health.maxHealth, "the fire does not burn the guest");
+    }
+
+    // The air balloon is swung at the nearest living guest in reach: he is knocked out, not killed.
+    [Fact]
+    public void AirBalloonKnocksOutTheGuestInReach()
+    {
+        PlayerCharacter player = Start();
+        var balloon = Lying<AirBalloonItem>();
+        PickUp(player, balloon);
+        Actor guest = EpisodeController.instance.characters.GetAllActors().First(a => a.name == "Guest_Dancer");
+        player.transform.position = guest.transform.position + new Vector3(-1f, 0f, 0f);
+        TestGame.Press("Item1");
+        EngineLoop.RunSeconds(0.2f);
+        TestGame.Press("UseItem");
+        Assert.True(guest.health.IsUnconcious());
+        Assert.False(guest.health.IsDead());
+        Assert.Same(balloon, player.inventory.items[1]);
+    }
 }

@@ -172,4 +172,45 @@ public class TrapTests
         Assert.True(sled.position.x < x - 2f);
         Assert.False(Guest("Guest_Road").health.IsDead());
     }
+
+    // Tipped over, the toxic barrel spills its acid on the guest by it, who dissolves (acid damage: dying, then dead by accident).
+    [Fact]
+    public void ToxicBarrelDissolvesTheGuestInItsAcid()
+    {
+        PlayerCharacter player = StartLevel(new Vector3(0f, 0f, -5.5f));
+        Actor guest = Guest("Guest_Acid");
+        TestGame.Press("Use");
+        Until(() => guest.health.dying, "the acid did not reach the guest");
+        Assert.False(guest.health.IsDead()); // the acid takes its time
+        Until(() => Dead(guest, true), "the guest did not dissolve");
+        Assert.Empty(Find<ToxicBarrelTrapInteractable>("Trap_ToxicBarrel").GetInteractions(player));
+        Assert.False(player.health.IsDead());
+    }
+
+    // The chandelier, its rope cut, falls on the guest below it and kills him; the player who cut it is unharmed.
+    [Fact]
+    public void ChandelierFallsOnTheGuestBelow()
+    {
+        PlayerCharacter player = StartLevel(new Vector3(0f, 0f, 5.5f));
+        TestGame.Press("Use");
+        Until(() => Guest("Guest_Below").health.IsDead(), "the chandelier did not kill the guest below");
+        Assert.False(Guest("Guest_Acid").health.IsDead());
+        Assert.False(player.health.IsDead());
+        Assert.Empty(Find<FallTrapInteractable>("Trap_Chandelier").GetInteractions(player));
+    }
+
+    // The grinder is offered only to the player on its step; used, it grinds the guest at hand: dead, and out of the game.
+    [Fact]
+    public void GrinderGrindsTheGuestAtHand()
+    {
+        PlayerCharacter player = StartLevel(new Vector3(17f, 0f, 3f));
+        Assert.Null(Offered(player, InteractionType.USE));
+        player.transform.position = new Vector3(17f, 0f, 4.8f);
+        EngineLoop.RunSeconds(0.3f);
+        Actor guest = Guest("Guest_Grind");
+        TestGame.Press("Use");
+        Until(() => guest.health.IsDead(), "the grinder did not kill the guest");
+        Assert.DoesNotContain(guest, EpisodeController.instance.characters.GetAllActors());
+        Assert.False(player.health.IsDead());
+    }
 }
