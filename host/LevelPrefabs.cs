@@ -83,6 +83,7 @@ namespace Host
             go.layer = LayerMask.NameToLayer("PlayerCharacter");
             var controller = go.AddComponent<CharacterController>();
             controller.center = new Vector3(0f, 1f, 0f);
+            go.AddComponent<Rigidbody>().isKinematic = true; // the vehicles hand it over (interpolation) and back
             go.AddComponent<PlayerCharacter>().CharacterType = type;
             go.AddTag("PLAYER");
             Aimer(go.AddComponent<PlayerCharacterAimArrow>());

@@ -17,7 +17,7 @@ namespace Host
     // The level scene "scn_episode3" (LevelMeta/level03): the traps and interactables. By the entrance a tutorial poster and an electric
     // box by a leaking pipe (a guest in its area, one standing in the water); an explosive gift by a guest with a fuel barrel beyond it
     // and a guest by the barrel; a chest, a crate and a closet full of guests; a garbage bin to hide in; a shortcut through the wall
-    // with its lock; a snowmobile facing a guest; a toxic barrel by a guest, a chandelier over one; a meat grinder by one. The floor takes the decals (fire, water).
+    // with its lock; a snowmobile facing a guest; a forklift to drive; a toxic barrel by a guest, a chandelier over one; a meat grinder by one. The floor takes the decals (fire, water).
     // An animation that shows a hidden child object (the clip turns it on when the state starts).
     public class AnimatedShow : StateMachineBehaviour
     {
@@ -43,6 +43,11 @@ namespace Host
         public static void Register()
         {
             SceneManager.RegisterScene(Name, () => Build(Traps));
+            // The rest of the project's layer table: the vehicles' layers are in the interactables' mask (20, 27), not in the exits' check.
+            for (int layer = 13; layer <= 27; layer++)
+            {
+                LayerMask.NameToLayer(layer == 20 ? "Vehicle" : layer == 27 ? "DynamicObjects" : "Layer" + layer);
+            }
             Resources.RegisterPrefab("LocationNode", () => new GameObject("LocationNode").AddComponent<LocationNode>().gameObject);
             Resources.RegisterPrefab("Items/Item_Knife", () => Loose(h => LevelPrefabs.Knife(h, Vector3.zero).gameObject));
             Resources.RegisterPrefab("Items/Item_Booze", () => Loose(h => LevelPrefabs.Booze(h, Vector3.zero).gameObject));
@@ -158,6 +163,7 @@ namespace Host
             Shortcut(objects, new Vector3(-6f, 0f, 6f), new Vector3(12f, 0f, 4f));
             Snowmobile(objects, new Vector3(12f, 0f, -4f));
             LevelPrefabs.Guest(actors, "Guest_Road", new Vector3(8f, 0f, -4f), LevelAi.Dancer());
+            Forklift(objects, new Vector3(5f, 0f, -8f));
 
             LevelPrefabs.Guest(actors, "Guest_Acid", new Vector3(0f, 0f, -8.5f), LevelAi.Dancer());
             ToxicBarrel(objects, new Vector3(0f, 0f, -7f));
@@ -182,6 +188,54 @@ namespace Host
             step.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 1.2f);
             step.GetComponent<BoxCollider>().isTrigger = true;
             grinder.TriggerController = step.AddComponent<TriggerController>();
+        }
+
+        // A forklift the player gets on (PickUp) and drives: its fork at the front (local -z, where its motor drives it), four wheels, lights, a bumper trigger.
+        static void Forklift(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Forklift", position);
+            go.transform.rotation = Quaternion.Euler(0f, -90f, 0f); // the fork toward +x
+            var body = go.GetComponent<BoxCollider>();
+            body.center = new Vector3(0f, 0.9f, 1f); // the counterweight; the driver's seat in the middle is open
+            body.size = new Vector3(1.4f, 1.2f, 0.8f);
+            go.AddComponent<Rigidbody>().mass = 1000f;
+            go.AddComponent<Explodable>().destroyOnExplode = new List<GameObject>();
+            var lift = go.AddComponent<ForkliftInteractable>();
+            lift.startDriveContext = "Drive";
+            lift.stopDriveContext = "Get off";
+            lift.useBox = "Drop the box";
+            lift.forwardContext = "Forward";
+            lift.backContext = "Back";
+            lift.centerMass = Child(go, "CenterMass").transform;
+            lift.lift = Child(go, "Lift");
+            lift.lift.transform.localPosition = new Vector3(0f, 0f, -1.5f);
+            lift.rayGo = Child(lift.lift, "Ray");
+            var bumper = Child(go, "Bumper");
+            bumper.transform.localPosition = new Vector3(0f, 0.7f, -1.9f);
+            lift.trigger = bumper.AddComponent<BoxCollider>();
+            lift.trigger.size = new Vector3(1.4f, 1f, 1f);
+            bumper.AddComponent<ForkliftTrigger>();
+            for (int i = 0; i < 4; i++)
+            {
+                var wheel = Child(go, "Wheel" + i); // 0, 1 rear; 2, 3 front (they steer)
+                wheel.transform.localPosition = new Vector3(i % 2 == 0 ? -0.6f : 0.6f, 0.4f, i < 2 ? 1f : -1f);
+                lift.wheelCols[i] = wheel.AddComponent<WheelCollider>();
+                lift.wheelCols[i].radius = 0.4f;
+                lift.wheelMeshes[i] = Child(wheel, "Mesh");
+            }
+            lift.drawersTire = new[] { lift.wheelMeshes[0].AddComponent<Drawer>(), lift.wheelMeshes[1].AddComponent<Drawer>() };
+            for (int i = 0; i < 3; i++)
+            {
+                lift.stopLight[i] = Child(go, "StopLight" + i);
+            }
+            lift.gabariteLight[0] = Child(go, "GabariteLight0");
+            lift.gabariteLight[1] = Child(go, "GabariteLight1");
+            foreach (float side in new[] { -2f, 2f })
+            {
+                var entrance = Child(go, "Entrance");
+                entrance.transform.localPosition = new Vector3(side, 0f, 0f);
+                lift.enterancesList.Add(entrance.transform);
+            }
         }
 
         // A toxic barrel: tipped over, its "IsActive" animation spills the toxic water, whose acid dissolves the guests that get in it.

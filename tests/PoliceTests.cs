@@ -98,10 +98,14 @@ public class PoliceTests
         var helicopter = Assert.IsType<HelicopterEvent>(events.helicopterEvent);
         Until(() => EpisodeController.instance.characters.GetAllActors().Any(a => a.sourceTransport == helicopter.currentTransport), "the helicopter brought nobody");
 
+        // The carpet drops its item when it passes a random point of its section, which a fast pass can miss: a few carpets.
         int bottles = Object.FindObjectsOfType<Interactables.Items.BoozeItem>().Length;
-        Messenger.episode.Publish(new CarpetMessage(null));
-        Assert.NotNull(events.carpetEvent);
-        Until(() => events.carpetEvent == null, "the carpet did not cross the level");
+        for (int i = 0; i < 5 && Object.FindObjectsOfType<Interactables.Items.BoozeItem>().Length == bottles; i++)
+        {
+            Messenger.episode.Publish(new CarpetMessage(null));
+            Assert.NotNull(events.carpetEvent);
+            Until(() => events.carpetEvent == null, "the carpet did not cross the level");
+        }
         Assert.Equal(bottles + 1, Object.FindObjectsOfType<Interactables.Items.BoozeItem>().Length);
     }
     // The cellphone item, used from the inventory, is spent and starts one of its events: here the terminator's, which opens his portal.

@@ -173,6 +173,31 @@ public class TrapTests
         Assert.False(Guest("Guest_Road").health.IsDead());
     }
 
+    // On the forklift the player rides it: accelerating drives it (fork first) with him on it; getting off leaves it where it stopped.
+    [Fact]
+    public void ForkliftDrivesWithThePlayerOnIt()
+    {
+        PlayerCharacter player = StartLevel(new Vector3(5f, 0f, -6.6f));
+        var forklift = GameObject.Find("Forklift").transform;
+        TestGame.Press("PickUp");
+        Until(() => player.animations.isDriving, "the player did not get on");
+        Vector3 start = forklift.position;
+        ReInput.Feed.SetAxis(0, "Move Vertical", 1f);
+        EngineLoop.RunSeconds(1.5f);
+        ReInput.Feed.SetAxis(0, "Move Vertical", 0f);
+        EngineLoop.RunSeconds(1f);
+        Assert.True(forklift.position.x > start.x + 1f, "the forklift did not drive: " + forklift.position);
+        Assert.Equal(forklift, player.transform.parent);
+
+        TestGame.Press("PickUp");
+        Until(() => !player.animations.isDriving, "the player did not get off");
+        Vector3 stop = forklift.position;
+        EngineLoop.RunSeconds(1f);
+        Assert.Null(player.transform.parent);
+        Assert.True(Vector3.Distance(forklift.position, stop) < 0.1f, "the forklift went on without its driver");
+        Assert.True(Vector3.Distance(player.transform.position, stop) > 1f);
+    }
+
     // Tipped over, the toxic barrel spills its acid on the guest by it, who dissolves (acid damage: dying, then dead by accident).
     [Fact]
     public void ToxicBarrelDissolvesTheGuestInItsAcid()

@@ -276,6 +276,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            Random.InitState(1);
             foreach (GameObject go in AllGameObjects)
             {
                 if (go.m_Transform.m_Parent == null) DestroyNow(go);

@@ -14,7 +14,7 @@ namespace UnityEngine
             internal uint s3;
         }
 
-        static State s_State = Seeded(Environment.TickCount);
+        static State s_State = Seeded(1); // a fixed seed, so that a run can be repeated
 
         static State Seeded(int seed)
         {

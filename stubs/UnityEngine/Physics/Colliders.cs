@@ -111,9 +111,26 @@ namespace UnityEngine
                 {
                     return 0f;
                 }
-                Vector3 forward = transform.rotation * Quaternion.Euler(0f, steerAngle, 0f) * Vector3.forward;
-                return Vector3.Dot(rb.velocity, forward) / (2f * Mathf.PI * radius) * 60f;
+                return Vector3.Dot(rb.velocity, Forward) / (2f * Mathf.PI * radius) * 60f;
             }
+        }
+
+        Vector3 Forward { get { return transform.rotation * Quaternion.Euler(0f, steerAngle, 0f) * Vector3.forward; } }
+
+        // Fixed step: a grounded wheel pushes its body along its forward with motorTorque / radius; brakeTorque takes off speed along it.
+        internal void Drive(float dt)
+        {
+            Rigidbody rb = attachedRigidbody;
+            WheelHit hit;
+            if (!enabled || rb == null || rb.isKinematic || radius <= 0f || !GetGroundHit(out hit))
+            {
+                return;
+            }
+            Vector3 forward = Forward;
+            rb.AddForce(forward * (motorTorque / radius));
+            float along = Vector3.Dot(rb.velocity, forward);
+            float slow = Mathf.Min(Mathf.Abs(along), brakeTorque / radius / (rb.mass > 0f ? rb.mass : 1f) * dt);
+            rb.velocity -= forward * (Mathf.Sign(along) * slow);
         }
 
         // Casts down from the wheel's center over radius plus suspension, ignoring the vehicle's own colliders.

@@ -75,6 +75,10 @@ namespace UnityEngine
             {
                 if (go != null && go.activeInHierarchy)
                 {
+                    foreach (WheelCollider wheel in go.GetComponents<WheelCollider>())
+                    {
+                        wheel.Drive(dt);
+                    }
                     foreach (Rigidbody rb in go.GetComponents<Rigidbody>())
                     {
                         rb.Integrate(dt);
