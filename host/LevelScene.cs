@@ -30,13 +30,13 @@ namespace Host
         {
             var roots = new List<GameObject>();
 
-            var kick = Root(roots, "pref_Kickstarter").AddComponent<Kickstarter>();
+            var kick = StreetMenu.Root(roots, "pref_Kickstarter").AddComponent<Kickstarter>();
             kick.playerCharacterPrefabDarius = LevelPrefabs.Player(EpisodeController.CharacterTypeE.Darius);
             kick.playerCharacterPrefabPredator = LevelPrefabs.Player(EpisodeController.CharacterTypeE.Predator);
             kick.playerCharacterPrefabPandaMen = LevelPrefabs.Player(EpisodeController.CharacterTypeE.PandaMen);
             kick.playerCharacterPrefabPackMen = LevelPrefabs.Player(EpisodeController.CharacterTypeE.PackMen);
 
-            var episode = Root(roots, "_EpisodeController");
+            var episode = StreetMenu.Root(roots, "_EpisodeController");
             episode.AddComponent<EpisodeController>(); // its [RequireComponent]s bring characters, objectives, locations, cameras, ...
             episode.AddComponent<EpisodeControllerDecals>();
             episode.AddComponent<EpisodeControllerMessenger>();
@@ -50,12 +50,12 @@ namespace Host
             events.helicopterEventPrefabs = new List<GameObject>();
             Child(episode, "BloodDecals").AddComponent<FastDecalsRenderer>();
             Child(episode, "_Objectives");
-            LevelAudio.Triggers(Root(roots, "LevelAudioTriggers"));
+            LevelAudio.Triggers(StreetMenu.Root(roots, "LevelAudioTriggers"));
             var cameras = episode.GetComponent<EpisodeControllerCameras>();
             cameras.activeHandlers = new List<CameraHandler>();
 
             // The location: its camera, the player's entrance, the nodes the actors walk to, the actors and the interactable objects.
-            var locationGo = Root(roots, "Location_Party");
+            var locationGo = StreetMenu.Root(roots, "Location_Party");
             var location = locationGo.AddComponent<Location>();
             var camRig = Child(locationGo, "GameCamera");
             camRig.transform.position = new Vector3(0f, 12f, -16f);
@@ -151,14 +151,6 @@ namespace Host
         {
             var go = Child(cam, name);
             go.AddComponent<Camera>();
-            return go;
-        }
-
-        static GameObject Root(List<GameObject> roots, string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            roots.Add(go);
             return go;
         }
 

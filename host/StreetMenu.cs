@@ -139,7 +139,7 @@ namespace Host
             return go;
         }
 
-        static GameObject Root(List<GameObject> roots, string name)
+        internal static GameObject Root(List<GameObject> roots, string name)
         {
             var go = new GameObject(name);
             go.SetActive(false);
