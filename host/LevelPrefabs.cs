@@ -89,6 +89,7 @@ namespace Host
             Aimer(go.AddComponent<PlayerCharacterAimArrow>());
             go.AddComponent<Liftable>();
             Character(go, 3f);
+            LevelAudio.Steps(go);
             // Every character carries the knife in the first slot (it cannot be dropped).
             Knife(go.GetComponent<CharacterInventory>().inventoryRoot.gameObject, Vector3.zero).undropppable = true;
             var skill = Child(go, "Skill");

@@ -92,7 +92,7 @@ namespace Host
         }
 
         // An objective as the designer's editor makes it (its activation and done action lists), with its title and stat.
-        static T Objective<T>(GameObject root, string name, string title, ObjectiveBase.ObjectiveDoneStat stat, int points) where T : ObjectiveBase
+        internal static T Objective<T>(GameObject root, string name, string title, ObjectiveBase.ObjectiveDoneStat stat, int points) where T : ObjectiveBase
         {
             var o = Child(root, name).AddComponent<T>();
             o.dependsOn = new List<ObjectiveBase>();

@@ -17,7 +17,9 @@ namespace Host
     // The level scene "scn_episode3" (LevelMeta/level03): the traps and interactables. By the entrance a tutorial poster and an electric
     // box by a leaking pipe (a guest in its area, one standing in the water); an explosive gift by a guest with a fuel barrel beyond it
     // and a guest by the barrel; a chest, a crate and a closet full of guests; a garbage bin to hide in; a shortcut through the wall
-    // with its lock; a snowmobile facing a guest; a forklift to drive; a toxic barrel by a guest, a chandelier over one; a meat grinder by one. The floor takes the decals (fire, water).
+    // with its lock; a snowmobile facing a guest; a forklift to drive; a toxic barrel by a guest, a chandelier over one; a meat grinder
+    // by one; a wheelchair backed to a guest, Darius's bike facing one (an optional objective counts the drive kills). The floor takes
+    // the decals (fire, water).
     // An animation that shows a hidden child object (the clip turns it on when the state starts).
     public class AnimatedShow : StateMachineBehaviour
     {
@@ -171,6 +173,101 @@ namespace Host
             Chandelier(objects, new Vector3(0f, 0f, 7f));
             LevelPrefabs.Guest(actors, "Guest_Grind", new Vector3(18f, 0f, 7.5f), LevelAi.Dancer());
             Grinder(objects, new Vector3(17f, 0f, 6f));
+
+            Child(locationGo, "A*").AddComponent<AstarPath>(); // the graph the wheelchair updates where it stops
+            LevelPrefabs.Guest(actors, "Guest_Chair", new Vector3(-4f, 0f, -8f), LevelAi.Dancer());
+            Wheelchair(objects, new Vector3(-4f, 0f, -5f));
+            LevelPrefabs.Guest(actors, "Guest_Bike", new Vector3(-17f, 0f, -1.5f), LevelAi.Dancer());
+            Bike(objects, new Vector3(-17f, 0f, -7f));
+            var runOver = ObjectivesLevel.Objective<KillDriveObjective>(episode.transform.Find("_Objectives").gameObject, "Objective_RunOver",
+                "Run a guest over", ObjectiveBase.ObjectiveDoneStat.None, 0); // counts the vehicles' kills
+            runOver.isOptional = true;
+        }
+
+        // A wheelchair: pushed off (Use), it rolls backward (local -z) for its drive time and hurts who its back hits, then stops there.
+        static void Wheelchair(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Trap_Wheelchair", position);
+            var seat = go.GetComponent<BoxCollider>();
+            seat.center = new Vector3(0f, 0.8f, 0f);
+            seat.size = new Vector3(0.8f, 0.6f, 0.8f);
+            go.AddComponent<Rigidbody>().mass = 80f;
+            var chair = go.AddComponent<WheelchairInteractable>();
+            chair.contextHelp = "Push";
+            chair.driveTime = 2f;
+            chair.centerMass = Child(go, "CenterMass").transform;
+            var back = Child(go, "Back");
+            back.transform.localPosition = new Vector3(0f, 0.8f, -0.6f);
+            chair.trigger = back.AddComponent<BoxCollider>();
+            chair.trigger.size = new Vector3(0.8f, 1f, 0.6f);
+            for (int i = 0; i < 4; i++)
+            {
+                var wheel = Child(go, "Wheel" + i);
+                wheel.transform.localPosition = new Vector3(i % 2 == 0 ? -0.35f : 0.35f, 0.3f, i < 2 ? 0.3f : -0.3f);
+                chair.wheelCols[i] = wheel.AddComponent<WheelCollider>();
+                chair.wheelCols[i].radius = 0.3f;
+                chair.wheelMeshes[i] = Child(wheel, "Mesh");
+            }
+        }
+
+        // A motorbike only Darius rides (PickUp): it drives forward (local +z) on its two wheels, its front trigger kills who it runs
+        // over and its panic source scares the guests around; the rider gets off at a free side.
+        static void Bike(GameObject parent, Vector3 position)
+        {
+            var go = Interactable(parent, "Bike", position);
+            var body = go.GetComponent<BoxCollider>();
+            body.center = new Vector3(0f, 0.9f, 0f);
+            body.size = new Vector3(0.5f, 0.6f, 1.6f);
+            go.AddComponent<Rigidbody>().mass = 200f;
+            go.AddComponent<Explodable>().destroyOnExplode = new List<GameObject>();
+            var bike = go.AddComponent<BikeDriveInteractable>();
+            bike.startDriveContext = "Ride";
+            bike.stopDriveContext = "Get off";
+            bike.forwardContext = "Forward";
+            bike.backContext = "Back";
+            bike.lightContext = "Light";
+            bike.brokeContext = "It won't start";
+            bike.flamable = go.AddComponent<Flamable>();
+            bike.flamable.renderers = new List<MeshRenderer>();
+            bike.flamable.ignoreChild = true;
+            bike.centerMass = Child(go, "CenterMass").transform;
+            bike.fork = Child(go, "Fork").transform;
+            bike.fork.localPosition = new Vector3(0f, 0.8f, 0.6f);
+            for (int i = 0; i < 2; i++)
+            {
+                var wheel = Child(go, "Wheel" + i); // 0 front (it steers), 1 rear
+                wheel.transform.localPosition = new Vector3(0f, 0.35f, i == 0 ? 0.7f : -0.7f);
+                bike.wheelCols[i] = wheel.AddComponent<WheelCollider>();
+                bike.wheelCols[i].radius = 0.35f;
+                bike.wheelMeshes[i] = Child(wheel, "Mesh");
+            }
+            bike.tireDrawer = bike.wheelMeshes[1].AddComponent<Drawer>();
+            for (int i = 0; i < 3; i++)
+            {
+                bike.stopLight[i] = Child(go, "StopLight" + i);
+            }
+            bike.light = Child(go, "HeadLight");
+            bike.light.AddComponent<Light>();
+            var driver = Child(go, "Driver");
+            driver.SetActive(false);
+            bike.driverModel = new List<GameObject> { driver };
+            var front = Child(go, "Front"); // the triggers are out of the layers the free side's check sees
+            front.layer = 2;
+            front.transform.localPosition = new Vector3(0f, 0.8f, 1.1f);
+            front.AddComponent<BoxCollider>().size = new Vector3(0.5f, 1f, 0.6f);
+            front.GetComponent<BoxCollider>().isTrigger = true;
+            bike.triggerListener = front.AddComponent<TriggerListener>();
+            var panic = Child(go, "Panic");
+            panic.layer = 2;
+            panic.AddComponent<BoxCollider>().size = new Vector3(3f, 2f, 4f);
+            panic.GetComponent<BoxCollider>().isTrigger = true;
+            panic.AddComponent<PanicSource>();
+            foreach (float side in new[] { -1.5f, 1.5f })
+            {
+                var entrance = Child(go, "Entrance");
+                entrance.transform.localPosition = new Vector3(side, 0f, 0f);
+                bike.enterancesList.Add(entrance.transform);
+            }
         }
 
         // A meat grinder: from the step in front of it the player pushes into it the guest at hand, who is ground (blood spurts).

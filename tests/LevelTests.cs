@@ -2,6 +2,8 @@ using System.Linq;
 using Assets.Scripts.Audio;
 using Interactables.Base.Interactions;
 using Interactables.Containers;
+using Interactables.Items;
+using Interactables.Items.Base;
 using Rewired;
 using UnityEngine;
 using Xunit;
@@ -101,5 +103,60 @@ public class LevelTests
         Assert.Equal(4, dumpster.bodyCapasity);
         Assert.False(player.carrier.IsCarrying());
         Assert.DoesNotContain(EpisodeController.instance.characters.GetAllActors(), a => a.name == "Guest_Dancer");
+    }
+
+    // Footsteps: the walk animation's step events play the default steps; in the snow patch the zone's snow steps, out of it
+    // the default again.
+    [Fact]
+    public void StepsSoundOfTheZoneThePlayerWalksIn()
+    {
+        PlayerCharacter player = TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
+        var steps = Object.FindObjectOfType<StepAudioController>();
+        player.transform.position = new Vector3(-14f, 0f, -7f);
+        int regular = Played("Regular"), snow = Played("Snow");
+        ReInput.Feed.SetAxis(0, "Move Horizontal", 1f);
+        TestGame.Until(() => Played("Regular") > regular, "no steps while walking");
+        TestGame.Until(() => steps.GetCurrStepType() == AudioBank.StepType.Snow, "the snow patch is not entered");
+        regular = Played("Regular");
+        TestGame.Until(() => Played("Snow") > snow, "no snow steps in the snow");
+        Assert.Equal(regular, Played("Regular"));
+        TestGame.Until(() => steps.GetCurrStepType() == AudioBank.StepType.Default, "the snow patch is not left");
+        snow = Played("Snow");
+        TestGame.Until(() => Played("Regular") > regular, "no default steps out of the snow");
+        ReInput.Feed.SetAxis(0, "Move Horizontal", 0f);
+        Assert.Equal(snow, Played("Snow"));
+    }
+
+    static int Played(string footsteps) => FMODUnity.RuntimeManager.instances.Count(i => i.path == "event:/SFX/Player/Footsteps_" + footsteps);
+
+    // Ambient decals: a molotov's fire burning near the player turns up the level's fire ambience (the volume parameter the game
+    // sets on its decal emitter); the acid ambience stays silent.
+    [Fact]
+    public void FireNearThePlayerRaisesTheFireAmbience()
+    {
+        PlayerCharacter player = TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
+        var audio = AppController.instance.audio;
+        foreach (Item item in new Item[] { Object.FindObjectOfType<BoozeItem>(), Object.FindObjectOfType<LighterItem>() })
+        {
+            player.transform.position = item.transform.position + new Vector3(-0.5f, 0f, 0f);
+            EngineLoop.RunSeconds(0.2f);
+            TestGame.Press("PickUp");
+            TestGame.Until(() => item.owner == player.inventory, item.name + " is not picked up");
+        }
+        TestGame.Press("Item1");
+        ReInput.Feed.SetButton(0, "Use", true);
+        EngineLoop.RunSeconds(1.2f);
+        ReInput.Feed.SetButton(0, "Use", false);
+        var molotov = player.inventory.items.OfType<MolotovItem>().First();
+        EngineLoop.RunSeconds(3f);
+        Assert.Equal(0f, audio.GetTriggerParam(AudioBank.AudioSample.Decal_Fire, "FireDecal_Volume"));
+
+        TestGame.Press("Item" + System.Array.IndexOf(player.inventory.items, molotov));
+        ReInput.Feed.SetButton(0, "Aim", true);
+        EngineLoop.RunSeconds(0.3f);
+        TestGame.Press("UseItem");
+        ReInput.Feed.SetButton(0, "Aim", false);
+        TestGame.Until(() => audio.GetTriggerParam(AudioBank.AudioSample.Decal_Fire, "FireDecal_Volume") >= 0.7f, "the fire ambience is not raised");
+        Assert.Equal(0f, audio.GetTriggerParam(AudioBank.AudioSample.Decal_Acid, "AcidDecal_Volume"));
     }
 }

@@ -238,4 +238,63 @@ public class TrapTests
         Assert.DoesNotContain(guest, EpisodeController.instance.characters.GetAllActors());
         Assert.False(player.health.IsDead());
     }
+
+    // Darius rides the bike: the vertical axis drives it forward and its front kills the guest it runs over; getting off puts him
+    // down at a free side of the bike.
+    [Fact]
+    public void BikeRunsOverTheGuestAndLetsDariusOff()
+    {
+        PlayerCharacter player = StartLevel(new Vector3(-15.6f, 0f, -7f));
+        var bike = GameObject.Find("Bike").transform;
+        TestGame.Press("PickUp");
+        Until(() => player.animations.isDriving, "Darius did not get on");
+        Assert.Equal(bike, player.transform.parent);
+        float z = bike.position.z;
+        ReInput.Feed.SetAxis(0, "Move Vertical", 1f);
+        Until(() => Dead(Guest("Guest_Bike"), false), "the guest was not run over");
+        Until(() => Find<KillDriveObjective>("Objective_RunOver").GetState() == ObjectiveBase.ObjectiveState.FINISHED, "the drive kill was not counted");
+        ReInput.Feed.SetAxis(0, "Move Vertical", 0f);
+        Assert.True(bike.position.z > z + 2f, "the bike did not drive: " + bike.position);
+
+        TestGame.Press("PickUp");
+        Until(() => !player.animations.isDriving, "Darius did not get off");
+        Assert.Null(player.transform.parent);
+        Assert.Equal(1.5f, Vector3.Distance(player.transform.position, bike.position), 1);
+    }
+
+    // The bike is Darius's: another character's ride is refused and the bike stays where it is, still offered.
+    [Fact]
+    public void BikeRefusesAnotherCharacter()
+    {
+        PlayerCharacter player = TestGame.StartLevel(Host.TrapsLevel.Name, EpisodeController.CharacterTypeE.Predator);
+        player.transform.position = new Vector3(-15.6f, 0f, -7f);
+        EngineLoop.RunSeconds(0.3f);
+        var bike = GameObject.Find("Bike").transform;
+        Vector3 at = bike.position;
+        TestGame.Press("PickUp");
+        EngineLoop.RunSeconds(1f);
+        Assert.False(player.animations.isDriving);
+        Assert.Null(player.transform.parent);
+        Assert.True(Vector3.Distance(at, bike.position) < 0.1f, "the bike moved");
+        Assert.NotNull(Offered(player, InteractionType.PICK_UP));
+    }
+
+    // Pushed off, the wheelchair rolls back into the guest behind it and hurts him; after its drive time it stops there, kinematic.
+    [Fact]
+    public void WheelchairRollsIntoTheGuestAndStops()
+    {
+        PlayerCharacter player = StartLevel(new Vector3(-5.3f, 0f, -4.8f));
+        var chair = Find<Rigidbody>("Trap_Wheelchair");
+        Actor guest = Guest("Guest_Chair");
+        float health = guest.health.currentHealth;
+        TestGame.Press("Use");
+        Assert.False(chair.isKinematic);
+        Until(() => guest.health.currentHealth < health, "the wheelchair did not hit the guest");
+        Until(() => chair.isKinematic, "the wheelchair did not stop");
+        Vector3 stop = chair.position;
+        EngineLoop.RunSeconds(1f);
+        Assert.Equal(stop, chair.position);
+        Assert.True(stop.z < -6f, "the wheelchair did not roll: " + stop);
+        Assert.Empty(Find<WheelchairInteractable>("Trap_Wheelchair").GetInteractions(player));
+    }
 }

@@ -6,6 +6,8 @@ using FMOD;
 using FMOD.Studio;
 using UnityEngine;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("tests")] // the tests read the events played
+
 namespace FMOD
 {
     public enum RESULT
