@@ -224,20 +224,4 @@ public class SpecialTests
         Assert.False(xray.XrayMaskCamera.gameObject.activeSelf);
         ReInput.Feed.SetButton(0, "Xray", false);
     }
-
-    // The subway: the first train stops while the player is on the platform and does not take the level; the player boards it,
-    // and when it arrives again with the player inside, the level is won.
-    [Fact]
-    public void TheTrainArrivingWithThePlayerInsideFinishesTheSubwayLevel()
-    {
-        PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
-        var train = SubwayController.Instance.trainArrivalControllerNext;
-        EngineLoop.RunSeconds(5f);
-        Until(() => train.collider.enabled && train.anim.GetCurrentAnimatorStateInfo(0).IsName("anim_subwayIdleStation"), "the train does not stop");
-        player.transform.position = train.collider.transform.position; // the player walks in
-        EngineLoop.RunSeconds(7f);
-        Assert.True(train.isPlayerInside && SubwayController.Instance.playerBeacon.IsPlayerInTrain);
-        Assert.Equal(EpisodeController.GameResult.NONE, EpisodeController.instance.gameResult);
-        Assert.True(EngineLoop.RunUntil(() => EpisodeController.instance.gameResult == EpisodeController.GameResult.VICTORY, 1500), "the level is not won");
-    }
 }

@@ -18,7 +18,7 @@ namespace UnityEngine
         public static event Action OnUpdate;
         public static event Action OnLateUpdate;
 
-        static readonly List<GameObject> s_Objects = new List<GameObject>();
+        internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<Component> s_Tracked = new List<Component>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();

@@ -34,15 +34,15 @@ namespace UnityEngine
         {
             bool triggers = q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
             var list = new List<Collider>();
-            foreach (GameObject go in EngineLoop.AllGameObjects)
+            foreach (GameObject go in EngineLoop.s_Objects) // a query calls nothing back, so no copy of the scene's lists is needed
             {
-                if (go == null || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
+                if (go.m_Destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
                 {
                     continue;
                 }
-                foreach (Collider c in go.GetComponents<Collider>())
+                foreach (Component comp in go.m_Components)
                 {
-                    if (c.enabled && (triggers || !c.isTrigger))
+                    if (comp is Collider c && c.enabled && (triggers || !c.isTrigger))
                     {
                         list.Add(c);
                     }

@@ -75,13 +75,13 @@ namespace UnityEngine
             {
                 if (go != null && go.activeInHierarchy)
                 {
-                    foreach (WheelCollider wheel in go.GetComponents<WheelCollider>())
+                    foreach (Component c in go.m_Components)
                     {
-                        wheel.Drive(dt);
+                        (c as WheelCollider)?.Drive(dt);
                     }
-                    foreach (Rigidbody rb in go.GetComponents<Rigidbody>())
+                    foreach (Component c in go.m_Components)
                     {
-                        rb.Integrate(dt);
+                        (c as Rigidbody)?.Integrate(dt);
                     }
                 }
             }

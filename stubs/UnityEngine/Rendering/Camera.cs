@@ -1,5 +1,6 @@
 // Stand-in of UnityEngine.Camera (with a real simple projection from its transform), plus the inert GL, Graphics and Gizmos calls.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -41,9 +42,21 @@ namespace UnityEngine
             }
         }
 
+        // Every camera made, in the order made (a scan of the whole scene at each Camera.main is too slow for the actors' frames).
+        static readonly List<Camera> s_Cameras = new List<Camera>();
+
+        public Camera()
+        {
+            s_Cameras.Add(this);
+        }
+
         public static Camera[] allCameras
         {
-            get { return Array.FindAll(FindObjectsOfType<Camera>(), c => c.isActiveAndEnabled); }
+            get
+            {
+                s_Cameras.RemoveAll(c => c.m_Destroyed);
+                return s_Cameras.FindAll(c => c.isActiveAndEnabled).ToArray();
+            }
         }
 
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
