@@ -3,6 +3,7 @@ using System.Linq;
 using Interactables.Base;
 using Interactables.Items;
 using Interactables.Traps;
+using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using NodeCanvas.Tasks.Actions;
 using PigeonCoopToolkit.AllTheTags.Internal;
@@ -18,7 +19,8 @@ namespace Host
     // The level scene "scn_episode10" (LevelMeta/level10, out of the main chain): a subway station. SubwayController runs the station
     // map (PathGrid with the stations of lines S, B, G and C, the player's and the enemy's beacons, the map ui) and the two trains; each
     // train comes every trainArrivalPeriod with passengers from the actor pool, stops, and leaves (taking the player to the next or
-    // previous station); the GPS tracker on the platform starts the boss's chase. A train arriving with the player inside finishes the level.
+    // previous station); the GPS tracker on the platform starts the boss's chase. Riding with the boss, the player pulls the
+    // emergency brake in the tunnel; the final dialog with the boss is the level's objective, whose end moves the train on and finishes the level.
     public static class SubwayLevel
     {
         public const string Name = "scn_episode10";
@@ -38,6 +40,8 @@ namespace Host
         public static void Register()
         {
             SceneManager.RegisterScene(Name, () => Build(Content));
+            Resources.Register("AI/SubwayBossActorEnterTrain", EnterTrain);
+            Resources.Register("AI/SubwayBossActorTransit", Transit);
         }
 
         static void Content(GameObject episode, GameObject location)
@@ -56,7 +60,8 @@ namespace Host
             {
                 LevelPrefabs.Guest(actors, "Passenger_" + i, PoolPosition + new Vector3(i * 3f - 18f, 0f, -2f), Passenger());
             }
-            LevelPrefabs.Guest(actors, "SubwayBoss", PoolPosition + new Vector3(0f, 0f, -5f), Passenger()).gameObject.AddTag("BOSS");
+            var boss = LevelPrefabs.Guest(actors, "SubwayBoss", PoolPosition + new Vector3(0f, 0f, -5f), Passenger());
+            boss.gameObject.AddTag("BOSS");
             var objects = Child(location, Location.INTERACTABLE_OBJECTS_ROOT);
             LevelPrefabs.Pickup<ItemGPSTracker>(objects, "Item_GPSTracker", new Vector3(-6f, 0f, -2f));
             // The designer's scene keeps a player character placed for editor play; the episode replaces it at init (the beacon finds it on wake).
@@ -86,9 +91,20 @@ namespace Host
             Child(location, "EnemyBeacon").AddComponent<EnemyBeacon>();
 
             var go = Child(location, "SubwayController");
-            go.AddComponent<SubwayTrainFinalDialog>();
+            var dialog = go.AddComponent<SubwayTrainFinalDialog>();
+            dialog.playerPhrase = new List<string> { "Subway/PlayerGotYou", "Subway/PlayerLastStop" };
+            dialog.bossPhrase = new List<string> { "Subway/BossYouAgain", "Subway/BossNoWayOut" };
             var subway = go.AddComponent<SubwayController>();
             subway.crossing = Child(go, "Crossing");
+            // The passage to the other line: the boss walks into it (Transit) and is off to the pool.
+            var passage = Child(subway.crossing, "BossPassage");
+            passage.transform.position = new Vector3(-10f, 0f, -1f);
+            passage.layer = 19;
+            passage.AddComponent<BoxCollider>();
+            passage.AddComponent<InteractableObject>();
+            passage.AddComponent<SubwayTransitToStation>();
+            passage.AddTag("SUBWAY_TRANSIT");
+            passage.AddTag("BOSS");
             subway.stations = Child(go, "Stations").AddComponent<JointObj>();
             subway.planes = new List<GameObject> { Child(go, "StationPlane") };
             var tunnelMan = Child(go, "TunelMan");
@@ -98,11 +114,22 @@ namespace Host
             Map(subway, player);
             var bossStation = Child(go, "BossStationSpawn").AddComponent<SubwayActorSpawner>();
             bossStation.bossSpawner = true;
+            bossStation.actorFsm = EnterTrain(true);
             subway.bossStationSpawner = bossStation;
 
             var tunnel = Child(location, "Tunnel").AddComponent<Animator>();
             subway.trainArrivalControllerNext = Train(location, "TrainNext", new Vector3(0f, 0f, 4f), tunnel, SubwayTrainArrivalController.TrainDirectionE.NextStation);
             subway.trainArrivalControllerPrev = Train(location, "TrainPrev", new Vector3(0f, 0f, 10f), tunnel, SubwayTrainArrivalController.TrainDirectionE.PrevStation);
+
+            // The escape: the final dialog on the braked train counts as speaking with the boss; then the train moves on and the level ends.
+            var talk = ObjectivesLevel.Objective<SpeakWithCharactersObjective>(episode.transform.Find("_Objectives").gameObject, "Objective_StopTheTrain",
+                "Objectives/SubwayStopTheTrain", ObjectiveBase.ObjectiveDoneStat.None, 0);
+            talk.UseCounters = false;
+            talk.targets.Add(boss);
+            foreach (var train in new[] { subway.trainArrivalControllerNext, subway.trainArrivalControllerPrev })
+            {
+                talk.onDone.actions.Add(new InvokeAction { TargetObject = new BBParameter<GameObject>(train.gameObject), MethodName = new BBParameter<string>("MoveTrain") });
+            }
         }
 
         // The passengers' behaviour: stand and smoke.
@@ -112,6 +139,42 @@ namespace Host
             fsm.name = "SubwayPassenger";
             var smoke = fsm.AddActionState("Smoke", new PerformAction { action = CharacterAnimations.ActionAnimationId.SMOKE, minTime = 5f, maxTime = 10f });
             smoke.AddTransition(smoke, null);
+            return fsm;
+        }
+
+        // The boss takes the train on his new road: he picks the door of the train going his way (SubwayBossSelectTrainExit) and walks in.
+        // Getting off a train (CheckBossNextMove) both trains stand at the platform and he changes at once; put on a platform by the
+        // station spawner, he first waits there for a train (SubwayBossWaitForTrain).
+        static FSM EnterTrain() => EnterTrain(false);
+
+        static FSM EnterTrain(bool waitOnPlatform)
+        {
+            var fsm = ScriptableObject.CreateInstance<FSM>();
+            fsm.name = "SubwayBossActorEnterTrain";
+            var select = fsm.AddActionState("SelectTrain", new SubwayBossSelectTrainExit());
+            var enter = fsm.AddActionState("EnterTrain", new UseInteractableObject { target = new BBParameter<InteractableObject> { name = "usableIO" } });
+            if (waitOnPlatform)
+            {
+                var wait = fsm.AddActionState("WaitForTrain", new SubwayBossWaitForTrain());
+                select.AddTransition(wait, null);
+                wait.AddTransition(enter, null);
+            }
+            else
+            {
+                select.AddTransition(enter, null);
+            }
+            return fsm;
+        }
+
+        // The boss gets off and goes on foot to the other line: the passage (his SUBWAY_TRANSIT door) takes him off the platform.
+        static FSM Transit()
+        {
+            var fsm = ScriptableObject.CreateInstance<FSM>();
+            fsm.name = "SubwayBossActorTransit";
+            var look = fsm.AddActionState("LookForPassage");
+            var io = new BBParameter<InteractableObject> { name = "usableIO" };
+            look.AddTransition(fsm.AddActionState("GoToOtherLine", new UseInteractableObject { target = io }),
+                new InteractableObjectWithTag { targetInteractable = io, radius = 60f, tag = "SUBWAY_TRANSIT", ignoreVisibility = true });
             return fsm;
         }
 
@@ -150,9 +213,9 @@ namespace Host
         }
 
         // A train: its animator (arrive, stand at the station, leave) with the clips' events: arriving brings the passengers (SpawnActors),
-        // standing moves the train on with the player (MoveTrain), leaving sounds the departure, returns the wagon's passengers to the pool
-        // and takes the player to the next station (OnStartDeparture, ClearWagon, OnTrainDeparture). The wagon has the trigger that finds
-        // who is inside, the roof, the passengers' seats, the boss's seat, the doors, the emergency brake and the damage trigger on the tracks;
+        // leaving sounds the departure, returns the wagon's passengers to the pool, takes the player to the next station and arms the
+        // emergency brake when the boss rides with him (OnStartDeparture, ClearWagon, OnTrainDeparture, ActivateEmergencyBrake); MoveTrain
+        // is not a clip's event: the escape objective's end calls it. The wagon has the trigger that finds who is inside, the roof, the passengers' seats, the boss's seat, the doors, the emergency brake and the damage trigger on the tracks;
         // the platform has the spawn point of the passengers waiting there.
         static SubwayTrainArrivalController Train(GameObject location, string name, Vector3 position, Animator tunnel, SubwayTrainArrivalController.TrainDirectionE direction)
         {
@@ -172,8 +235,7 @@ namespace Host
             {
                 anim.AddBehaviour(state, behaviour);
             }
-            anim.AddBehaviour("anim_subwayIdleStation", ScriptableObject.CreateInstance<AnimationEvent>().Named("MoveTrain"));
-            foreach (string e in new[] { "OnStartDeparture", "ClearWagon", "OnTrainDeparture" })
+            foreach (string e in new[] { "OnStartDeparture", "ClearWagon", "OnTrainDeparture", "ActivateEmergencyBrake" })
             {
                 anim.AddBehaviour("anim_subwayMoveOut", ScriptableObject.CreateInstance<AnimationEvent>().Named(e));
             }
@@ -201,6 +263,7 @@ namespace Host
             train.trainIo = Child(wagon, "TrainIo");
             var doors = train.trainIo.AddComponent<SubwayTrainEntrance>();
             doors.entranceA = Door(train.trainIo, "DoorPlatform", new Vector3(0f, 0f, -2f));
+            doors.entranceA.gameObject.AddTag("BOSS"); // the boss's way in
             doors.entranceB = Door(train.trainIo, "DoorWagon", Vector3.zero);
             doors.entranceB.gameObject.AddTag("SUBWAY_TRAIN_ENTER");
             for (int i = 0; i < 2; i++)
@@ -226,13 +289,20 @@ namespace Host
             rails.AddComponent<BoxCollider>().isTrigger = true;
             rails.AddComponent<DamageTrigger>().killPlayer = true;
             var brake = Child(wagon, "EmergencyBrake");
+            brake.transform.localPosition = new Vector3(2f, 0f, 1f);
+            brake.layer = 19;
+            brake.AddComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f); // on the wagon's wall
             brake.AddComponent<Rigidbody>().isKinematic = true;
             brake.AddComponent<Interactables.Base.InteractableObject>();
+            brake.AddComponent<MeshFilter>();
+            brake.AddComponent<cakeslice.Outline>();
             train.brake = brake.AddComponent<EmergencyBrake>();
             train.brake.contextHelp = "Emergency brake";
             train.brake.ps = new List<ParticleSystem>();
             train.brake.tunnelAnim = tunnel;
             train.brake.trainlAnim = anim;
+            train.brake.switchOn = Child(brake, "SwitchOn");
+            train.brake.switchOn.AddComponent<MeshFilter>();
             return train;
         }
 

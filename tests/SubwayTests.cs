@@ -21,25 +21,14 @@ public class SubwayTests
         Assert.True(EngineLoop.RunUntil(() => AtStation(train), 1500), train.name + " does not stop at the station");
     }
 
+    static bool GameInput()
+    {
+        return Rewired.ReInput.players.GetPlayer(0).controllers.maps.GetAllMaps().Where(m => m.categoryId == 0).All(m => m.enabled); // the "Default" category
+    }
+
     static void UntilGone(SubwayTrainArrivalController train)
     {
         Assert.True(EngineLoop.RunUntil(() => !train.collider.enabled, 1000), train.name + " does not leave");
-    }
-
-    // The subway: the first train stops while the player is on the platform and does not take the level; the player boards it,
-    // and when it arrives again with the player inside, the level is won.
-    [Fact]
-    public void TheTrainArrivingWithThePlayerInsideFinishesTheSubwayLevel()
-    {
-        PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
-        var train = SubwayController.Instance.trainArrivalControllerNext;
-        EngineLoop.RunSeconds(5f);
-        Until(() => train.collider.enabled && train.anim.GetCurrentAnimatorStateInfo(0).IsName("anim_subwayIdleStation"), "the train does not stop");
-        player.transform.position = train.collider.transform.position; // the player walks in
-        EngineLoop.RunSeconds(7f);
-        Assert.True(train.isPlayerInside && SubwayController.Instance.playerBeacon.IsPlayerInTrain);
-        Assert.Equal(EpisodeController.GameResult.NONE, EpisodeController.instance.gameResult);
-        Assert.True(EngineLoop.RunUntil(() => EpisodeController.instance.gameResult == EpisodeController.GameResult.VICTORY, 1500), "the level is not won");
     }
 
     // Passengers: a train comes with actors from the pool on some of its seats and one waiting on the platform; when it leaves,
@@ -63,7 +52,7 @@ public class SubwayTests
     }
 
     // A ride: a train leaving while the player is on the platform leaves him there (his beacon stays at S5); he boards the next
-    // train to the previous station, rides in its wagon while his beacon moves on the map, and arrives at S4.
+    // train to the previous station, rides in its wagon while his beacon moves on the map, and arrives at S4; a ride alone does not end the level.
     [Fact]
     public void ThePlayerRidesToThePreviousStationOnlyInsideTheTrain()
     {
@@ -88,6 +77,8 @@ public class SubwayTests
         Assert.Equal("S4", beacon.currentPosition.stationID);
         Assert.False(beacon.IsPlayerMoving);
         Assert.NotSame(train.collider.transform, player.transform.parent);
+        EngineLoop.RunSeconds(7f);
+        Assert.Equal(EpisodeController.GameResult.NONE, EpisodeController.instance.gameResult);
     }
 
     // The chase: picking up the GPS tracker starts it; the boss's beacon rides its road on the map, and when it comes to the
@@ -111,5 +102,65 @@ public class SubwayTests
         Assert.Same(Subway.playerBeacon.currentPosition, enemy.GetCurrentStation());
         var train = new[] { Subway.trainArrivalControllerNext, Subway.trainArrivalControllerPrev }.Single(t => t.isBossInside);
         Assert.True(Vector3.Distance(Subway.bossActor.transform.position, train.bossActorSpawner.transform.position) < 0.5f);
+    }
+
+    // The escape: the player boards the train the boss rides on; in the tunnel he pulls the emergency brake, which stops the
+    // trains and starts the final dialog (input off); its end counts as speaking with the boss (the level's objective), the
+    // train moves on and the level is won.
+    [Fact]
+    public void TheEmergencyBrakeInTheTunnelStartsTheFinalDialogWithTheBossAndEndsTheLevel()
+    {
+        PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
+        var gps = Object.FindObjectOfType<ItemGPSTracker>();
+        player.transform.position = gps.transform.position + new Vector3(-0.5f, 0f, 0f);
+        EngineLoop.RunSeconds(0.2f);
+        Press("PickUp");
+        Assert.True(EngineLoop.RunUntil(() => Subway.bossActor != null, 6000), "the boss does not come");
+        var train = new[] { Subway.trainArrivalControllerNext, Subway.trainArrivalControllerPrev }.Single(t => t.isBossInside);
+        UntilAtStation(train);
+        player.transform.position = train.collider.transform.position; // the player walks in
+        UntilGone(train);
+        Assert.True(train.isPlayerInside && train.isBossInside);
+        var objective = Object.FindObjectOfType<SpeakWithCharactersObjective>();
+        Assert.Equal(ObjectiveBase.ObjectiveState.ACTIVE, objective.currentState);
+
+        player.transform.position = train.brake.transform.position + new Vector3(-0.5f, 0f, 0f);
+        EngineLoop.RunSeconds(0.2f);
+        Press("Use");
+        Assert.True(train.brake.GetEmergencyBreak(), "the brake is not pulled");
+        Until(() => !GameInput(), "the final dialog does not start");
+        Assert.True(EngineLoop.RunUntil(() => objective.currentState == ObjectiveBase.ObjectiveState.FINISHED, 1200), "the dialog does not count");
+        Assert.True(GameInput());
+        Assert.True(EngineLoop.RunUntil(() => EpisodeController.instance.gameResult == EpisodeController.GameResult.VICTORY, 600), "the level is not won");
+    }
+
+    // The boss at the end of his road: arriving by the previous-station train at the player's station, he takes a new road, gets
+    // off and walks to the door of the train going his new way (the next-station train at the platform), boards it and leaves with it.
+    [Fact]
+    public void TheBossAtTheEndOfHisRoadChangesTrainsAtThePlayersStation()
+    {
+        PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
+        var gps = Object.FindObjectOfType<ItemGPSTracker>();
+        player.transform.position = gps.transform.position + new Vector3(-0.5f, 0f, 0f);
+        EngineLoop.RunSeconds(0.2f);
+        Press("PickUp");
+        Until(() => Subway.IsChaseStarted, "picking up the GPS tracker does not start the chase");
+        // Arranged: his road ends at the player's station (none of his ends at S5), and his road map is the G5/S2/S6 one, whose next
+        // road (S2 to S6) starts on line S (the map picked at random may start the next road with a change of line, which he can't take).
+        typeof(SubwayController).GetField("bossRoadMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(Subway, new[] { new[] { "G5", "S2" }, new[] { "S2", "S6" }, new[] { "S6", "G5" } });
+        SubwaySeeker.Instance.FindPath("S6", "S5");
+        Subway.enemyBeacon.Init(SubwaySeeker.Instance.targetPath);
+        var prev = Subway.trainArrivalControllerPrev;
+        var next = Subway.trainArrivalControllerNext;
+        Assert.True(EngineLoop.RunUntil(() => Subway.bossActor != null, 3000), "the boss does not come");
+        var boss = Subway.bossActor;
+        Assert.True(prev.isBossInside);
+        UntilAtStation(prev);
+        Assert.True(EngineLoop.RunUntil(() => next.GetComponentInChildren<ChildTriggerController>().actors.Contains(boss), 600), "the boss does not board the other train");
+        Assert.False(prev.isBossInside);
+        UntilGone(next);
+        Assert.Null(Subway.bossActor);
+        Assert.True(boss.transform.position.z <= -25f, "the boss did not leave with the train");
     }
 }
