@@ -81,10 +81,12 @@ public class SubwayTests
         Assert.Equal(EpisodeController.GameResult.NONE, EpisodeController.instance.gameResult);
     }
 
-    // The chase: picking up the GPS tracker starts it; the boss's beacon rides its road on the map, and when it comes to the
-    // player's station the boss is put on the seat of the arriving train going his way.
+    // The chase and the escape: picking up the GPS tracker starts the chase; the boss's beacon rides its road on the map, and
+    // when it comes to the player's station the boss is put on the seat of the arriving train going his way. The player boards
+    // it; in the tunnel he pulls the emergency brake, which stops the trains and starts the final dialog (input off); its end
+    // counts as speaking with the boss (the level's objective), the train moves on and the level is won.
     [Fact]
-    public void TheGpsTrackerStartsTheChaseAndTheBossComesByTrainToThePlayersStation()
+    public void TheGpsTrackerBringsTheBossByTrainAndTheEmergencyBrakeInTheTunnelEndsTheLevelWithTheFinalDialog()
     {
         PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
         var gps = Object.FindObjectOfType<ItemGPSTracker>();
@@ -96,27 +98,11 @@ public class SubwayTests
         var road = enemy.GetCurrentStation();
         Assert.NotNull(road);
         Assert.Null(Subway.bossActor);
-
         Assert.True(EngineLoop.RunUntil(() => Subway.bossActor != null, 6000), "the boss does not come");
         Assert.NotSame(road, enemy.GetCurrentStation());
         Assert.Same(Subway.playerBeacon.currentPosition, enemy.GetCurrentStation());
         var train = new[] { Subway.trainArrivalControllerNext, Subway.trainArrivalControllerPrev }.Single(t => t.isBossInside);
         Assert.True(Vector3.Distance(Subway.bossActor.transform.position, train.bossActorSpawner.transform.position) < 0.5f);
-    }
-
-    // The escape: the player boards the train the boss rides on; in the tunnel he pulls the emergency brake, which stops the
-    // trains and starts the final dialog (input off); its end counts as speaking with the boss (the level's objective), the
-    // train moves on and the level is won.
-    [Fact]
-    public void TheEmergencyBrakeInTheTunnelStartsTheFinalDialogWithTheBossAndEndsTheLevel()
-    {
-        PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
-        var gps = Object.FindObjectOfType<ItemGPSTracker>();
-        player.transform.position = gps.transform.position + new Vector3(-0.5f, 0f, 0f);
-        EngineLoop.RunSeconds(0.2f);
-        Press("PickUp");
-        Assert.True(EngineLoop.RunUntil(() => Subway.bossActor != null, 6000), "the boss does not come");
-        var train = new[] { Subway.trainArrivalControllerNext, Subway.trainArrivalControllerPrev }.Single(t => t.isBossInside);
         UntilAtStation(train);
         player.transform.position = train.collider.transform.position; // the player walks in
         UntilGone(train);
