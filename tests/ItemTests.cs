@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Scripts.Audio;
 using Interactables.Base.Interactions;
 using Interactables.Items;
 using Interactables.Items.Base;
@@ -180,7 +181,8 @@ public class ItemTests
         TestGame.Until(() => grenade == null, "the grenade does not go off");
         Assert.True(guest.health.IsDead());
     }
-    // A crafted molotov, thrown, breaks into a fire puddle on the floor that burns whoever stands in it.
+    // A crafted molotov, thrown, breaks into a fire puddle on the floor that burns whoever stands in it; the fire near the player
+    // turns up the level's fire ambience (the volume the game sets on its decal emitter), the acid ambience stays silent.
     [Fact]
     public void ThrownMolotovLeavesFireThatBurns()
     {
@@ -192,6 +194,8 @@ public class ItemTests
         var molotov = (MolotovItem)player.inventory.items.First(i => i is MolotovItem);
         Actor guest = EpisodeController.instance.characters.GetAllActors().First(a => a.name == "Guest_Dancer");
         player.transform.position = guest.transform.position + new Vector3(-3f, 0f, 0f);
+        var audio = AppController.instance.audio;
+        Assert.Equal(0f, audio.GetTriggerParam(AudioBank.AudioSample.Decal_Fire, "FireDecal_Volume"));
         TestGame.Press("Item" + System.Array.IndexOf(player.inventory.items, molotov));
         ReInput.Feed.SetButton(0, "Aim", true);
         EngineLoop.RunSeconds(0.3f);
@@ -199,6 +203,8 @@ public class ItemTests
         ReInput.Feed.SetButton(0, "Aim", false);
         Assert.Null(molotov.owner);
         TestGame.Until(() => Object.FindObjectsOfType<DecalFXObj>().Any(d => d.GetcurrElement() == DecalFXObj.DecalE.Fire), "no fire on the floor");
+        TestGame.Until(() => audio.GetTriggerParam(AudioBank.AudioSample.Decal_Fire, "FireDecal_Volume") >= 0.7f, "the fire ambience is not raised");
+        Assert.Equal(0f, audio.GetTriggerParam(AudioBank.AudioSample.Decal_Acid, "AcidDecal_Volume"));
         Assert.True(guest.health.currentHealth == guest.health.maxHealth);
         guest.transform.position = Object.FindObjectsOfType<DecalFXObj>().First(d => d.GetcurrElement() == DecalFXObj.DecalE.Fire).transform.position;
         TestGame.Until(() => guest.health.currentHealth < guest.health.maxHealth, "the fire does not burn the guest");

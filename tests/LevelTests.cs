@@ -2,8 +2,6 @@ using System.Linq;
 using Assets.Scripts.Audio;
 using Interactables.Base.Interactions;
 using Interactables.Containers;
-using Interactables.Items;
-using Interactables.Items.Base;
 using Rewired;
 using UnityEngine;
 using Xunit;
@@ -128,35 +126,4 @@ public class LevelTests
     }
 
     static int Played(string footsteps) => FMODUnity.RuntimeManager.instances.Count(i => i.path == "event:/SFX/Player/Footsteps_" + footsteps);
-
-    // Ambient decals: a molotov's fire burning near the player turns up the level's fire ambience (the volume parameter the game
-    // sets on its decal emitter); the acid ambience stays silent.
-    [Fact]
-    public void FireNearThePlayerRaisesTheFireAmbience()
-    {
-        PlayerCharacter player = TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
-        var audio = AppController.instance.audio;
-        foreach (Item item in new Item[] { Object.FindObjectOfType<BoozeItem>(), Object.FindObjectOfType<LighterItem>() })
-        {
-            player.transform.position = item.transform.position + new Vector3(-0.5f, 0f, 0f);
-            EngineLoop.RunSeconds(0.2f);
-            TestGame.Press("PickUp");
-            TestGame.Until(() => item.owner == player.inventory, item.name + " is not picked up");
-        }
-        TestGame.Press("Item1");
-        ReInput.Feed.SetButton(0, "Use", true);
-        EngineLoop.RunSeconds(1.2f);
-        ReInput.Feed.SetButton(0, "Use", false);
-        var molotov = player.inventory.items.OfType<MolotovItem>().First();
-        EngineLoop.RunSeconds(3f);
-        Assert.Equal(0f, audio.GetTriggerParam(AudioBank.AudioSample.Decal_Fire, "FireDecal_Volume"));
-
-        TestGame.Press("Item" + System.Array.IndexOf(player.inventory.items, molotov));
-        ReInput.Feed.SetButton(0, "Aim", true);
-        EngineLoop.RunSeconds(0.3f);
-        TestGame.Press("UseItem");
-        ReInput.Feed.SetButton(0, "Aim", false);
-        TestGame.Until(() => audio.GetTriggerParam(AudioBank.AudioSample.Decal_Fire, "FireDecal_Volume") >= 0.7f, "the fire ambience is not raised");
-        Assert.Equal(0f, audio.GetTriggerParam(AudioBank.AudioSample.Decal_Acid, "AcidDecal_Volume"));
-    }
 }

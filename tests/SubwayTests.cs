@@ -31,6 +31,18 @@ public class SubwayTests
         Assert.True(EngineLoop.RunUntil(() => !train.collider.enabled, 1000), train.name + " does not leave");
     }
 
+    // The level started, and the GPS tracker on the platform picked up: the game's only start of the boss's chase.
+    static PlayerCharacter StartChase()
+    {
+        PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
+        var gps = Object.FindObjectOfType<ItemGPSTracker>();
+        player.transform.position = gps.transform.position + new Vector3(-0.5f, 0f, 0f);
+        EngineLoop.RunSeconds(0.2f);
+        Press("PickUp");
+        Until(() => Subway.IsChaseStarted, "picking up the GPS tracker does not start the chase");
+        return player;
+    }
+
     // Passengers: a train comes with actors from the pool on some of its seats and one waiting on the platform; when it leaves,
     // the seated ones go back to the pool (off the platform), the ones on the platform stay.
     [Fact]
@@ -88,12 +100,7 @@ public class SubwayTests
     [Fact]
     public void TheGpsTrackerBringsTheBossByTrainAndTheEmergencyBrakeInTheTunnelEndsTheLevelWithTheFinalDialog()
     {
-        PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
-        var gps = Object.FindObjectOfType<ItemGPSTracker>();
-        player.transform.position = gps.transform.position + new Vector3(-0.5f, 0f, 0f);
-        EngineLoop.RunSeconds(0.2f);
-        Press("PickUp");
-        Until(() => Subway.IsChaseStarted, "picking up the GPS tracker does not start the chase");
+        PlayerCharacter player = StartChase();
         var enemy = Subway.enemyBeacon;
         var road = enemy.GetCurrentStation();
         Assert.NotNull(road);
@@ -125,12 +132,7 @@ public class SubwayTests
     [Fact]
     public void TheBossAtTheEndOfHisRoadChangesTrainsAtThePlayersStation()
     {
-        PlayerCharacter player = StartLevel(Host.SubwayLevel.Name, Character.Darius);
-        var gps = Object.FindObjectOfType<ItemGPSTracker>();
-        player.transform.position = gps.transform.position + new Vector3(-0.5f, 0f, 0f);
-        EngineLoop.RunSeconds(0.2f);
-        Press("PickUp");
-        Until(() => Subway.IsChaseStarted, "picking up the GPS tracker does not start the chase");
+        PlayerCharacter player = StartChase();
         // Arranged: his road ends at the player's station (none of his ends at S5), and his road map is the G5/S2/S6 one, whose next
         // road (S2 to S6) starts on line S (the map picked at random may start the next road with a change of line, which he can't take).
         typeof(SubwayController).GetField("bossRoadMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
