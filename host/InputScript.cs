@@ -20,6 +20,7 @@ namespace Host
     //   move left|right|up|down       the UI module's move from the selected object (UIHorizontal / UIVertical)
     //   expect-screen NAME            fail the run (exit code 1) unless that screen is shown within 5 seconds
     //   chat-server | viewer NICK TEXT | type PATH TEXT | twitch-status    the Twitch stream (TwitchScript)
+    //   comment-server                start the feedback server stand-in (stubs/CommentServer) on the game's address; it prints each comment it gets
     //   quit                          stop here
     public class InputScript
     {
@@ -94,6 +95,7 @@ namespace Host
                         }
                         break;
                     case "chat-server": case "viewer": case "type": case "twitch-status": TwitchScript.Run(c); break;
+                    case "comment-server": Console.WriteLine("[comment] server on 127.0.0.1:" + new CommentServer.FeedbackServer().Port); break;
                     case "quit":
                         return 0;
                     default:

@@ -65,6 +65,7 @@ namespace CommentServer
                         lock (m_Comments)
                         {
                             m_Comments.Add(comment);
+                            Console.WriteLine("[comment server] received: " + comment);
                             Monitor.PulseAll(m_Comments);
                         }
                     }

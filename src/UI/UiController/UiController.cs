@@ -81,6 +81,11 @@ namespace Ui.UiController
 
         public void GoBack()
         {
+            if (overlayScreen != null)
+            {
+                HideOverlayScreen();
+                return;
+            }
             if (history.Count == 0)
                 return;
 

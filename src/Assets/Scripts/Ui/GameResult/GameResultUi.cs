@@ -177,7 +177,7 @@ namespace Ui.GameResult {
 
 
 		public void ClickCommentButton() {
-
+			Ui.UiController.UiController.instance.ShowOverlayScreen(CommentScreenUi.instance.identifier);
 		}
 
 		public void AnimationFinished() {
