@@ -8,6 +8,7 @@ using CommentServer;
 using Engine.SaveGame;
 using Rewired;
 using Ui;
+using Ui.GameResult;
 using Ui.LevelSelect;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -309,19 +310,30 @@ public class MenuTests
         Until(() => SceneManager.GetActiveScene().name == "Street_Menu" && !AppController.instance.scenes.loading, "back did not return to the menu");
     }
 
+    // The result screen's comment button opens the comment screen over it: the comment typed there is posted to the feedback
+    // server and the screen closes; the result screen stays as it was, and its continue loads the next level.
     [Fact]
-    public void ACommentIsPostedToTheFeedbackServer()
+    public void ACommentFromTheResultScreenIsPostedToTheFeedbackServer()
     {
         using var server = new FeedbackServer();
-        ToMainMenu();
-        Ui.UiController.UiController.instance.GoToScreen(CommentScreenUi.instance.identifier);
+        Level4.Start();
+        EpisodeController.instance.FinishGame(); // as the level's escape does
+        Shown("GameResultUi");
+        Until(() => GameResultUi.instance.winScreenPanel.Success.activeSelf, "the success result does not play");
+        Click("UiController/GameResultUi/ClickCommentButtonButton");
         Shown("CommentScreenUi");
         GameObject.Find("UiController/CommentScreenUi/Bg/EmailInput").GetComponent<InputField>().text = "me@example.org";
         GameObject.Find("UiController/CommentScreenUi/Bg/CommentInput").GetComponent<InputField>().text = "the cops are too quick";
         Click("UiController/CommentScreenUi/Bg/SendButton");
         Assert.True(CommentScreenUi.instance.IsCommentSent);
+        Assert.True(CommentScreenUi.instance.hidden);
+        Assert.False(GameResultUi.instance.hidden);
         Assert.True(server.WaitForComments(1, TimeSpan.FromSeconds(10)));
         Assert.Contains("From [PH 2]: me@example.org | Comment: the cops are too quick", server.Comments[0]);
+
+        EngineLoop.RunSeconds(3f);
+        Press("UISubmit");
+        Until(() => SceneManager.GetActiveScene().name == "scn_episode2", "continue does not load the next level");
     }
 
     [Fact]
