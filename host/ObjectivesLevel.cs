@@ -25,22 +25,22 @@ namespace Host
             SceneManager.RegisterScene(Name, () => Build(Party));
         }
 
-        // The level's rows in the designer's objective bank (title, stat, points; the optional one).
-        public static void AddObjectives(LevelObjectiveBank bank)
+        // The level's rows in the designer's objective bank (title, stat, points; the optional one), for a scene built with its party.
+        public static void AddObjectives(LevelObjectiveBank bank, string scene = Name)
         {
-            var level = new LevelObjectives { LevelName = Name };
+            var level = new LevelObjectives { LevelName = scene };
             foreach (var (title, stat, points, optional) in new[] {
                 (KillTheHost, ObjectiveBase.ObjectiveDoneStat.Corrupt, 1500, false),
                 (DropTheLamp, ObjectiveBase.ObjectiveDoneStat.Drug, 1000, false),
                 (SpillTheBooze, ObjectiveBase.ObjectiveDoneStat.Stealth, 500, true),
                 (Escape, ObjectiveBase.ObjectiveDoneStat.None, 0, false) })
             {
-                level.LevelObjs.Add(new LevelObjective(Name, title, ObjectiveBase.ObjectiveState.NOT_ACTIVE, optional, false, stat, points));
+                level.LevelObjs.Add(new LevelObjective(scene, title, ObjectiveBase.ObjectiveState.NOT_ACTIVE, optional, false, stat, points));
             }
             bank.LevelObjectives.Add(level);
         }
 
-        static void Party(GameObject episode, GameObject location)
+        internal static void Party(GameObject episode, GameObject location)
         {
             var actors = Child(location, Location.ACTORS_ROOT);
             var host = LevelPrefabs.Guest(actors, "Guest_Host", new Vector3(2f, 0f, -2f), LevelAi.Dancer());

@@ -50,6 +50,7 @@ namespace Host
             TrapsLevel.Register();
             BossLevel.Register();
             SubwayLevel.Register();
+            FinalLevel.Register();
             SceneManager.RegisterScene(StartupScene, StreetMenu.Build);
             SceneManager.RegisterScene(StreetMenu.CutscenesScene, StreetMenu.BuildCutscenes);
             Resources.RegisterPrefab("InputController", StreetMenu.BuildInputController);

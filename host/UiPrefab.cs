@@ -50,6 +50,7 @@ namespace Host
             Buttons(result, "Restart", "ContinueToNextLevel", "ClickCommentButton");
             result.GetComponent<Animator>().AddBehaviour("Shown", ScriptableObject.CreateInstance<ResultShownAnimation>());
             result.winScreenPanel.gameObject.AddComponent<Animator>(); // plays "Dead", "Busted" or "Success"
+            result.gameObject.AddComponent<ResultLog>();
 
             var main = Screen<MainMenuUi>(root, "MainMenuUi", m => m.savegameSlotInfo = SlotInfo(m.gameObject));
             On(main.continueButton, main, "ContinueStartButtonPress");
@@ -87,6 +88,9 @@ namespace Host
                 On(Button(difficulty.gameObject, "DifficultyButton"), difficulty, "UpdateCurrentDifficulty");
             });
             characters.defaultSelectedButton = characters.CharacterSelectControl;
+            // The statistics panel announces a character on the result screen's new character panel, from the characters' data.
+            result.statisitcsPanel.NewCharPanel = result.newCharPanel;
+            result.newCharPanel.CharsData = characters.CharDatas;
             Buttons(characters, "SlideLeft", "SlideRight", "OnStartPressed", "OnBackPressed");
 
             var levels = Screen<LevelSelectUi>(root, "LevelSelectUi", l =>
@@ -315,8 +319,11 @@ namespace Host
                 bank.LevelObjectives.Add(level);
             }
             bank.SetItemToOpen(1, 1, "Item_Molotov");
+            bank.SetItemToOpen(1, 2, "Item_Booze");
+            bank.SetItemToOpen(2, 1, "Item_Molotov");
             bank.SetItemToOpen(3, 1, "Poison");
             ObjectivesLevel.AddObjectives(bank);
+            ObjectivesLevel.AddObjectives(bank, FinalLevel.Name);
             return bank;
         }
 
@@ -405,7 +412,40 @@ namespace Host
             Part<Image>(go, "Bottom/Bg");
             Part<CanvasGroup>(go, "Bottom/Stats");
             Part<CanvasGroup>(go, "Bottom/Items");
-            return Fill(go.AddComponent<StatisticsPanelUi>());
+            var panel = Fill(go.AddComponent<StatisticsPanelUi>());
+            panel.barCorrupt.CharOpenValue = 2750; // the points past which CheckOpenPers opens a character (2750, as in LevelObjectivesController.LoadDataFromSave)
+            panel.barDrug.CharOpenValue = 2750;
+            return panel;
+        }
+    }
+
+    // Tells on standard output what the result screen's statistics show: the bars' points, the items the markers unlock, a new character.
+    public class ResultLog : MonoBehaviour
+    {
+        readonly Dictionary<UnityEngine.Object, string> told = new Dictionary<UnityEngine.Object, string>();
+
+        void Update()
+        {
+            var result = GetComponent<GameResultUi>();
+            var stats = result.statisitcsPanel;
+            Tell(stats.barCorruptValue, "corruption", stats.barCorruptValue.text);
+            Tell(stats.barDrugValue, "drugs", stats.barDrugValue.text);
+            Tell(stats.barStealthValue, "stealth", stats.barStealthValue.text);
+            Tell(stats.barMysticValue, "mystic", stats.barMysticValue.text);
+            foreach (DoneStatItem item in stats.DoneStatItems)
+            {
+                Tell(item, "item unlocked", item.gameObject.activeSelf && item.Prefab != null ? item.Prefab.name : null);
+            }
+            Tell(result.newCharPanel.WindowTitle, "new character", result.newCharPanel.WindowTitle.text);
+        }
+
+        void Tell(UnityEngine.Object part, string what, string value)
+        {
+            if (!string.IsNullOrEmpty(value) && (!told.TryGetValue(part, out string last) || last != value))
+            {
+                told[part] = value;
+                Debug.Log("[result] " + what + ": " + value);
+            }
         }
     }
 
