@@ -46,7 +46,11 @@ namespace Host
             Child(root, "UiCamera").AddComponent<Camera>();
 
             // The result screen first: other screens' objective panels take its statistics panel in their Awake.
-            var result = Screen<GameResultUi>(root, "GameResultUi", g => g.statisitcsPanel = StatisticsPanel(g.gameObject));
+            var result = Screen<GameResultUi>(root, "GameResultUi", g =>
+            {
+                g.statisitcsPanel = StatisticsPanel(g.gameObject);
+                g.newCharPanel = g.statisitcsPanel.NewCharPanel; // one new character panel, which the statistics announce on
+            });
             Buttons(result, "Restart", "ContinueToNextLevel", "ClickCommentButton");
             result.GetComponent<Animator>().AddBehaviour("Shown", ScriptableObject.CreateInstance<ResultShownAnimation>());
             result.winScreenPanel.gameObject.AddComponent<Animator>(); // plays "Dead", "Busted" or "Success"
@@ -88,9 +92,7 @@ namespace Host
                 On(Button(difficulty.gameObject, "DifficultyButton"), difficulty, "UpdateCurrentDifficulty");
             });
             characters.defaultSelectedButton = characters.CharacterSelectControl;
-            // The statistics panel announces a character on the result screen's new character panel, from the characters' data.
-            result.statisitcsPanel.NewCharPanel = result.newCharPanel;
-            result.newCharPanel.CharsData = characters.CharDatas;
+            result.newCharPanel.CharsData = characters.CharDatas; // the new character panel shows the characters' data
             Buttons(characters, "SlideLeft", "SlideRight", "OnStartPressed", "OnBackPressed");
 
             var levels = Screen<LevelSelectUi>(root, "LevelSelectUi", l =>
