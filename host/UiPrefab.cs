@@ -320,6 +320,7 @@ namespace Host
                 }
                 bank.LevelObjectives.Add(level);
             }
+            // The items a bar's markers unlock (stat, marker), shown from the level's item chest when the result passes a marker.
             bank.SetItemToOpen(1, 1, "Item_Molotov");
             bank.SetItemToOpen(1, 2, "Item_Booze");
             bank.SetItemToOpen(2, 1, "Item_Molotov");
@@ -415,7 +416,7 @@ namespace Host
             Part<CanvasGroup>(go, "Bottom/Stats");
             Part<CanvasGroup>(go, "Bottom/Items");
             var panel = Fill(go.AddComponent<StatisticsPanelUi>());
-            panel.barCorrupt.CharOpenValue = 2750; // the points past which CheckOpenPers opens a character (2750, as in LevelObjectivesController.LoadDataFromSave)
+            panel.barCorrupt.CharOpenValue = 2750; // past it CheckOpenPers opens a character, as LevelObjectivesController.LoadDataFromSave does
             panel.barDrug.CharOpenValue = 2750;
             return panel;
         }
