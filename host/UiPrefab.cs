@@ -46,10 +46,15 @@ namespace Host
             Child(root, "UiCamera").AddComponent<Camera>();
 
             // The result screen first: other screens' objective panels take its statistics panel in their Awake.
-            var result = Screen<GameResultUi>(root, "GameResultUi", g => g.statisitcsPanel = StatisticsPanel(g.gameObject));
+            var result = Screen<GameResultUi>(root, "GameResultUi", g =>
+            {
+                g.statisitcsPanel = StatisticsPanel(g.gameObject);
+                g.newCharPanel = g.statisitcsPanel.NewCharPanel; // one new character panel, which the statistics announce on
+            });
             Buttons(result, "Restart", "ContinueToNextLevel", "ClickCommentButton");
             result.GetComponent<Animator>().AddBehaviour("Shown", ScriptableObject.CreateInstance<ResultShownAnimation>());
             result.winScreenPanel.gameObject.AddComponent<Animator>(); // plays "Dead", "Busted" or "Success"
+            result.gameObject.AddComponent<ResultLog>();
 
             var main = Screen<MainMenuUi>(root, "MainMenuUi", m => m.savegameSlotInfo = SlotInfo(m.gameObject));
             On(main.continueButton, main, "ContinueStartButtonPress");
@@ -87,6 +92,7 @@ namespace Host
                 On(Button(difficulty.gameObject, "DifficultyButton"), difficulty, "UpdateCurrentDifficulty");
             });
             characters.defaultSelectedButton = characters.CharacterSelectControl;
+            result.newCharPanel.CharsData = characters.CharDatas; // the new character panel shows the characters' data
             Buttons(characters, "SlideLeft", "SlideRight", "OnStartPressed", "OnBackPressed");
 
             var levels = Screen<LevelSelectUi>(root, "LevelSelectUi", l =>
@@ -314,9 +320,13 @@ namespace Host
                 }
                 bank.LevelObjectives.Add(level);
             }
+            // The items a bar's markers unlock (stat, marker), shown from the level's item chest when the result passes a marker.
             bank.SetItemToOpen(1, 1, "Item_Molotov");
+            bank.SetItemToOpen(1, 2, "Item_Booze");
+            bank.SetItemToOpen(2, 1, "Item_Molotov");
             bank.SetItemToOpen(3, 1, "Poison");
             ObjectivesLevel.AddObjectives(bank);
+            ObjectivesLevel.AddObjectives(bank, FinalLevel.Name);
             return bank;
         }
 
@@ -405,7 +415,40 @@ namespace Host
             Part<Image>(go, "Bottom/Bg");
             Part<CanvasGroup>(go, "Bottom/Stats");
             Part<CanvasGroup>(go, "Bottom/Items");
-            return Fill(go.AddComponent<StatisticsPanelUi>());
+            var panel = Fill(go.AddComponent<StatisticsPanelUi>());
+            panel.barCorrupt.CharOpenValue = 2750; // past it CheckOpenPers opens a character, as LevelObjectivesController.LoadDataFromSave does
+            panel.barDrug.CharOpenValue = 2750;
+            return panel;
+        }
+    }
+
+    // Tells on standard output what the result screen's statistics show: the bars' points, the items the markers unlock, a new character.
+    public class ResultLog : MonoBehaviour
+    {
+        readonly Dictionary<UnityEngine.Object, string> told = new Dictionary<UnityEngine.Object, string>();
+
+        void Update()
+        {
+            var result = GetComponent<GameResultUi>();
+            var stats = result.statisitcsPanel;
+            Tell(stats.barCorruptValue, "corruption", stats.barCorruptValue.text);
+            Tell(stats.barDrugValue, "drugs", stats.barDrugValue.text);
+            Tell(stats.barStealthValue, "stealth", stats.barStealthValue.text);
+            Tell(stats.barMysticValue, "mystic", stats.barMysticValue.text);
+            foreach (DoneStatItem item in stats.DoneStatItems)
+            {
+                Tell(item, "item unlocked", item.gameObject.activeSelf && item.Prefab != null ? item.Prefab.name : null);
+            }
+            Tell(result.newCharPanel.WindowTitle, "new character", result.newCharPanel.WindowTitle.text);
+        }
+
+        void Tell(UnityEngine.Object part, string what, string value)
+        {
+            if (!string.IsNullOrEmpty(value) && (!told.TryGetValue(part, out string last) || last != value))
+            {
+                told[part] = value;
+                Debug.Log("[result] " + what + ": " + value);
+            }
         }
     }
 
