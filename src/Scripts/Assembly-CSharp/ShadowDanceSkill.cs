@@ -87,7 +87,7 @@ public class ShadowDanceSkill : SkillBase
 				
                 float damageNew = (float)damage;
                 if (AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Single && AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.Hard ||
-                AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Multiplayer && AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.Normal)
+                AppController.instance.context.CurrentGameType == AppControllerContext.GameTypeE.Multiplayer && AppController.instance.context.CurrentGameMode == AppControllerContext.GameModeE.CoopEasy)
                 {
                     damageNew *= 2.1f;                    
                 }
