@@ -60,7 +60,7 @@ public class PlayerDecalsFinder : MonoBehaviour
             Invoke("FindDecalsInRange", _callDelay);
         else return;
 
-        _player = EpisodeController.instance?.characters.GetPlayerCharacter(0);
+        _player = EpisodeController.instance.characters.GetPlayerCharacter(0);
         if (_player == null) return;
 
         Collider[] decals = Physics.OverlapSphere(_player.transform.localPosition, _radius, DecalMask);

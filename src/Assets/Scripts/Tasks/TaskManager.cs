@@ -249,7 +249,7 @@ public class TaskManager
 
                     targetExecutant = executant;
 
-                    if (oldTask != null) FindNewExecutantForTask(oldTask);
+                    FindNewExecutantForTask(oldTask);
 
                     break;
                 }
