@@ -37,10 +37,9 @@ namespace AlienFXManagedWrapper
 
     public class LightFXController : ILightFXController
     {
-        // What the device was told, for the tests: each light set (position, ARGB colour) in order, and the resets and updates.
+        // What the device was told, for the tests: each light set (position, ARGB colour) in order, and the resets.
         public static readonly List<KeyValuePair<LFX_Position, uint>> Lights = new List<KeyValuePair<LFX_Position, uint>>();
         public static int Resets;
-        public static int Updates;
 
         public LFX_Result LFX_Initialize()
         {
@@ -55,7 +54,6 @@ namespace AlienFXManagedWrapper
 
         public LFX_Result LFX_Update()
         {
-            Updates++;
             return LFX_Result.LFX_Success;
         }
 

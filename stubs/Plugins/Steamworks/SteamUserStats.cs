@@ -9,7 +9,6 @@ namespace Steamworks
         // What Steam holds for the user; tests may read them.
         public static readonly Dictionary<string, int> Stats = new Dictionary<string, int>();
         public static readonly HashSet<string> Achievements = new HashSet<string>();
-        public static int StoreCount;
 
         public static bool RequestCurrentStats()
         {
@@ -47,7 +46,6 @@ namespace Steamworks
         public static bool StoreStats()
         {
             if (!SteamAPI.s_Initialized) return false;
-            StoreCount++;
             return true;
         }
     }

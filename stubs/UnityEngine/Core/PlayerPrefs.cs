@@ -49,8 +49,6 @@ namespace UnityEngine
             d.strings.Remove(key);
         }
 
-        public static void DeleteAll() { s_Store = new Store(); }
-
         public static void Save()
         {
             Store d = Data;

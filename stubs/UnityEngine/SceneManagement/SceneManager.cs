@@ -63,10 +63,6 @@ namespace UnityEngine.SceneManagement
         static int s_NextHandle = 1, s_Active, s_Building = -1;
         internal static int DontDestroyScene = -1;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
-
         static SceneManager() { ResetScenes(); }
 
         // Host side: the code that builds a scene's objects; the build index is the registration order.
@@ -99,10 +95,7 @@ namespace UnityEngine.SceneManagement
             return d;
         }
 
-        public static int sceneCount { get { return s_Scenes.Count; } }
-        public static int sceneCountInBuildSettings { get { return s_BuildOrder.Count; } }
         public static Scene GetActiveScene() { return new Scene(s_Active); }
-        public static Scene GetSceneAt(int index) { return new Scene(s_Scenes[index].handle); }
 
         public static Scene GetSceneByName(string name)
         {
@@ -110,18 +103,10 @@ namespace UnityEngine.SceneManagement
             return new Scene(d != null ? d.handle : 0);
         }
 
-        public static Scene GetSceneByBuildIndex(int index)
-        {
-            SceneData d = s_Scenes.Find(s => s.buildIndex == index);
-            return new Scene(d != null ? d.handle : 0);
-        }
-
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.IsValid() || scene.handle == DontDestroyScene) return false;
-            Scene old = GetActiveScene();
             s_Active = scene.handle;
-            if (old != scene) activeSceneChanged?.Invoke(old, scene);
             return true;
         }
 
@@ -142,23 +127,11 @@ namespace UnityEngine.SceneManagement
             return r;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            var op = new AsyncOperation();
-            SceneData d = scene.Data;
-            if (d != null && d.handle != DontDestroyScene) Unload(d);
-            op.Complete();
-            return op;
-        }
-
         static void Unload(SceneData d)
         {
             foreach (GameObject go in new Scene(d.handle).GetRootGameObjects()) EngineLoop.DestroyNow(go);
             d.loaded = false;
             s_Scenes.Remove(d);
-            sceneUnloaded?.Invoke(new Scene(d.handle));
             if (s_Active == d.handle && s_Scenes.Count > 0) s_Active = s_Scenes[0].handle;
         }
 
@@ -209,7 +182,6 @@ namespace UnityEngine.SceneManagement
             {
                 s_Building = previous;
             }
-            sceneLoaded?.Invoke(new Scene(scene.handle), mode);
         }
     }
 }
