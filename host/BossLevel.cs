@@ -90,10 +90,11 @@ namespace Host
             return fsm;
         }
 
-        // A Dark Darius clone: a guest that wanders, with the dark particles and the clone's script.
+        // A Dark Darius clone: a guest that wanders, with no party reactions, the dark particles and the clone's script.
         static GameObject BuildClone()
         {
             var actor = LevelPrefabs.Guest(new GameObject("Holder"), "pref_NpcDarkDarius", Vector3.zero, LevelAi.PartyGuest());
+            Object.DestroyImmediate(actor.GetComponent<ActorReactions>());
             actor.transform.SetParent(null);
             actor.activated = true;
             var clone = actor.gameObject.AddComponent<NpcDarkDairius>();

@@ -199,8 +199,7 @@ namespace Host
             {
                 actor.gameObject.AddTag(tag);
             }
-            var reactions = actor.GetComponent<ActorReactions>();
-            reactions.searchBodies = reactions.canPanic = reactions.canBeSick = false;
+            Object.DestroyImmediate(actor.GetComponent<ActorReactions>());
             var baton = actor.gameObject.AddComponent<GenericMeleeActorWeapone>();
             baton.range = 2f;
             baton.nonLethalDamage = 5;
