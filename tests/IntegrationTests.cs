@@ -83,7 +83,7 @@ public class IntegrationTests
     [Fact]
     public void AKillPlaysItsAlienFxScenario()
     {
-        StartLevel(EpisodeController.CharacterTypeE.Darius);
+        StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
         lock (LightFXController.Lights) LightFXController.Lights.Clear();
         int resets = LightFXController.Resets;
         PlayerCharacter player = EpisodeController.instance.characters.GetPlayerCharacter(0);
@@ -109,7 +109,7 @@ public class IntegrationTests
             lock (SteamUserStats.Achievements) SteamUserStats.Achievements.Clear();
             lock (SteamUserStats.Stats) SteamUserStats.Stats.Clear();
             using var chat = new TwitchChat.ChatServer(0);
-            StartLevel(character, () =>
+            StartLevel(Host.LevelScene.Name, character, () =>
             {
                 if (!twitch) return;
                 TwitchController.Instance.configuration.serverPort = chat.Port;
@@ -122,21 +122,6 @@ public class IntegrationTests
             Assert.Equal(unlocks, SteamUserStats.Achievements.Contains("ACH_NO_COPS"));
             Assert.Equal(unlocks ? 1 : 0, SteamUserStats.Stats.GetValueOrDefault("NumNoCops"));
         }
-    }
-
-    // Starts the first level as LevelSelectUi does, on a new profile with the character.
-    static void StartLevel(EpisodeController.CharacterTypeE character, System.Action beforeLevel = null)
-    {
-        Start();
-        var slots = AppController.instance.saveGame.saveGameSlotController;
-        slots.StartGameSlotId(1);
-        slots.GetCurrentSaveGameData().SetPlayerType(character);
-        beforeLevel?.Invoke();
-        var levels = AppController.instance.levels;
-        levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName(Host.LevelScene.Name);
-        levels.LoadSelectedLevel();
-        Until(() => EpisodeController.present && EpisodeController.instance.initialized && !IngameUi.instance.hidden, "the level did not start");
-        EngineLoop.RunSeconds(0.5f);
     }
 
     // The player walks (Rewired move axes) until next to the point.

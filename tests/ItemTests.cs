@@ -7,6 +7,7 @@ using Interactables.Traps.Gas;
 using Rewired;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class ItemTests
 {
@@ -27,19 +28,6 @@ public class ItemTests
         TestGame.Press("PickUp");
         TestGame.Until(() => item.owner == player.inventory, item.name + " is not picked up");
         EngineLoop.RunSeconds(0.3f);
-    }
-
-    static void Hold(string action, float seconds)
-    {
-        ReInput.Feed.SetButton(0, action, true);
-        EngineLoop.RunSeconds(seconds);
-        ReInput.Feed.SetButton(0, action, false);
-        EngineLoop.Step();
-    }
-
-    static Interaction Offered(PlayerCharacter player, InteractionType type)
-    {
-        return player.sensor.GetActiveInteractions()[type];
     }
 
     // The knife waits in the first slot; a picked item takes the next free slot, its key selects it, and using it on a guest

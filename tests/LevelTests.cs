@@ -8,20 +8,6 @@ using Xunit;
 
 public class LevelTests
 {
-    // The first level started from level select: the player spawns among the guests and the move axis moves it.
-    [Fact]
-    public void FirstLevelRunsAndThePlayerMoves()
-    {
-        PlayerCharacter player = TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
-        Assert.NotEmpty(EpisodeController.instance.characters.GetAllActors());
-
-        float x = player.transform.position.x;
-        ReInput.Feed.SetAxis(0, "Move Horizontal", 1f);
-        EngineLoop.RunSeconds(0.5f);
-        ReInput.Feed.SetAxis(0, "Move Horizontal", 0f);
-        Assert.True(player.transform.position.x > x + 1f);
-    }
-
     // A level-1 guest comes alive at launch (AI and physics on): its FSM walks it from where it stands to a location node
     // (a walk may time out on the way, then it dances there and walks on), where it dances.
     [Fact]
@@ -36,11 +22,13 @@ public class LevelTests
             "the guest does not dance at a node");
     }
 
-    // The level camera follows the player: the chase handler tracks it and the game camera moves to the handler, keeping its offset.
+    // The first level started from level select: the player spawns among the guests and the move axis moves it; the level camera
+    // follows: the chase handler tracks the player and the game camera moves to the handler, keeping its offset.
     [Fact]
-    public void TheCameraFollowsThePlayer()
+    public void FirstLevelRunsAndTheCameraFollowsThePlayer()
     {
         PlayerCharacter player = TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius);
+        Assert.NotEmpty(EpisodeController.instance.characters.GetAllActors());
         Transform cam = EpisodeController.instance.cameras.currentCamera.transform;
         float offset = cam.position.x - player.transform.position.x, x = player.transform.position.x;
         ReInput.Feed.SetAxis(0, "Move Horizontal", 1f);

@@ -4,12 +4,11 @@ using Rewired;
 using Ui.Ingame;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class PoliceTests
 {
     static PlayerCharacter StartLevel(string scene) => TestGame.StartLevel(scene, EpisodeController.CharacterTypeE.Darius);
-
-    static Actor Guest(string name) => EpisodeController.instance.characters.GetAllActors().First(a => a.name == name);
 
     static void WalkTo(PlayerCharacter player, float x)
     {
@@ -18,8 +17,6 @@ public class PoliceTests
         ReInput.Feed.SetAxis(0, "Move Horizontal", 0f);
         EngineLoop.Step();
     }
-
-    static void Until(System.Func<bool> done, string what) => Assert.True(EngineLoop.RunUntil(done, 1500), what);
 
     // The player stabs a guest in sight of another: the witness calls the police, who come by car with two cops; the cops search,
     // recognize the player, beat him down and carry him to the car: the game ends in an arrest and the result screen shows.
@@ -82,16 +79,27 @@ public class PoliceTests
         EngineLoop.RunSeconds(0.5f);
         Assert.Equal("ProcessDeadBodyDiscoveryTaskFsm", witness.ai.owner.behaviour.name);
     }
-    // The other world events: a report after three cops died calls a police helicopter besides the police (a count); a carpet
-    // message sends the flying carpet, which crosses the level, drops an item over the party and ends its event at the far side.
+    // The other world events: the cops of two raids killed (two a car), their car leaves empty; the next report calls a police
+    // helicopter besides the police, as more than two cops died; a carpet message sends the flying carpet, which crosses the
+    // level, drops an item over the party and ends its event at the far side.
     [Fact]
     public void DeadCopsBringTheHelicopterAndTheCarpetDropsAnItem()
     {
-        StartLevel(Host.PoliceLevel.Name);
+        PlayerCharacter player = StartLevel(Host.PoliceLevel.Name);
         var events = EpisodeController.instance.events;
-        for (int i = 0; i < 3; i++)
+        for (int raid = 0; raid < 2; raid++)
         {
-            Messenger.episode.Publish(new PoliceBodyCountedMessage(null));
+            Messenger.episode.Publish(new PoliceReportMessage(null, null, player, false)); // the cops search the territory
+            var car = events.policeEvent.currentTransport;
+            Until(() => EpisodeController.instance.characters.GetAllActors().Count(a => a.sourceTransport == car && a.gameObject.HasTag("POLICE")) == 2,
+                "no cops came by the police car");
+            EngineLoop.RunSeconds(0.5f); // out of the car
+            foreach (Actor cop in EpisodeController.instance.characters.GetAllActors().Where(a => a.sourceTransport == car).ToList())
+            {
+                cop.health.ReceiveDamage(1000, DamageType.PHYSICAL, true);
+            }
+            Until(() => events.policeEvent == null, "the police car did not leave without its cops", 30f);
+            Assert.Null(events.helicopterEvent);
         }
         Messenger.episode.Publish(new PoliceReportMessage(null, null, null, false));
         Assert.NotNull(events.policeEvent);

@@ -10,34 +10,6 @@ public class SpecialTests
 {
     static EpisodeControllerCharacters Characters => EpisodeController.instance.characters;
 
-    // A level started as LevelSelectUi starts it, on a started slot with the given character (and a second one for co-op).
-    static PlayerCharacter StartLevel(string scene, Character character, Character second = Character.None)
-    {
-        Start();
-        var slots = AppController.instance.saveGame.saveGameSlotController;
-        slots.StartGameSlotId(1);
-        slots.GetCurrentSaveGameData().SetPlayerType(character);
-        if (second != Character.None)
-        {
-            AppController.instance.context.CurrentGameType = AppControllerContext.GameTypeE.Multiplayer;
-            AppController.instance.context.secondCharacterType = second;
-        }
-        var levels = AppController.instance.levels;
-        levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName(scene);
-        levels.LoadSelectedLevel();
-        Until(() => EpisodeController.present && EpisodeController.instance.initialized && !IngameUi.instance.hidden, "the level does not start");
-        EngineLoop.RunSeconds(0.5f);
-        return Characters.GetPlayerCharacter(0);
-    }
-
-    static void Hold(string action, float seconds, int player = 0)
-    {
-        ReInput.Feed.SetButton(player, action, true);
-        EngineLoop.RunSeconds(seconds);
-        ReInput.Feed.SetButton(player, action, false);
-        EngineLoop.Step();
-    }
-
     // Darius's shadow dance: a tap strikes nobody and keeps the charge; held, the scan grows over the dancer by the door, the
     // release strikes it dead and brings Darius back; spent, the skill refuses a new use until it is recharged.
     [Fact]

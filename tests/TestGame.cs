@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using Interactables.Base.Interactions;
 using Rewired;
 using UnityEngine;
 using Xunit;
@@ -21,13 +23,15 @@ public static class TestGame
         return Application.persistentDataPath;
     }
 
-    // A new game on slot 1 with the character, the level started as LevelSelectUi starts it, until the in-level screen shows.
-    public static PlayerCharacter StartLevel(string scene, EpisodeController.CharacterTypeE character)
+    // A new game on slot 1 with the character, the level started as LevelSelectUi starts it (after beforeLevel), until the
+    // in-level screen shows.
+    public static PlayerCharacter StartLevel(string scene, EpisodeController.CharacterTypeE character, Action beforeLevel = null)
     {
         Start();
         var slots = AppController.instance.saveGame.saveGameSlotController;
         slots.StartGameSlotId(1);
         slots.GetCurrentSaveGameData().SetPlayerType(character);
+        beforeLevel?.Invoke();
         var levels = AppController.instance.levels;
         levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName(scene);
         levels.LoadSelectedLevel();
@@ -41,6 +45,14 @@ public static class TestGame
     {
         ReInput.Feed.SetButton(0, action, true);
         EngineLoop.Step();
+        ReInput.Feed.SetButton(0, action, false);
+        EngineLoop.Step();
+    }
+
+    public static void Hold(string action, float seconds)
+    {
+        ReInput.Feed.SetButton(0, action, true);
+        EngineLoop.RunSeconds(seconds);
         ReInput.Feed.SetButton(0, action, false);
         EngineLoop.Step();
     }
@@ -67,14 +79,24 @@ public static class TestGame
         EngineLoop.Step();
     }
 
-    public static void Until(Func<bool> done, string what)
+    public static void Until(Func<bool> done, string what, float seconds = 6f)
     {
-        Assert.True(EngineLoop.RunUntil(done, 300), what);
+        Assert.True(EngineLoop.RunUntil(done, (int)(seconds / EngineLoop.FrameTime)), what);
     }
 
     public static void Shown(string screen)
     {
         Until(() => Host.InputScript.Shown(screen), screen + " is not shown");
+    }
+
+    public static Actor Guest(string name)
+    {
+        return EpisodeController.instance.characters.GetAllActors().First(a => a.name == name);
+    }
+
+    public static Interaction Offered(PlayerCharacter player, InteractionType type)
+    {
+        return player.sensor.GetActiveInteractions()[type];
     }
 
     static string ThisFile([CallerFilePath] string path = null) => path;

@@ -10,6 +10,7 @@ using Rewired;
 using Ui.Ingame;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The traps and interactables of scn_episode3, each used as the player uses it: standing by it, the Use (or PickUp) button pressed.
 public class TrapTests
@@ -22,24 +23,9 @@ public class TrapTests
         return player;
     }
 
-    static void Until(System.Func<bool> done, string what, float seconds = 6f)
-    {
-        Assert.True(EngineLoop.RunUntil(done, (int)(seconds / EngineLoop.FrameTime)), what);
-    }
-
-    static Actor Guest(string name)
-    {
-        return EpisodeController.instance.characters.GetAllActors().First(a => a.name == name);
-    }
-
     static T Find<T>(string name) where T : Component
     {
         return GameObject.Find(name).GetComponent<T>();
-    }
-
-    static Interaction Offered(PlayerCharacter player, InteractionType type)
-    {
-        return player.sensor.GetActiveInteractions()[type];
     }
 
     static bool Dead(Actor guest, bool accident)
