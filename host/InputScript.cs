@@ -9,11 +9,14 @@ using UnityEngine;
 
 namespace Host
 {
-    // A plain input script, one command a line ('#' starts a comment); player 0 unless said otherwise:
+    // A plain input script, one command a line ('#' starts a comment); player 0 (keyboard) unless said otherwise:
     //   wait SECONDS                  run frames
     //   press ACTION                  a Rewired button down for one frame, then up
     //   hold ACTION SECONDS           a Rewired button held down
+    //   down ACTION | up ACTION       a Rewired button kept down from "down" until "up", while the next lines run
     //   axis ACTION VALUE SECONDS     a Rewired axis held at a value, then back to 0 ("_" for a space: Move_Horizontal)
+    //   pad                           a gamepad plugged in (the game gives it to the first player without one: player 2 in co-op)
+    //   p2 COMMAND ...                press, hold, down, up or axis for player 2, from its gamepad (p2 axis Move_Horizontal 1 0.5)
     //   key KEYCODE                   a keyboard key (legacy Input) down for one frame
     //   click PATH                    a mouse click on the object found by GameObject.Find(PATH)
     //   submit                        the UI module's submit on the selected object (UISubmit)
@@ -38,29 +41,41 @@ namespace Host
         // Runs the commands; 0 when all went through, 1 when an expectation failed.
         public int Run()
         {
-            foreach (var c in commands)
+            foreach (var line in commands)
             {
                 if (EngineLoop.QuitRequested)
                     return 0;
-                Console.WriteLine("[script] " + string.Join(" ", c));
+                Console.WriteLine("[script] " + string.Join(" ", line));
+                var c = line[0] == "p2" ? line.Skip(1).ToArray() : line;
+                int player = line[0] == "p2" ? 1 : 0;
+                var from = line[0] == "p2" ? ControllerType.Joystick : ControllerType.Keyboard;
                 switch (c[0])
                 {
                     case "wait":
                         EngineLoop.RunSeconds(Number(c[1]));
                         break;
                     case "press":
-                        Hold(c[1], 0f);
+                        Hold(c[1], 0f, player, from);
                         break;
                     case "hold":
-                        Hold(c[1], Number(c[2]));
+                        Hold(c[1], Number(c[2]), player, from);
+                        break;
+                    case "down":
+                    case "up":
+                        ReInput.Feed.SetButton(player, c[1], c[0] == "down", from);
+                        EngineLoop.Step();
                         break;
                     case "axis":
-                        ReInput.Feed.SetAxis(0, c[1].Replace('_', ' '), Number(c[2]));
+                        ReInput.Feed.SetAxis(player, c[1].Replace('_', ' '), Number(c[2]), from);
                         EngineLoop.RunSeconds(Number(c[3]));
-                        ReInput.Feed.SetAxis(0, c[1].Replace('_', ' '), 0f);
+                        ReInput.Feed.SetAxis(player, c[1].Replace('_', ' '), 0f, from);
                         EngineLoop.Step();
                         if (EpisodeController.present && EpisodeController.instance.initialized)
-                            Console.WriteLine("[script] player at " + EpisodeController.instance.characters.GetPlayerCharacter(0).transform.position);
+                            Console.WriteLine("[script] player" + (player == 0 ? "" : " 2") + " at " + EpisodeController.instance.characters.GetPlayerCharacter(player).transform.position);
+                        break;
+                    case "pad":
+                        ReInput.Feed.ConnectJoystick("Gamepad");
+                        EngineLoop.Step();
                         break;
                     case "key":
                         var key = (KeyCode)Enum.Parse(typeof(KeyCode), c[1]);
@@ -76,7 +91,7 @@ namespace Host
                         EngineLoop.Step();
                         break;
                     case "submit":
-                        Hold("UISubmit", 0f);
+                        Hold("UISubmit", 0f, 0, ControllerType.Keyboard);
                         break;
                     case "move":
                         bool horizontal = c[1] == "left" || c[1] == "right";
@@ -109,12 +124,12 @@ namespace Host
             return UnityEngine.Object.FindObjectsOfType<BaseUi>().Any(s => s.identifier == name && !s.hidden);
         }
 
-        private static void Hold(string action, float seconds)
+        private static void Hold(string action, float seconds, int player, ControllerType from)
         {
-            ReInput.Feed.SetButton(0, action, true);
+            ReInput.Feed.SetButton(player, action, true, from);
             EngineLoop.Step();
             EngineLoop.RunSeconds(seconds);
-            ReInput.Feed.SetButton(0, action, false);
+            ReInput.Feed.SetButton(player, action, false, from);
             EngineLoop.Step();
         }
 
