@@ -181,6 +181,9 @@ namespace Host
             Log<BodyContainedMessage>("body hidden");
             Log<ActorRemovedFromGameMessage>("actor removed");
             Log<ActorPanicReactionMessage>("panic");
+            Log<ActorSpawnedMessage>("actor spawned");
+            Log<UseTrapMessage>("trap used");
+            Log<UseSkillMessage>("skill used");
             PigeonCoopToolkit.AllTheTags.Internal.AllTheTags.onTagAdded += OnTag;
         }
 
