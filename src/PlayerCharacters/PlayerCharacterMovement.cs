@@ -132,7 +132,7 @@ public class PlayerCharacterMovement : PlayerCharacterBase, MovementDriver
 
     public bool GetMovementAllowed()
     {
-        return movementAllowed && !paused;
+        return movementAllowed;
     }
 
     public void SetMovementAllowed(bool newState)
