@@ -15,7 +15,7 @@ namespace Host
     //   hold ACTION SECONDS           a Rewired button held down
     //   down ACTION | up ACTION       a Rewired button kept down from "down" until "up", while the next lines run
     //   axis ACTION VALUE SECONDS     a Rewired axis held at a value, then back to 0 ("_" for a space: Move_Horizontal)
-    //   pad                           a gamepad plugged in (the game gives it to the first player without one: player 2 in co-op)
+    //   pad                           a gamepad plugged in (in co-op the game gives it to player 2)
     //   p2 COMMAND ...                press, hold, down, up or axis for player 2, from its gamepad (p2 axis Move_Horizontal 1 0.5)
     //   key KEYCODE                   a keyboard key (legacy Input) down for one frame
     //   click PATH                    a mouse click on the object found by GameObject.Find(PATH)
