@@ -19,6 +19,7 @@ namespace Host
     //   submit                        the UI module's submit on the selected object (UISubmit)
     //   move left|right|up|down       the UI module's move from the selected object (UIHorizontal / UIVertical)
     //   expect-screen NAME            fail the run (exit code 1) unless that screen is shown within 5 seconds
+    //   text PATH                     print the texts shown under the object found by GameObject.Find(PATH)
     //   chat-server | viewer NICK TEXT | type PATH TEXT | twitch-status    the Twitch stream (TwitchScript)
     //   quit                          stop here
     public class InputScript
@@ -92,6 +93,11 @@ namespace Host
                             Console.WriteLine("[script] FAILED: screen " + c[1] + " is not shown");
                             return 1;
                         }
+                        break;
+                    case "text":
+                        foreach (var t in GameObject.Find(c[1]).GetComponentsInChildren<UnityEngine.UI.Text>())
+                            if (!string.IsNullOrEmpty(t.text))
+                                Console.WriteLine("[text] " + t.transform.parent.name + "/" + t.name + ": " + t.text);
                         break;
                     case "chat-server": case "viewer": case "type": case "twitch-status": TwitchScript.Run(c); break;
                     case "quit":
