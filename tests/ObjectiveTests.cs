@@ -72,7 +72,7 @@ public class ObjectiveTests
     {
         var player = Level4.Start();
         var host = EpisodeController.instance.characters.GetAllActors().First(a => a.name == "Guest_Host");
-        Assert.Contains(IngameUi.instance.GetComponentsInChildren<CharacterHudUi>(), h => h.captionText.text.Contains("WelcomeToMyParty"));
+        Assert.Contains(IngameUi.instance.GetComponentsInChildren<CharacterHudUi>(), h => h.captionText.text.Contains("Welcome to my party!"));
         Assert.Equal(State.ACTIVE, Level4.Objective("KillTheHost").currentState);
         Assert.Equal(State.NOT_ACTIVE, Level4.Objective("Escape").currentState);
 
