@@ -6,13 +6,14 @@ using UnityEngine;
 namespace Host
 {
     // The NPCs' NodeCanvas FSMs, built from the game's own tasks as the designer set them: the party guest's default behaviour,
-    // and the reaction FSMs the game loads by path (Resources "AI/...TaskFsm") when a guest panics or finds a body.
+    // and the reaction FSMs the game loads by path (Resources "AI/...TaskFsm") when a guest panics, finds a body or is sick.
     public static class LevelAi
     {
         public static void Register()
         {
             Resources.Register("AI/ProcessPanicTaskFsm", ProcessPanic);
             Resources.Register("AI/ProcessDeadBodyDiscoveryTaskFsm", ProcessDeadBodyDiscovery);
+            Resources.Register("AI/ProcessSickTaskFsm", ProcessSick);
         }
 
         // Walk to a free location node, dance a while, and again.
@@ -44,6 +45,18 @@ namespace Host
             fsm.name = "ProcessPanicTaskFsm";
             var run = fsm.AddActionState("RunInPanic", new RunInPanic { minTime = 2f, maxTime = 4f });
             run.AddTransition(fsm.AddActionState("Finish", new FinishActorReactionTask()), null);
+            return fsm;
+        }
+
+        // Puke a while, no longer sick, then back to the default behaviour.
+        static FSM ProcessSick()
+        {
+            var fsm = ScriptableObject.CreateInstance<FSM>();
+            fsm.name = "ProcessSickTaskFsm";
+            var puke = fsm.AddActionState("Puke", new PerformAction { action = CharacterAnimations.ActionAnimationId.PUKE, minTime = 3f, maxTime = 5f });
+            var cured = fsm.AddActionState("RemoveSick", new RemoveTag { tag = "SICK" });
+            puke.AddTransition(cured, null);
+            cured.AddTransition(fsm.AddActionState("Finish", new FinishActorReactionTask()), null);
             return fsm;
         }
 

@@ -59,6 +59,10 @@ namespace Host
             Child(location, "LevelItemChest").AddComponent<LevelItemChest>().itemPrefabs = new List<GameObject> {
                 Resources.Load<GameObject>("Items/pref_Molotov"), Resources.Load<GameObject>("Items/pref_Booze") };
 
+            var phone = Child(location.transform.Find(Location.NODES_ROOT).gameObject, "LocationNode_Telephone").AddComponent<LocationNode>();
+            phone.nodeType = LocationNodeType.TELEPHONE; // where a guest runs to call the police
+            phone.transform.position = new Vector3(-6f, 0f, -4f);
+
             var door = Child(location.transform.Find(Location.ACTIVE_ZONES_ROOT).gameObject, "ActiveZone_BackDoor");
             door.transform.position = new Vector3(9f, 0f, 0f);
             door.AddComponent<BoxCollider>().size = new Vector3(2f, 4f, 6f);

@@ -62,6 +62,9 @@ namespace Host
             }
             var boss = LevelPrefabs.Guest(actors, "SubwayBoss", PoolPosition + new Vector3(0f, 0f, -5f), Passenger());
             boss.gameObject.AddTag("BOSS");
+            var phone = Child(location.transform.Find(Location.NODES_ROOT).gameObject, "LocationNode_Telephone").AddComponent<LocationNode>();
+            phone.nodeType = LocationNodeType.TELEPHONE; // where a passenger runs to call the police
+            phone.transform.position = new Vector3(8f, 0f, -3f);
             var objects = Child(location, Location.INTERACTABLE_OBJECTS_ROOT);
             LevelPrefabs.Pickup<ItemGPSTracker>(objects, "Item_GPSTracker", new Vector3(-6f, 0f, -2f));
             // The designer's scene keeps a player character placed for editor play; the episode replaces it at init (the beacon finds it on wake).
