@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Levels;
+using NodeCanvas.Framework;
 using NodeCanvas.StateMachines;
 using NodeCanvas.Tasks.Actions;
 using PigeonCoopToolkit.AllTheTags.Internal;
@@ -11,7 +12,7 @@ namespace Host
 {
     // The level scene "scn_episode11" (LevelMeta/level11): the fight with Dark Darius's hallucination. The boss cannot be hurt
     // directly (its damage is inverted); its leg attack spawns Dark Darius clones, and every clone killed takes a tenth of its
-    // health. When it dies, its death event takes down the barrier of the arena.
+    // health. When it dies, its death event takes down the barrier of the arena, and the level's objective (kill the boss) finishes the game.
     public static class BossLevel
     {
         public const string Name = "scn_episode11";
@@ -32,6 +33,10 @@ namespace Host
             var barrier = Child(location, "Barrier");
             barrier.transform.position = new Vector3(12f, 1f, 0f);
             barrier.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 20f);
+
+            var phone = Child(location.transform.Find(Location.NODES_ROOT).gameObject, "LocationNode_Telephone").AddComponent<LocationNode>();
+            phone.nodeType = LocationNodeType.TELEPHONE; // where a clone that finds a body runs to call the police
+            phone.transform.position = new Vector3(-10f, 0f, -6f);
 
             var spawner = Child(location, "DarkDariusController").AddComponent<NpcDarkDariusController>();
             spawner.NpcdarkDariusSample = Resources.Load<Actor>(Clone);
@@ -56,6 +61,10 @@ namespace Host
             script.BossHealthComp = health;
             boss.gameObject.AddComponent<BossDeathEvent>().ListToDisable = new List<GameObject> { barrier, spawner.gameObject };
             spawner.HallucinationBoss = boss;
+            var kill = ObjectivesLevel.Objective<KillActorsWithTagObjective>(episode.transform.Find("_Objectives").gameObject, "Objective_KillTheBoss",
+                "Objectives/KillTheBoss", ObjectiveBase.ObjectiveDoneStat.None, 0);
+            kill.actorsTag = "BOSS";
+            kill.onDone.actions.Add(new InvokeAction { TargetObject = new BBParameter<GameObject>(episode), MethodName = new BBParameter<string>("FinishGame") });
 
             // The studio script beside the skeleton's animator: the leg attack's events spawn the clones and, at its end, finish the attack.
             // Like the clip, the attack goes back to idle when played out, so a new attack ordered in the same frame the last one stopped
