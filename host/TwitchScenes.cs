@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using Assets.Scripts.TwitchControllers;
 using Assets.Scripts.Ui.TwitchScreen;
+using NodeCanvas.Framework;
+using NodeCanvas.Tasks.Actions;
+using PigeonCoopToolkit.AllTheTags.Internal;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -59,16 +63,46 @@ namespace Host
             camera.AddComponent<Camera>();
         }
 
-        // The Twitch party (scn_twitchEpisodeAlt): a few guests, booze and a dumpster, and the "TwitchNodes" groups that chat commands
-        // send Twitch characters to.
+        // The Twitch party (scn_twitchEpisodeAlt): guests in the roles its objectives name (the dealer dancing by the door, a biker
+        // wandering, ...), booze and a dumpster, a telephone, the "TwitchNodes" groups that chat commands send Twitch characters to,
+        // and under _Objectives the twelve objectives in the Twitch screen's order (the king's picks keep theirs), then the way out
+        // (the thirteenth, which EpisodeControllerObjectives always keeps), whose arrival finishes the game.
         static void Party(GameObject episode, GameObject location)
         {
             var actors = Child(location, Location.ACTORS_ROOT);
-            LevelPrefabs.Guest(actors, "Guest_Dancer", new Vector3(-5f, 0f, 0f), LevelAi.Dancer());
-            LevelPrefabs.Guest(actors, "Guest_1", new Vector3(4f, 0f, 3f), LevelAi.PartyGuest());
+            LevelPrefabs.Guest(actors, "Guest_Dancer", new Vector3(-5f, 0f, 0f), LevelAi.Dancer()).gameObject.AddTag("DEALER");
+            LevelPrefabs.Guest(actors, "Guest_1", new Vector3(4f, 0f, 3f), LevelAi.PartyGuest()).gameObject.AddTag("BIKER");
+            foreach (var (role, x, z) in new[] { ("SORTER", 0f, -5f), ("BOUNCER", 7f, 2f), ("COP", 6f, -4f), ("PUNK", -2f, -5f), ("STRIPGIRL", 2f, 5f) })
+            {
+                LevelPrefabs.Guest(actors, "Guest_" + role, new Vector3(x, 0f, z), LevelAi.Dancer()).gameObject.AddTag(role);
+            }
             var objects = Child(location, Location.INTERACTABLE_OBJECTS_ROOT);
-            LevelPrefabs.Booze(objects, new Vector3(-2f, 0f, 2f));
+            var booze = LevelPrefabs.Booze(objects, new Vector3(-2f, 0f, 2f));
             LevelPrefabs.BodyContainer(objects, new Vector3(-6f, 0f, -1.5f));
+            var phone = Child(location.transform.Find(Location.NODES_ROOT).gameObject, "LocationNode_Telephone").AddComponent<LocationNode>();
+            phone.nodeType = LocationNodeType.TELEPHONE; // where a guest runs to call the police
+            phone.transform.position = new Vector3(-6f, 0f, 6f);
+
+            var root = episode.transform.Find("_Objectives").gameObject;
+            foreach (var (role, title) in new[] { ("DEALER", "KillDealers"), ("BIKER", "KillBikers"), ("SORTER", "KillSorters"), ("BOUNCER", "KillBouncers"), ("COP", "KillCop") })
+            {
+                Objective<KillActorsWithTagObjective>(root, title).actorsTag = role;
+            }
+            Objective<KillActorsAll>(root, "KillThemAll").actorsTag = "MALE";
+            Objective<NotDiscoveredBodies>(root, "HideBodies").actorsTag = "MALE";
+            Objective<TextObjective>(root, "Combo");
+            Objective<UseTargetItemObjective>(root, "GetDrunk").itemsExample = new List<Interactables.Items.Base.Item> { booze };
+            Objective<UseSkillObjective>(root, "DanceWithPartygoers");
+            Objective<PayTargetWithTag>(root, "BribeThePunk").tag = "PUNK";
+            Objective<PayTargetWithTag>(root, "PayForTheStriptease").tag = "STRIPGIRL";
+            var door = Child(location.transform.Find(Location.ACTIVE_ZONES_ROOT).gameObject, "ActiveZone_Exit");
+            door.transform.position = new Vector3(9f, 0f, 0f);
+            door.AddComponent<BoxCollider>().size = new Vector3(2f, 4f, 6f);
+            var zone = door.AddComponent<ActiveZone>();
+            zone.layerMask = 1 << LayerMask.NameToLayer("PlayerCharacter");
+            var exit = Objective<PlaceToLocationObjective>(root, "Escape");
+            exit.zone = zone;
+            exit.onDone.actions.Add(new InvokeAction { TargetObject = new BBParameter<GameObject>(episode), MethodName = new BBParameter<string>("FinishGame") });
 
             var twitchNodes = Child(location, "TwitchNodes");
             twitchNodes.tag = "TwitchNodes";
@@ -82,6 +116,11 @@ namespace Host
                     Child(g, "TwitchNode" + i).AddComponent<LocationNode>().transform.position = new Vector3(x, 0f, 6f + 2f * i);
                 }
             }
+        }
+
+        static T Objective<T>(GameObject root, string title) where T : ObjectiveBase
+        {
+            return ObjectivesLevel.Objective<T>(root, "Objective_" + title, "Objectives/Twitch" + title, ObjectiveBase.ObjectiveDoneStat.None, 0);
         }
 
         // A prefab made by a level helper that builds under a parent: taken out of its holder.

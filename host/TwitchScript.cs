@@ -10,7 +10,8 @@ namespace Host
     //   chat-server            start the chat server on a free port of 127.0.0.1 and point the game's Twitch settings at it
     //   viewer NICK TEXT       a viewer's line in the streamer's channel ("\#" in the script for a #)
     //   type PATH TEXT         text typed into the input field found by GameObject.Find(PATH)
-    //   twitch-status          print what reached the game: viewers, spawn votes, chat lines on the screen, viewers' partygoers and items in the level
+    //   twitch-status          print what reached the game: viewers, spawn votes, chat lines on the screen, viewers' partygoers and items in the level,
+    //                          the party's objectives kept (the king's picks and the way out) with their states
     public static class TwitchScript
     {
         static TwitchChat.ChatServer server;
@@ -47,7 +48,8 @@ namespace Host
                         + " objectives=[" + string.Join(",", twitch.ObjectivesList) + "]"
                         + " chat=[" + (screen == null ? "" : string.Join(" | ", screen.GetComponentsInChildren<Text>().Select(t => t.text))) + "]"
                         + " partygoers=[" + string.Join(", ", actors.Select(a => a.TwitchUserID + "@" + a.transform.position)) + "]"
-                        + " items=[" + string.Join(", ", items.Select(i => i.TwitchUserID + ":" + i.name + "@" + i.transform.position)) + "]");
+                        + " items=[" + string.Join(", ", items.Select(i => i.TwitchUserID + ":" + i.name + "@" + i.transform.position)) + "]"
+                        + " party objectives=[" + string.Join(", ", UnityEngine.Object.FindObjectsOfType<ObjectiveBase>().Select(o => o.name + ":" + o.GetState())) + "]");
                     break;
             }
         }
