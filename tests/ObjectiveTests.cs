@@ -131,4 +131,22 @@ public class ObjectiveTests
         Level4.Playing();
         Assert.Equal(LevelChallengeObjective.LevelChallengeStateE.Idle, challenges[LevelChallengeObjective.LevelChallengeTypeE.ComboX5].TriggerState);
     }
+
+    // A dancer stabbed from the dancers' right: the host sees the body, runs to the level's telephone and calls the police.
+    [Fact]
+    public void AGuestWhoFindsABodyCallsThePoliceFromTheTelephone()
+    {
+        Level4.Start();
+        PoliceReportMessage report = null;
+        Messenger.episode.Subscribe<PoliceReportMessage>(m => report = m);
+        Level4.Walk("Move Horizontal", 1f, p => p.x > 3.9f);
+        Level4.Walk("Move Vertical", -1f, p => p.z < -1.8f);
+        Move("Move Horizontal", -1f);
+        Press("Item0");
+        Press("UseItem");
+        Assert.True(EngineLoop.RunUntil(() => report != null, 600), "nobody calls the police");
+        var phone = GameObject.Find("Location_Party/" + Location.NODES_ROOT + "/LocationNode_Telephone").transform.position;
+        Assert.InRange(Vector3.Distance(((Component)report.Sender).transform.position, phone), 0f, 1f);
+        Assert.True(EpisodeController.instance.events.policeCall);
+    }
 }
