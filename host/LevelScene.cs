@@ -184,6 +184,7 @@ namespace Host
             Log<ActorSpawnedMessage>("actor spawned");
             Log<UseTrapMessage>("trap used");
             Log<UseSkillMessage>("skill used");
+            Log<PoliceReportMessage>("police called");
             PigeonCoopToolkit.AllTheTags.Internal.AllTheTags.onTagAdded += OnTag;
         }
 
@@ -202,7 +203,7 @@ namespace Host
 
         static void Log<T>(string what) where T : EpisodeMessage
         {
-            Messenger.episode.Subscribe<T>(m => Debug.Log("[episode] " + what + ": " + ((Component)m.Sender).name));
+            Messenger.episode.Subscribe<T>(m => Debug.Log("[episode] " + what + ": " + (m.Sender is Component sender ? sender.name : "-")));
         }
     }
 }
