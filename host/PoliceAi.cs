@@ -125,7 +125,7 @@ namespace Host
         static FSM BackupCop()
         {
             var fsm = New("BackupCopTaskFsm");
-            fsm.AddActionState("FollowCop", new FollowCharacter { target = Var<CharacterBase>("backupCop"), infinite = true, speed = Speed.FAST_RUN });
+            fsm.AddActionState("FollowCop", new FollowCharacter { target = Var<CharacterBase>("backupCop"), infinite = true, UseCurrnetSpeed = false, speed = Speed.FAST_RUN });
             return fsm;
         }
 
@@ -133,7 +133,7 @@ namespace Host
         static FSM BackupBodyTerritoryCop()
         {
             var fsm = New("BackupBodyTerritoryCopTaskFsm");
-            var follow = fsm.AddActionState("FollowCop", new FollowCharacter { target = Var<CharacterBase>("backupCop"), duration = 3f, speed = Speed.RUN });
+            var follow = fsm.AddActionState("FollowCop", new FollowCharacter { target = Var<CharacterBase>("backupCop"), duration = 3f, UseCurrnetSpeed = false, speed = Speed.RUN });
             Searching(null, fsm);
             follow.AddTransition(fsm.allNodes.Find(n => n.name == "GetNearestUncheckedSpot") as FSMState, null);
             return fsm;
