@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Interactables.Base;
+using NodeCanvas.Framework;
+using NodeCanvas.Tasks.Actions;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.PostProcessing;
@@ -104,6 +106,7 @@ namespace Host
             else
             {
                 Party(locationGo);
+                KillEveryone(episode);
             }
 
             foreach (GameObject go in roots)
@@ -145,6 +148,15 @@ namespace Host
             LevelPrefabs.BodyContainer(objects, new Vector3(-6f, 0f, -1.5f));
             var phone = Child(locationGo.transform.Find(Location.NODES_ROOT).gameObject, "LocationNode_Telephone").AddComponent<LocationNode>();
             phone.nodeType = LocationNodeType.TELEPHONE; // where a guest runs to call the police
+        }
+
+        // The objective the designer's bank names for levels 1 to 3: every guest (the guests' tag) killed; its done actions win the level.
+        internal static void KillEveryone(GameObject episode)
+        {
+            var kill = ObjectivesLevel.Objective<KillActorsAll>(episode.transform.Find("_Objectives").gameObject, "Objective_KillEveryone",
+                "Objectives/KillEveryone", ObjectiveBase.ObjectiveDoneStat.Corrupt, 1500);
+            kill.actorsTag = "MALE";
+            kill.onDone.actions.Add(new InvokeAction { TargetObject = new BBParameter<GameObject>(episode), MethodName = new BBParameter<string>("FinishGame") });
         }
 
         static GameObject Xray(GameObject cam, string name)

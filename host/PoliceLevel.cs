@@ -75,6 +75,7 @@ namespace Host
         // telephone, the player's knife and a cellphone calling the terminator, and two dancing guests, the witness facing the other.
         static void Content(GameObject episode, GameObject location)
         {
+            KillEveryone(episode);
             var events = episode.GetComponent<EpisodeControllerEvents>();
             events.disablePoliceEvent = false;
             events.disableAmbulanceEvent = false;

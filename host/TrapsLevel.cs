@@ -54,11 +54,12 @@ namespace Host
             Resources.RegisterPrefab("Items/Item_Knife", () => Loose(h => LevelPrefabs.Knife(h, Vector3.zero).gameObject));
             Resources.RegisterPrefab("Items/Item_Booze", () => Loose(h => LevelPrefabs.Booze(h, Vector3.zero).gameObject));
             Resources.RegisterPrefab("Characters/pref_Guest", () => Loose(h => LevelPrefabs.Guest(h, "pref_Guest", Vector3.zero, LevelAi.Dancer()).gameObject));
-            // The level's chest loot: the booze is not given by chests here.
+            // The level's chest loot: the booze is not given by chests here; the molotov, which the objectives' points unlock, is shown
+            // from it on the result screen.
             Resources.RegisterPrefab("pref_levelChest", () =>
             {
                 var chest = new GameObject("pref_levelChest").AddComponent<LevelItemChest>();
-                chest.itemPrefabs = new List<GameObject> { Prefab("Items/Item_Knife"), Prefab("Items/Item_Booze") };
+                chest.itemPrefabs = new List<GameObject> { Prefab("Items/Item_Knife"), Prefab("Items/Item_Booze"), Prefab("Items/pref_Molotov") };
                 chest.disableItems = new List<GameObject> { Prefab("Items/Item_Booze") };
                 return chest.gameObject;
             });
@@ -97,6 +98,7 @@ namespace Host
 
         static void Traps(GameObject episode, GameObject locationGo)
         {
+            KillEveryone(episode);
             if (LevelChallengeObjectiveController.Instance == null)
             {
                 new GameObject("_LevelChallenges").AddComponent<LevelChallengeObjectiveController>();

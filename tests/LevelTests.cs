@@ -91,6 +91,27 @@ public class LevelTests
         Assert.DoesNotContain(EpisodeController.instance.characters.GetAllActors(), a => a.name == "Guest_Dancer");
     }
 
+    // Level 1's objective, every guest killed, wins it: not while one lives; with the last one the result screen shows the victory,
+    // the objective's points are saved and level 2 opens.
+    [Fact]
+    public void KillingEveryGuestWinsTheFirstLevel()
+    {
+        TestGame.StartLevel(Host.LevelScene.Name, EpisodeController.CharacterTypeE.Darius, () => AppController.instance.levels.UpdateAvailableLevels()); // level 1 open
+        var guests = EpisodeController.instance.characters.GetAllActors().ToList();
+        foreach (Actor guest in guests.Skip(1))
+        {
+            guest.health.ReceiveDamage(1000, DamageType.PHYSICAL, true);
+        }
+        EngineLoop.RunSeconds(1f);
+        Assert.Equal(EpisodeController.GameResult.NONE, EpisodeController.instance.gameResult);
+        guests[0].health.ReceiveDamage(1000, DamageType.PHYSICAL, true);
+        TestGame.Shown("GameResultUi");
+        Assert.Equal(EpisodeController.GameResult.VICTORY, EpisodeController.instance.gameResult);
+        var slots = AppController.instance.saveGame.saveGameSlotController;
+        TestGame.Until(() => slots.GetCurrentSaveGameData().GetObjsPoints(ObjectiveBase.ObjectiveDoneStat.Corrupt) == 1500, "the points are not saved");
+        Assert.True(slots.IsLevelAvailable(2));
+    }
+
     // Footsteps: the walk animation's step events play the default steps; in the snow patch the zone's snow steps, out of it
     // the default again.
     [Fact]

@@ -191,10 +191,14 @@ public class MenuTests
     {
         NewGameAsDarius();
         var levels = AppController.instance.levels;
+        void Win(string scene) // as the level's end does
+        {
+            levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName(scene);
+            levels.CompleteCurrentLevel();
+            levels.UpdateAvailableLevels();
+        }
         Assert.False(Slots.IsLevelAvailable(2));
-        levels.CurrentLevelToPlay = levels.GetLevelMetaBySceneName("scn_episode1"); // as the level's end does
-        levels.CompleteCurrentLevel();
-        levels.UpdateAvailableLevels();
+        Win("scn_episode1");
         Assert.True(Slots.IsLevelAvailable(2));
         Assert.False(Slots.IsLevelAvailable(3));
 
@@ -210,6 +214,9 @@ public class MenuTests
         Assert.True(AppController.instance.scenes.loading);
         Shown("TechnicalUi");
         Shown("GameLoaderUi");
+        Win("scn_episode2");
+        Win("scn_episode3");
+        Assert.True(Slots.IsLevelAvailable(4)); // the next level in the chain
     }
 
     [Fact]
@@ -333,7 +340,7 @@ public class MenuTests
 
         EngineLoop.RunSeconds(3f);
         Press("UISubmit");
-        Until(() => SceneManager.GetActiveScene().name == "scn_episode2", "continue does not load the next level");
+        Until(() => SceneManager.GetActiveScene().name == "scn_episode10", "continue does not load the next level");
     }
 
     [Fact]

@@ -105,11 +105,11 @@ public class ObjectiveTests
         Assert.Equal(1500, save.GetObjsPoints(Stat.Corrupt));
         Assert.Equal(0, save.GetObjsPoints(Stat.Stealth)); // the optional objective was not done
         Assert.True(save.IsLevelCompleted(4));
-        Assert.True(Level4.Slots.IsLevelAvailable(2));
+        Assert.True(Level4.Slots.IsLevelAvailable(10));
 
         EngineLoop.RunSeconds(1f);
         Press("UISubmit");
-        Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "scn_episode2", "continue does not load the next level");
+        Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "scn_episode10", "continue does not load the next level");
     }
 
     // Five guests dying together count as a combo of five: the combo message is published, the x5 challenge completes and shows its
