@@ -52,9 +52,10 @@ public class ActiveZone : MonoBehaviour
     {
         var box = GetComponent<BoxCollider>();
 
-        Vector3 halfExtents = new Vector3(box.size.x/2, box.size.y/2, box.size.z/2);
+        Vector3 scale = transform.lossyScale;
+        Vector3 halfExtents = new Vector3(Mathf.Abs(box.size.x * scale.x)/2, Mathf.Abs(box.size.y * scale.y)/2, Mathf.Abs(box.size.z * scale.z)/2);
         
-        Collider[] colliders =  Physics.OverlapBox(transform.position, halfExtents, transform.rotation, layerMask);
+        Collider[] colliders =  Physics.OverlapBox(transform.TransformPoint(box.center), halfExtents, transform.rotation, layerMask);
 
         return colliders.Length > 0 ?  colliders.Select(c => c.gameObject).ToList() : new List<GameObject>();
     }
