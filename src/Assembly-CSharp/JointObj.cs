@@ -116,7 +116,7 @@ public class JointObj : MonoBehaviour
                    DisableIt(transform.GetChild(i).gameObject); 
             }
 
-            transform.GetChild(i).gameObject.SetActive(i == randIndex || activateAll);
+            transform.GetChild(i).gameObject.SetActive(i == randIndex || (activateAll && !disableAll));
         }
         
         JointController.SprintJoint(gameObject);
