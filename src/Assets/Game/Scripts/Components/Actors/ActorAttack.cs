@@ -29,7 +29,7 @@ public class ActorAttack : ActorBase
     {
         if (attackId < 0 || attackId >= weapones.Length) return;
 
-        if (!isAttacking || !canAttack)
+        if (!isAttacking && canAttack)
         {
             isAttacking = true;
             weapones[attackId].Attack(actor, target, OnAttackFinished, actor.TwitchUserID, func);
