@@ -57,6 +57,8 @@ public class ActorReactions : MonoBehaviour
     {
         Debug.Log("FinishReaction");
 
+        currentReaction = ActorReactionE.None;
+
         if (onFinishReaction != null)
         {
             onFinishReaction();
