@@ -13,7 +13,7 @@ public class GameContext
     public int grenadeLauncherUpgrade;
     public int machinegunUpgrade;
 	public int upgradePoints;
-    public int[] decidedMissions;
+    public int[] decidedMissions = new int[0];
 	public int xp;
 
 	public int playerSkin;
