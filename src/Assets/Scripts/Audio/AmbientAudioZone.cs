@@ -64,7 +64,13 @@ public class PlayerDecalsFinder : MonoBehaviour
         if (_player == null) return;
 
         Collider[] decals = Physics.OverlapSphere(_player.transform.localPosition, _radius, DecalMask);
-        if (decals.Length == 0) return;
+        if (decals.Length == 0)
+        {
+            SetVolum(AudioBank.AudioSample.Decal_Fire, 0);
+            SetVolum(AudioBank.AudioSample.Decal_Acid, 0);
+            SetVolum(AudioBank.AudioSample.Decal_Electric, 0);
+            return;
+        }
 
         int fires = 0;
         int acids = 0;
