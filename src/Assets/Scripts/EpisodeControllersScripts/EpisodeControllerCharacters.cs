@@ -662,7 +662,7 @@ public class EpisodeControllerCharacters : EpisodeControllerBase
 	public void InformWitnessesAboutSuspiciousAction(Actor target, CharacterBase playerChar)
 	{
 		var guard = EpisodeController.instance.interactables
-			.GetAllInteractableActorsInRange(transform.position, 20)
+			.GetAllInteractableActorsInRange(playerChar.transform.position, 20)
 			.Where(a => a != target && a.health.IsDead() == false && a.sensor.CanSeeCharacter(playerChar))
 			.OrderBy(ino => Vector3.Distance(playerChar.transform.position, ino.transform.position))
 			.FirstOrDefault();
