@@ -140,7 +140,7 @@ public class PoliceEvent : TransportEvent
         currentPoliceAction = PoliceActionE.None;
         IngameUi.instance.policeEventUi.ShowRetreat();
         this.taskManager.CancelAllTasks();
-        cops.ForEach(c =>
+        cops?.ForEach(c =>
         {
             this.taskManager.AddTask(new LeaveSceneTask(), null);
         });
