@@ -99,6 +99,9 @@ public class Explodable : MonoBehaviour, DamageTarget {
                 continue;
             }
             explodable.canExplode = false;
+            if (explodable.transform.parent.GetComponentInParent<Explodable>() != this) {
+                continue;
+            }
             childExplodables.Add(explodable);
         }
     }
