@@ -132,6 +132,11 @@ namespace NodeCanvas.Tasks.Actions
                     actor.hud.ShowSleepSign();
                     lifted = true;
                     time += Game.context.config.characters.guaranteedLiftedSleepingTime;
+                    if (timer != null)
+                    {
+                        StopCoroutine(timer);
+                    }
+                    timer = StartCoroutine(Timer(time - elapsedTime));
                 }
                 if (lifted && !liftable.lifted)
                 {
