@@ -37,7 +37,7 @@ namespace NodeCanvas.Tasks.Actions
             }
             else
             {
-                actor = EpisodeControllerCharacters.GetActor(target.value.gameObject);
+                actor = target.value != null ? EpisodeControllerCharacters.GetActor(target.value.gameObject) : null;
             }
 
             if (actor == null)
@@ -123,6 +123,12 @@ namespace NodeCanvas.Tasks.Actions
         private IEnumerator Timer(float delay)
         {
             yield return new WaitForSeconds(delay);
+            while (time > delay)
+            {
+                float extra = time - delay;
+                delay = time;
+                yield return new WaitForSeconds(extra);
+            }
             EndAction();
         }
 
