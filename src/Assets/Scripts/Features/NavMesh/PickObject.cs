@@ -15,6 +15,7 @@ namespace NodeCanvas.Tasks.Actions
         private Liftable liftable;
         private Actor actor;
         private bool lifting;
+        private Coroutine routine;
 
         protected override void OnExecute()
         {
@@ -62,6 +63,12 @@ namespace NodeCanvas.Tasks.Actions
 
             lifting = false;
 
+            if (routine != null)
+            {
+                StopCoroutine(routine);
+                routine = null;
+            }
+
             if (node != null)
             {
                 node.Unlock();
@@ -87,7 +94,7 @@ namespace NodeCanvas.Tasks.Actions
                     if (!lifting)
                     {
                         lifting = true;
-                        StartCoroutine(DelayStartPickup());
+                        routine = StartCoroutine(DelayStartPickup());
                     }
                 }
                 else
@@ -101,7 +108,7 @@ namespace NodeCanvas.Tasks.Actions
         {
             yield return new WaitForSeconds(1f);
             actor.carrier.Lift(liftable);
-            StartCoroutine(DelayEndAction());
+            routine = StartCoroutine(DelayEndAction());
         }
 
         private IEnumerator DelayEndAction()
