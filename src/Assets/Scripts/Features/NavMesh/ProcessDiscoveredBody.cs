@@ -47,10 +47,19 @@ namespace NodeCanvas.Tasks.Actions
                     Debug.Log("suspect is" + suspect.gameObject.name);
                     Debug.Log(suspect);
                     CheckPlayerDuringAttack();
+                    noticingCoroutine = StartCoroutine(NoticeCor());
                 }
             }
+        }
 
-            noticingCoroutine = StartCoroutine(NoticeCor());
+        protected override void OnStop()
+        {
+            noticing = false;
+            if (noticingCoroutine != null)
+            {
+                StopCoroutine(noticingCoroutine);
+                noticingCoroutine = null;
+            }
         }
 
         private void CheckPlayerDuringAttack()
