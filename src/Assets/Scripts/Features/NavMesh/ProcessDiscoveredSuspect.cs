@@ -33,6 +33,7 @@ namespace NodeCanvas.Tasks.Actions
             if (suspect == null)
             {
                 OnSuspectFound(false);
+                return;
             }
 
             actor.movement.Pause();
@@ -42,7 +43,11 @@ namespace NodeCanvas.Tasks.Actions
         protected override void OnStop()
         {
             base.OnStop();
-            StopCoroutine(noticeCor);
+            if (noticeCor != null)
+            {
+                StopCoroutine(noticeCor);
+                noticeCor = null;
+            }
             noticing = false;
 
             if (!suspectFound)
