@@ -95,7 +95,7 @@ public class Flamable : MonoBehaviour
             if (renderer != null) {
                 rendererColors.Add(renderer, renderer.sharedMaterial.color);
             }
-            if (gameObject.layer == 19 || gameObject.layer == 10) //Item or ItemLow
+            if (renderer != null && (gameObject.layer == 19 || gameObject.layer == 10)) //Item or ItemLow
             {
                 _hasFire = true;
                 firePS.Add(CreateFirePs(renderer)); //Костыль :(
@@ -349,7 +349,7 @@ public class Flamable : MonoBehaviour
 
     private void Disappear() {
         foreach (var renderer in renderers) {
-            Destroy(renderer.gameObject);
+            if (renderer != null) Destroy(renderer.gameObject);
         }
         Destroy(gameObject);
     }
