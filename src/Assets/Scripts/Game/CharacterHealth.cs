@@ -688,7 +688,7 @@ public class CharacterHealth : CharacterBase, DamageTarget
 	/// <returns>The <see cref="IEnumerator"/>.</returns>
 	private IEnumerator RestoreHpCor()
 	{
-		while (this.currentHealth < this.maxHealth && !this.BlockRegen)
+		while (this.currentHealth < this.maxHealth && !this.BlockRegen && !this.dying)
 		{
 			yield return new WaitForSeconds(5f);
 			this.currentHealth = this.maxHealth;
