@@ -38,7 +38,7 @@ namespace Interactables.Containers
                     var b = 0;
                     while (!unlocked && b < 50)
                     {
-                        int baseIndex = Random.Range(0, itemPrefabs.Count - 1);
+                        int baseIndex = Random.Range(0, itemPrefabs.Count);
                         var tempPrefabFile = itemPrefabs[baseIndex];
                         b++;
                         if (LevelItemChest.ItemAllowed(tempPrefabFile.name))
