@@ -34,7 +34,7 @@ namespace Interactables.Containers
         {
             io = GetComponent<InteractableObject>();
             if (itemPrefabs.Count > 0)
-                activeItemPrefab = itemPrefabs[Random.Range(0, itemPrefabs.Count - 1)];
+                activeItemPrefab = itemPrefabs[Random.Range(0, itemPrefabs.Count)];
 
             takeItemContextHelpDLString = new DynamicLocalizedString(takeItemContextHelp, LocalizationStrings.Category_Interactable);
 
@@ -94,7 +94,7 @@ namespace Interactables.Containers
         {
             if (itemPrefabs.Count > 0)
             { 
-                activeItemPrefab = itemPrefabs[Random.Range(0, itemPrefabs.Count - 1)];
+                activeItemPrefab = itemPrefabs[Random.Range(0, itemPrefabs.Count)];
             }
         }
 
