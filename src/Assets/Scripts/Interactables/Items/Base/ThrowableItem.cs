@@ -78,7 +78,7 @@ namespace Interactables.Items.Base
         public virtual void ThrowCallback(GameObject activator, Interaction interaction)
         {
             if (EpisodeController.instance.characters.GetPlayerCharacter(owner.playerID).aimer.GetLastAimData() == null ||
-                EpisodeController.instance.characters.GetPlayerCharacter(owner.playerID).aimer.GetLastAimData().AimVectorsList.Count <= 0)
+                EpisodeController.instance.characters.GetPlayerCharacter(owner.playerID).aimer.GetLastAimData().AimVectorsList.Count <= 1)
             {
                 return;
             }
