@@ -158,10 +158,10 @@ namespace Interactables.Items
                 EpisodeController.instance.cameras.currentCamera.AddShake(0.5f);
                 _targetHealth.coniousnessRegainTime = 10;
                 _targetHealth.currentConciousness = 10;
-                var curDamage = _target.health.maxHealth <= 3 ? damage : 1;
+                var curDamage = _targetHealth.maxHealth <= 3 ? damage : 1;
                 _targetHealth.ReceiveDamage(curDamage, DamageType.PHYSICAL, true, String.Empty);
 
-                if(_target.health.maxHealth < 5)
+                if(_targetHealth.maxHealth < 5)
                 {
                     _targetHealth.ReceiveNonLethalDamage(20, String.Empty);
 
