@@ -95,6 +95,7 @@ namespace Interactables.Items
                 {
                     activatorGo = null;
                     Hide();
+                    break;
                 }
             }
         }
