@@ -142,7 +142,7 @@ public class ItemAutomatInteractable : MonoBehaviour, InteractionSource
     void GetActiveItemPrefab()
     {
         if (itemPrefabs.Count > 0)
-            activeItemPrefab = itemPrefabs[Random.Range(0, itemPrefabs.Count - 1)];
+            activeItemPrefab = itemPrefabs[Random.Range(0, itemPrefabs.Count)];
     }
 
     void DropItemCallback(GameObject activator, Interaction interaction)
