@@ -69,7 +69,7 @@ namespace NodeCanvas.Tasks.Actions
             }
 
             bool contains = blackboard.GetVariableNames().Contains(intoVar);
-            if (contains && !clearPrew)
+            if (contains && !clearPrew && blackboard.GetVariable<List<CharacterBase>>(intoVar) != null)
             {
                 blackboard.GetVariable<List<CharacterBase>>(intoVar).value.AddRange(characters);
             }
