@@ -17,8 +17,13 @@ public class DrawerImpactCaster : MonoBehaviour
 
     private void Update()
     {
-        if (cor == null)
+        if (cor == null && CanImpact)
             cor = StartCoroutine(Impact());
+    }
+
+    private void OnDisable()
+    {
+        cor = null;
     }
 
     private IEnumerator Impact()
@@ -40,5 +45,6 @@ public class DrawerImpactCaster : MonoBehaviour
                 }
             }
         }
+        cor = null;
     }
 }
