@@ -32,12 +32,14 @@ public class SpeakWithCharactersObjective : ObjectiveBase
     //When character is speaking. 
     private void OnDialogue(SpeakWithCharMessage obj)
     {
+        if (!targets.Remove(obj.goItem))
+            return;
         count--;
-        targets.Remove(obj.goItem);
         if (count <= 0)
         {
             isFinished = true;
             Messenger.episode.Unsubscribe<SpeakWithCharMessage>(token);
+            Messenger.episode.Unsubscribe<ActorDeathMessage>(tokenDeath);
         }
 
         OnUpdate();
