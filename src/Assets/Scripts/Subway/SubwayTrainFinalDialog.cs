@@ -52,6 +52,8 @@ public class SubwayTrainFinalDialog : MonoBehaviour
 
     void SayNextPhrase()
     {
+        if (currPlayer && _phrasePlayerIndex >= playerPhrase.Count) currPlayer = false;
+        else if (!currPlayer && _phraseBossIndex >= bossPhrase.Count) currPlayer = true;
         if (currPlayer)
         {
             player.hud.Say(Ui.LocalizationStrings.Get(playerPhrase[_phrasePlayerIndex], Ui.LocalizationStrings.Category_FSM));
