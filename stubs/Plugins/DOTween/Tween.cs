@@ -188,4 +188,17 @@ namespace DG.Tweening
             return t;
         }
     }
+
+    public static class TweenExtensions
+    {
+        public static bool IsActive(this Tween t)
+        {
+            return t.active;
+        }
+
+        public static void Kill(this Tween t)
+        {
+            t.active = false;
+        }
+    }
 }

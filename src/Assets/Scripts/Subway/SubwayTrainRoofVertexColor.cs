@@ -109,6 +109,7 @@ public class SubwayTrainRoofVertexColor : MonoBehaviour
     {
         public Color color;
         public System.Action action;
+        Tween tween;
 
         public ColorTweener(Color col)
         {
@@ -118,12 +119,12 @@ public class SubwayTrainRoofVertexColor : MonoBehaviour
         public void TweenTo(System.Action a, float targetAlpha, float defaultDelay = 2f)
         {
             action = a;
-            DG.Tweening.DOTween.To(() => color.a, x => color.a = x, targetAlpha, defaultDelay).OnComplete(action.Invoke);
+            tween = DG.Tweening.DOTween.To(() => color.a, x => color.a = x, targetAlpha, defaultDelay).OnComplete(action.Invoke);
         }
 
         public void StopTween()
         {
-            DG.Tweening.DOTween.KillAll();
+            if (tween != null && tween.IsActive()) tween.Kill();
         }
     }
 }
