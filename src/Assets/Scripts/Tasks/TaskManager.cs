@@ -249,6 +249,7 @@ public class TaskManager
 
                     targetExecutant = executant;
 
+                    executants.Remove(executant);
                     FindNewExecutantForTask(oldTask);
 
                     break;
@@ -315,7 +316,7 @@ public class TaskManager
 
         public bool AreAllExecutantsLeavingScene()
         {
-            return leavingHomeCount == executants.Count;
+            return executants.Count(e => e.currentTask != null && e.currentTask.name == "LEAVE_SCENE") == executants.Count;
         }
 
         public void ClearSubscriptions()
