@@ -185,6 +185,10 @@ public class TestPath : MonoBehaviour
         {
             startNode = GetRandomNode(null);
         }
+        else if (currentNode != null)
+        {
+            startNode = currentNode;
+        }
 
         targetNode = GetRandomNode(startNode);
 
