@@ -112,10 +112,13 @@ namespace Assets.Scripts.TwitchControllers {
                 int itemIndexStart = msg.IndexOf('#') + 1;
                 string itemIndex = msg.Substring(itemIndexStart).Trim();
                 
-                int endOfItemIndex = msg.IndexOf(' ');
+                int endOfItemIndex = itemIndex.IndexOf(' ');
                 groups[0] = itemIndex.Substring(0, endOfItemIndex >= 0 ? endOfItemIndex : itemIndex.Length);
                 
-                TwitchController.VoteForItem(Int32.Parse(groups[0]));
+                int itemNumber;
+                if (Int32.TryParse(groups[0], out itemNumber)) {
+                    TwitchController.VoteForItem(itemNumber);
+                }
             }
         }
         
@@ -165,6 +168,9 @@ namespace Assets.Scripts.TwitchControllers {
             int index;
             for (index = 0; index < 3; ++index) {
                 groupStart = index == 2 ? groupText.Length : groupText.IndexOf(' ');
+                if (groupStart < 0) {
+                    return;
+                }
                 groups[index] = groupText.Substring(0, groupStart);
                 groupText = groupText.Substring(groupStart).Trim();
             }
