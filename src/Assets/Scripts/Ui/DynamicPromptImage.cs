@@ -47,7 +47,7 @@ namespace Ui
             var inputAction = ReInput.mapping.Actions.First((ma) => ma.name == actionName);
             List<ActionElementMap> actions = GetActionElementMap(player, AppController.instance.input.GetActiveController(playerID), inputAction.id);
 
-            ActionElementMap action = new ActionElementMap(actions.FirstOrDefault());
+            ActionElementMap action = actions.Count > 0 ? new ActionElementMap(actions[0]) : null;
 
             if (IsAxis)
             {
