@@ -30,7 +30,7 @@ namespace Ui.Ingame.CharacterPanel {
 		public void SetCharacter( CharacterBase character ) {
 
 			_charToShow = character;
-			_charHealth = character.GetComponent<CharacterHealth>();
+			_charHealth = character != null ? character.GetComponent<CharacterHealth>() : null;
 			ShowPanel( _charToShow != null );
 		}
 
