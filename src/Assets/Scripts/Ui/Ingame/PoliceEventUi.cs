@@ -158,7 +158,8 @@ namespace Ui.Ingame.PoliceEventUi
 
         private void ShowProgress(float timeRemaining)
         {
-            normalProgresBar.fillAmount = Mathf.Lerp(normalProgresBar.fillAmount, 1 - (timeRemaining / _currentDuration),0.5f);
+            var target = _currentDuration > 0f ? 1 - (timeRemaining / _currentDuration) : 1f;
+            normalProgresBar.fillAmount = Mathf.Lerp(normalProgresBar.fillAmount, target,0.5f);
             dangerProgresBar.fillAmount = normalProgresBar.fillAmount;
 
         }
