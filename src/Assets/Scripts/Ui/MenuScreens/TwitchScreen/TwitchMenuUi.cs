@@ -62,6 +62,7 @@ namespace Assets.Scripts.Ui.TwitchScreen
         private Text _statusLabelShadow;
 
         private bool _connecting;
+        private bool _connectCheckStarted;
         private bool _startGame;
         private bool _activeInput;
         private bool _shown;
@@ -132,7 +133,10 @@ namespace Assets.Scripts.Ui.TwitchScreen
         void Update()
         {
             if (_connecting)
+                CheckConnection();
+            if (_connecting && !_connectCheckStarted)
             {
+                _connectCheckStarted = true;
                 StartCoroutine(DelayedAction(3, FailConnection, CheckConnection));
             }
             if (_startGame)
@@ -176,6 +180,7 @@ namespace Assets.Scripts.Ui.TwitchScreen
         public void StartButtonPress()
         {
             if (_connecting) return;
+            _connectCheckStarted = false;
             _connecting = true;
             AppController.instance.audio.PlayOneShot(AudioBank.AudioSample.Click);
             _statusLabel.text = _statusLabelShadow.text = LocalizationStrings.Get("CONNECTING", LocalizationStrings.Category_TWITCH);
