@@ -199,6 +199,8 @@ public class CharacterInventory : CharacterBase
                     {
                         break;
                     }
+
+                    break;
                 }
             }
         }
@@ -269,8 +271,6 @@ public class CharacterInventory : CharacterBase
 
                 i--;
                 SelectItem(0);
-
-                return;
             }
         }
     }
