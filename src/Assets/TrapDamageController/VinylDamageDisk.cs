@@ -131,6 +131,7 @@ public class VinylDamageDisk : MonoBehaviour
                 {
                     health.ReceiveDamage(10000.0f, DamageType.PHYSICAL, false, string.Empty);
                     SetPhase(PhaseE.Dying);
+                    AppController.instance.audio.Stop(gameObject, AudioBank.AudioSample.Saw_Idle, FMOD.Studio.STOP_MODE.IMMEDIATE);
                 }
             }
         }
