@@ -22,11 +22,11 @@ public class InvisibleDamageCactus : MonoBehaviour
             targetPos.Normalize();
             targetPos = col.transform.position - 2 * targetPos;
 
-            Ray ray = new Ray(transform.position,  targetPos - transform.position);
+            Ray ray = new Ray(col.transform.position,  targetPos - col.transform.position);
 
             RaycastHit hit;
 
-            Physics.Raycast(ray, out hit);
+            Physics.Raycast(ray, out hit, Vector3.Distance(col.transform.position, targetPos));
 
             if(hit.collider != null)
                 targetPos = hit.point;
