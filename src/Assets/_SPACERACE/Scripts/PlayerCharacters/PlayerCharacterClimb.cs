@@ -22,6 +22,7 @@ public class PlayerCharacterClimb : MonoBehaviour {
         if (ClimbingLadder) {
             float UpDown = Input.GetAxisRaw("Vertical");
             Vector3 PlayerMovement = new Vector3(0, UpDown * ClimbingSpeed, 0);
+            transform.Translate(PlayerMovement * Time.deltaTime, Space.World);
 
             if (Input.GetButtonDown("Jump")) {
                 StopClimbingLadder();
