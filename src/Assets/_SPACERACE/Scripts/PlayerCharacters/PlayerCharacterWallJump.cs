@@ -32,6 +32,7 @@ public class PlayerCharacterWallJump : PlayerCharacterBase {
             playerPos.eulerAngles = new Vector3(0, playerPos.eulerAngles.y, 0);
             transform.rotation = playerPos;
             _rb.velocity = Vector3.zero;
+            _rb.AddForce(transform.forward * horizontalForce + Vector3.up * verticalForce, ForceMode.Impulse);
             CanWallJump = false;
         }
     }
