@@ -16,6 +16,7 @@ namespace NodeCanvas.Tasks.Actions
         public bool randomizeStopDistance;
 
         private Actor targetActor;
+        private float currentStopDistance;
 
         public ActorMovement.ActorMovementSpeed speed;
         private Actor actor;
@@ -37,9 +38,10 @@ namespace NodeCanvas.Tasks.Actions
 
             targetActor = EpisodeControllerCharacters.GetActor(target.value.gameObject);
         
+            currentStopDistance = stopAtDistance;
             if (randomizeStopDistance)
             {
-                stopAtDistance = Random.Range(0, stopAtDistance);
+                currentStopDistance = Random.Range(0, stopAtDistance);
             }
             character = actor.GetComponent<CharacterBase>();
             
@@ -62,7 +64,7 @@ namespace NodeCanvas.Tasks.Actions
                 EndAction(false);
                 return;
             }
-            if (Vector3.Distance(target.value.transform.position, actor.transform.position) > stopAtDistance)
+            if (Vector3.Distance(target.value.transform.position, actor.transform.position) > currentStopDistance)
             {
                 if (UseCurrnetSpeed)
                 {
