@@ -79,6 +79,10 @@ namespace NodeCanvas.Tasks.Actions
             else
             {
                 List<LocationNode> n = Location.current.nodes.GetNodesToFlee().Where(candidate => Vector3.Distance(agent.transform.position, candidate.transform.position) > actor.sensor.sightRadius).ToList();
+                if (n.Count <= 0)
+                {
+                    n = Location.current.nodes.GetNodesToFlee().ToList();
+                }
                 node = n[UnityEngine.Random.Range(0, n.Count() - 1)];
             }
 
