@@ -39,6 +39,7 @@ namespace NodeCanvas.Tasks.Actions
                 }
                 else
                 {
+                    EndAction(false);
                     return;
                 }
 
