@@ -9,8 +9,16 @@ namespace TinyMessenger
         object Sender { get; }
     }
 
-    public sealed class TinyMessageSubscriptionToken
+    // Disposing a token ends its subscription.
+    public sealed class TinyMessageSubscriptionToken : IDisposable
     {
+        internal Action unsubscribe;
+
+        public void Dispose()
+        {
+            unsubscribe?.Invoke();
+            unsubscribe = null;
+        }
     }
 
     public class TinyMessengerHub
@@ -31,6 +39,7 @@ namespace TinyMessenger
                 throw new ArgumentNullException(nameof(deliveryAction));
             }
             var token = new TinyMessageSubscriptionToken();
+            token.unsubscribe = () => Unsubscribe<TMessage>(token);
             lock (subscriptions)
             {
                 subscriptions.Add(new Subscription { token = token, messageType = typeof(TMessage), deliver = m => deliveryAction((TMessage)m) });

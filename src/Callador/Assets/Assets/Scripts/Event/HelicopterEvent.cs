@@ -36,6 +36,7 @@ public class HelicopterEvent : TransportEvent
 	public override void StartEvent()
 	{
 		base.StartEvent();
+		actorsSpawnedToken = Messenger.episode.Subscribe<TransportActorsSpawnedMessage>(OnPolicemanSpawned);
 	}
 	
 	public void OnPlayerChasingStatus(PlayerChasingStatusMessage message)
@@ -44,7 +45,8 @@ public class HelicopterEvent : TransportEvent
 			StopChasePlayerCor();
 		else if(!chasingPlayer)
 		{
-			StopCoroutine(policeEventCor);
+			if (policeEventCor != null)
+				StopCoroutine(policeEventCor);
 			chasingPlayer = true;
 			AllCopsChasePlayer();
 			chasePlayerCor = StartCoroutine(ChasePlayerCooldown());
@@ -191,6 +193,12 @@ public class HelicopterEvent : TransportEvent
 	public override void EndEvent()
 	{
 		base.EndEvent();
+		
+		if (actorsSpawnedToken != null)
+		{
+			actorsSpawnedToken.Dispose();
+			actorsSpawnedToken = null;
+		}
 		
 		Ui.Ingame.IngameUi.instance.policeEventUi.Hide();
 		StopAllCoroutines();
