@@ -33,6 +33,8 @@ namespace Characters.Actors
 
         void UpdatePath()
         {
+            if (movement.Seeker.GetCurrentPath() == null) return;
+
             lineRenderer.positionCount = movement.Seeker.GetCurrentPath().path.Count;
 
             int i = 0;
