@@ -22,6 +22,12 @@ namespace Ui.MainMenu
             loadingContainer.gameObject.SetActive(false);
         }
 
+        void OnDestroy()
+        {
+            ReInput.ControllerConnectedEvent -= new Action<ControllerStatusChangedEventArgs>(UpdateDynamicPrompt);
+            ReInput.ControllerDisconnectedEvent -= new Action<ControllerStatusChangedEventArgs>(UpdateDynamicPrompt);
+        }
+
         private void OnCameraStart()
         {
             pressKeyToStart.gameObject.SetActive(false);
