@@ -71,7 +71,7 @@ namespace Ui.MainMenu
                 return;
             }
 
-            cg.alpha = 0;
+            cg.alpha = show ? 1 : 0;
         }
     }
 }
