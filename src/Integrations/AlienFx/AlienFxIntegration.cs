@@ -56,6 +56,7 @@ public class AlienFxIntegration : IntegrationBase
     {
         if (initialized)
             return;
+        availableScenarios.Clear();
         availableScenarios.Add(AlienFxScenarioId.POLICE, new PoliceAlienFxScenario(this));
         availableScenarios.Add(AlienFxScenarioId.DEATH, new DeathAlienFxScenario(this));
         availableScenarios.Add(AlienFxScenarioId.VICTORY, new VictoryAlienFxScenario(this));
