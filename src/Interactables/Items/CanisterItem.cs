@@ -113,6 +113,11 @@ namespace Interactables.Items
             Destroy(gameObject);
         }
 
+        private void OnDestroy()
+        {
+            Messenger.episode.Unsubscribe<ObjectExplodedMessage>(_onExplodeSubscriptionToken);
+        }
+
         public override void HitReactionCallback(GameObject hitObj)
         {
             isSpilling = true;
@@ -151,7 +156,7 @@ namespace Interactables.Items
             }
             else
             {
-                transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z * -1);
+                transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, -Mathf.Abs(transform.localScale.z));
             }
         }
 
@@ -277,7 +282,7 @@ namespace Interactables.Items
             }
             else
             {
-                transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z * -1);
+                transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, -Mathf.Abs(transform.localScale.z));
             }
         }
 
