@@ -40,13 +40,11 @@ public class PlayerCharacterActions : PlayerCharacterBase {
 	}
 
 	public override void Launch() {
-		if(skill == null) {
-			return;
+		if(skill != null) {
+			skill.Init(playerCharacter);
+			Ui.Ingame.IngameUi.instance.skillButton[playerID].Init(skill);
+			Ui.Ingame.IngameUi.instance.skillButton[playerID].UpdateCharPortrait(CharacterType);
 		}
-
-		skill.Init(playerCharacter);
-		Ui.Ingame.IngameUi.instance.skillButton[playerID].Init(skill);
-		Ui.Ingame.IngameUi.instance.skillButton[playerID].UpdateCharPortrait(CharacterType);
 
 		Ui.Ingame.IngameUi.instance.craftButtonUi[playerID].Init(inventory);
 		Ui.Ingame.IngameUi.instance.craftAvailableIcon[playerID].Init(inventory);
