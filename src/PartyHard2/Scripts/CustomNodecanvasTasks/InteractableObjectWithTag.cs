@@ -77,6 +77,7 @@ public class InteractableObjectWithTag : ConditionTask<GraphOwner>
                         retVal.isLocked = true;
                         break;
                     }
+                    retVal = null;
                 }
             }
         }
