@@ -24,6 +24,8 @@ public class IsActorDead : ConditionTask<GraphOwner>
     }
     protected override bool OnCheck()
     {
+        targetActor = target.value != null ? EpisodeControllerCharacters.GetActor(target.value.gameObject) : null;
+
         if (targetActor != null)
             return targetActor.health.IsDead();
 
