@@ -22,6 +22,9 @@ public class IsLiftableDropped : ConditionTask<GraphOwner>
 
     protected override bool OnCheck()
     {
+        if (actor.carrier.CurrentLiftable != null)
+            isEmpty = false;
+
         if (isEmpty)
             return false;
 
