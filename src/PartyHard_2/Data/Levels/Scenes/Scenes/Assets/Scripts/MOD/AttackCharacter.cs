@@ -70,6 +70,7 @@ namespace NodeCanvas.Tasks.Actions
             else
             {
                 
+                 targetAi = null;
                  targetHealth = attackTarget.value.gameObject.GetComponent<CharacterHealth>();
 
             }
@@ -83,6 +84,7 @@ namespace NodeCanvas.Tasks.Actions
             if (incAiTick) { actor.ai.IncreaseAiTick(); }
 
             attackRange = actor.attack.AttackRange(attackId.value);
+            actor.attack.onWeaponHit -= OnAttackHit;
             actor.attack.onWeaponHit += OnAttackHit;
             canAttack = true;
 
