@@ -52,6 +52,7 @@ namespace NodeCanvas.Tasks.Actions
             actor.attack.onWeaponHit = null;
             actor.attack.onWeaponHit += OnAttackHit;
             canAttack = true;
+            safeCancel = 0;
 
             Attack();
         }
