@@ -30,8 +30,6 @@ namespace NodeCanvas.Tasks.Actions
 			actor = EpisodeControllerCharacters.GetActor(agent.gameObject);
 			_time = Time;
 			StartSpillGas ();
-
-            EndAction();
 		}
 
 
@@ -61,6 +59,7 @@ namespace NodeCanvas.Tasks.Actions
 			}
 
 			drawerSpill.value.StopLineDecal ();
+			EndAction();
 		}
 
 
@@ -74,6 +73,7 @@ namespace NodeCanvas.Tasks.Actions
 			}
 			 
 			drawerSpill.value.StopLineDecal ();
+			EndAction();
 		}
 
 
