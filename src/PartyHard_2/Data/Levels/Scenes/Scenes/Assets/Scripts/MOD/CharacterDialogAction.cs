@@ -71,6 +71,7 @@ public class CharacterDialogAction : ActionTask<Actor> {
     protected override void OnUpdate() {
         if (target.value.health.IsDead() || target.value.health.IsUnconcious()) {
             EndAction(false);
+            return;
         }
 
         if (target.value.ai.interlocutor != agent)
@@ -84,6 +85,10 @@ public class CharacterDialogAction : ActionTask<Actor> {
     protected override void OnStop() {
         if (dialogCor != null) {
             StopCoroutine(dialogCor);
+        }
+        if (!target.isNull && target.value.ai.interlocutor == agent) {
+            target.value.sensor.blockIntruders = false;
+            target.value.ai.interlocutor = null;
         }
         index = 0;
     }
