@@ -44,7 +44,7 @@ public class StreetCameraController : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
-        if (streetCameraPosition == 0 && ReInput.players.GetPlayer(0).GetAnyButtonDown() || Input.GetMouseButtonDown(0))
+        if (streetCameraPosition == 0 && (ReInput.players.GetPlayer(0).GetAnyButtonDown() || Input.GetMouseButtonDown(0)))
         {
             streetCameraPosition = 1;
             CameraGoUp();
