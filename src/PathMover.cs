@@ -147,6 +147,10 @@ public class PathMover : MonoBehaviour
                 _maxNodeIndex = Path.vectorPath.Count;
                 Path.Claim(this);
             }
+            else if (Path != null && Path.IsDone())
+            {
+                _waitforPathCalculate = false;
+            }
         }
 
         if (_maxNodeIndex == 0 || Path == null || Path.vectorPath == null || Path.vectorPath.Count <= 0)

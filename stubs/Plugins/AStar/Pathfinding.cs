@@ -58,6 +58,13 @@ namespace Pathfinding
         public bool error;
         public string errorLog = "";
         internal readonly List<object> claimedBy = new List<object>();
+        internal bool done;
+
+        // A path is done once the seeker has computed it (or dropped it for a newer one).
+        public bool IsDone()
+        {
+            return done;
+        }
 
         public void Claim(object o)
         {
@@ -112,6 +119,7 @@ namespace Pathfinding
                 pending.Clear();
                 foreach (var p in done)
                 {
+                    p.path.done = true;
                     if (p.seeker != null && p.seeker.currentPath == p.path)
                     {
                         p.path.vectorPath.Add(p.start);
