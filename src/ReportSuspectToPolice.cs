@@ -78,6 +78,7 @@ public class ReportSuspectToPolice : ActionTask
         {
             StopCoroutine(recheckPolicePresence);
         }
+        recheck = false;
     }
 
     private void Report()
