@@ -434,7 +434,7 @@ namespace Assets.Scripts.Interactables.Traps
             if (_leave) return;
 
             int _initPoint = 0;
-            while (_prevPoint == _initPoint) _initPoint = Random.Range(0, _listHelicopter.Count);
+            while (_prevPoint == _initPoint && _listHelicopter.Count > 1) _initPoint = Random.Range(0, _listHelicopter.Count);
             _prevPoint = _initPoint;
 
             _randomPoint = _listHelicopter[_initPoint].position;
