@@ -136,7 +136,7 @@ public class CharacterAnimations : CharacterBase
 
 	public void SetHighlightType(HighlightType newHighlightType)
 	{
-		if(newHighlightType == HighlightType.TARGET)
+		if(newHighlightType != highlightType)
 		{
 			highlightType = newHighlightType;
 		}
