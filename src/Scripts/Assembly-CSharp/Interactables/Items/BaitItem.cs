@@ -122,10 +122,11 @@ namespace Interactables.Items
 
         protected void AttractCharacters()
         {
-            var characters = EpisodeController.instance.characters.GetAllActorsInRadius(this.transform, radius).Where(a => a.sensor.CanSeePoint(GetCenterPoint())).ToList();
+            var allCharacters = EpisodeController.instance.characters.GetAllActorsInRadius(this.transform, radius).Where(a => a.sensor.CanSeePoint(GetCenterPoint())).ToList();
 
             foreach (var config in configs)
             {
+                var characters = allCharacters;
                 if (config.tagFilter.Trim() != string.Empty)
                     characters = characters.Where(a => AllTheTags.HasTag(a.gameObject, config.tagFilter)).ToList();
 
