@@ -57,7 +57,7 @@ namespace Interactables.Items.Base
         {
             base.OnPickupAnimationCallback(inventory);
 
-            if (player == null)
+            if (owner != null)
                 player = owner.GetComponent<PlayerCharacter>();
         }
 
@@ -242,9 +242,9 @@ namespace Interactables.Items.Base
 
                 _detachFromTrajectory = false;
                 _startedThrow = true;
-                _idAim = 1;
+                _idAim = _aimVectorList.Count > 1 ? 1 : 0;
 
-                if (_aimVectorList.Count >= 1)
+                if (_aimVectorList.Count > 1)
                 {
                     RigidBodyToMove.position = this._aimVectorList[1];
                 }
