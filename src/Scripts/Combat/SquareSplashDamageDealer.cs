@@ -15,7 +15,7 @@ public class SquareSplashDamageDealer : DamageDealerBase
 	{
 		float diagonalOfSquare = Mathf.Sqrt(2f) * cubeSize / 2;
 		Debug.Log("damage enter");
-		Collider[] colliders = Physics.OverlapSphere(transform.position, diagonalOfSquare, (int)affectsLayers);
+		Collider[] colliders = Physics.OverlapSphere(GetDamageOriginPosition(), diagonalOfSquare, (int)affectsLayers);
 		foreach (Collider col in colliders)
 		{
 			if(GameObjectInsideSquare(col.gameObject))
