@@ -30,6 +30,8 @@ namespace Interactables.Items
 		{
 			var inventory = activator.GetComponent<CharacterInventory>();
 			var item= inventory.GetCurrentItem();
+			if (item == null)
+				return;
 			inventory.DropCurrentItem();
 			storedItem = item.gameObject;
 			storedItem.transform.position += new Vector3(0, -100, 0);
