@@ -176,7 +176,7 @@ namespace Interactables.Items
 
         IEnumerator GoSide(Vector3 target, float delta, CharacterHealth actor, Vector3 mod)
         {
-            while (Mathf.Abs(actor.gameObject.transform.localPosition.x - target.x)>0.2 )
+            while ((target.x - actor.gameObject.transform.position.x) * Mathf.Sign(mod.x) > 0.2f)
             {
                 yield return new WaitForEndOfFrame();
                 if(actor!=null)
