@@ -39,7 +39,7 @@ namespace Interactables.Traps {
 		{
 			currentUser = user;
 			List<Interaction> list = new List<Interaction>();
-			list.Add(new GenericInteraction(contextHelpDLString.Value, InteractionType.USE, io, new GenericInteraction.InteractionActivationCallback(BoxUseCallBack), 6));
+			list.Add(new GenericInteraction(contextHelpDLString.Value, InteractionType.USE, io2, new GenericInteraction.InteractionActivationCallback(BoxUseCallBack), 6));
 			return list;
 		}
 
