@@ -35,7 +35,8 @@ namespace NodeCanvas.Tasks.Actions
                 TwitchController.Instance.AddTwitchAction(actor.TwitchUserID, TwitchAction.TwitchActionE.Fuck);
             }
 
-            actor.animations.censureEffect.SetActive(valueParametr.value);
+            if (actor != null)
+                actor.animations.censureEffect.SetActive(valueParametr.value);
             EndAction();
         }
     }
