@@ -49,7 +49,7 @@ namespace NodeCanvas.Tasks.Actions
             allCharactersWithTag = allCharactersWithTag.Where((CharacterBase c) =>
             {
                         return !c.gameObject.GetComponent<CharacterHealth>().IsDead()
-                               || !c.gameObject.HasTag("SPECIAL");
+                               && !c.gameObject.HasTag("SPECIAL");
             }).Shuffle();
 
             if (count > 0)
