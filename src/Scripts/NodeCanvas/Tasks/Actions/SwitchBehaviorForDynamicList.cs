@@ -31,7 +31,7 @@ namespace NodeCanvas.Tasks.Actions
 
             list = list.Where((CharacterBase c) =>
                     !c.gameObject.GetComponent<CharacterHealth>().IsDead()
-                    || !c.gameObject.HasTag("SPECIAL"))
+                    && !c.gameObject.HasTag("SPECIAL"))
                 .ToList();
 
             //now find and assign
