@@ -36,12 +36,12 @@ public class BallisticProjectile : ProjectileBase {
         var projDist = Vector3.Distance(actualTargetPoisition, transform.position);
         var projYDist = actualTargetPoisition.y - transform.position.y;
 
-        var root1 = Mathf.Atan((speed*speed - Mathf.Sqrt(speed*speed*speed*speed - 
-                gravity*(gravity*projDist*projDist + 2*projYDist*speed*speed)))/
+        var root1 = Mathf.Atan((speed*speed - Mathf.Sqrt(Mathf.Max(0f, speed*speed*speed*speed - 
+                gravity*(gravity*projDist*projDist + 2*projYDist*speed*speed))))/
                 (projDist*gravity));
 
-        var root2 = Mathf.Atan((speed*speed + Mathf.Sqrt(speed*speed*speed*speed - 
-                gravity*(gravity*projDist*projDist + 2*projYDist*speed*speed)))/
+        var root2 = Mathf.Atan((speed*speed + Mathf.Sqrt(Mathf.Max(0f, speed*speed*speed*speed - 
+                gravity*(gravity*projDist*projDist + 2*projYDist*speed*speed))))/
                 (projDist*gravity));
         var tmpAngle = useMinAngle ? Mathf.Min(root1, root2)*Mathf.Rad2Deg : 
                 Mathf.Max(root1, root2)*Mathf.Rad2Deg;
