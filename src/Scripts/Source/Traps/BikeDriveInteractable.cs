@@ -528,6 +528,7 @@ namespace Interactables.Traps
             }
             else if (accel < -0.1f)
             {
+                bikeState = BikeStateE.Revers;
 
                 if (speed < maxSpeed * 0.2f)
                 {
@@ -577,6 +578,10 @@ namespace Interactables.Traps
             if (bikeState != BikeStateE.Acceleration)
             {
                 AppController.instance.audio.Stop(gameObject, AudioSample.Bike_Acceleration, FMOD.Studio.STOP_MODE.IMMEDIATE);
+            }
+            if (bikeState != BikeStateE.Revers)
+            {
+                AppController.instance.audio.Stop(gameObject, AudioSample.Bike_AccelerationReverse, FMOD.Studio.STOP_MODE.IMMEDIATE);
             }
             if (bikeState == BikeStateE.Acceleration && prevState != BikeStateE.Acceleration)
             {
