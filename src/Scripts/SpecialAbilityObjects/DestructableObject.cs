@@ -31,7 +31,7 @@ public class DestructableObject : MonoBehaviour
 
     void OnDestruct()
     {
-
+        StartCoroutine(DisableChildColliders());
         AppController.instance.audio.PlayOneShot(audio, gameObject.transform.position);
     }
 
