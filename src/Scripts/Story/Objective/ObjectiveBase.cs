@@ -177,7 +177,8 @@ public abstract class ObjectiveBase : MonoBehaviour, Objective
         if (TwitchController.Instance != null && TwitchController.Instance.TWITCH_ENABLED)
             EpisodeController.instance.ProcessPlayerCharacterArrest();
 
-        uiObj.UpdateView();
+        if (uiObj != null)
+            uiObj.UpdateView();
     }
 
     protected virtual void Activate()
