@@ -82,6 +82,8 @@ namespace Interactables.Traps
         public bool DrivingWheels;
 
         private bool isLifted;
+
+        private Coroutine liftRoutine;
         
         public void Awake()
         {
@@ -206,7 +208,8 @@ namespace Interactables.Traps
             {
                 currentBox.DropBox();
                 currentBox = null;
-                StartCoroutine(MoveLift(false));
+                if (liftRoutine != null) StopCoroutine(liftRoutine);
+                liftRoutine = StartCoroutine(MoveLift(false));
             }
             StartCoroutine(ChildPlayer(false, owner));
             owner = null;
@@ -465,7 +468,7 @@ namespace Interactables.Traps
             currentBox.transform.parent = lift.transform;
             currentBox.transform.localPosition = new Vector3(0, 1.1f, -1.35f + currentBox.zMod);
             currentBox.transform.localEulerAngles = new Vector3(0, currentBox.yRotation, 0);
-            StartCoroutine(MoveLift(true));
+            liftRoutine = StartCoroutine(MoveLift(true));
         }
 
         private IEnumerator MoveLift(bool up)
