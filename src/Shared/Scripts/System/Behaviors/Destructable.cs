@@ -17,6 +17,7 @@ public class Destructable : MonoBehaviour, DamageTarget
     public OnReceiveDamage onReceiveDamage;
 
     public bool destructChild = false;
+    private bool destructingChild = false;
 
     public float destroyInterval = 2.0f;
 
@@ -79,6 +80,11 @@ public class Destructable : MonoBehaviour, DamageTarget
 
 		if (destructChild) 
 		{
+			if (destructingChild)
+			{
+				return;
+			}
+			destructingChild = true;
 			Activate ();
 			StartCoroutine (DestructChild ());
         }
