@@ -55,6 +55,10 @@ namespace Ui.Ingame.Interactions
             {
                 PriorityShow();
             }
+            else
+            {
+                PriorityHide();
+            }
         }
 
         public void Show()
