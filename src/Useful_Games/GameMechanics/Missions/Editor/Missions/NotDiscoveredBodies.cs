@@ -43,7 +43,7 @@ public class NotDiscoveredBodies : ObjectiveBase
 
     private void OnCharacterDeath(ActorDeathMessage message)
     {
-        if(!message.actor.gameObject.HasTag("REPORTED"))
+        if(!message.actor.gameObject.HasTag("REPORTED") && _charactersToKill.Contains(message.actor as CharacterBase))
             _charactersKilled.Add((CharacterBase)message.actor);
     }
 
