@@ -5,6 +5,8 @@ public class EpisodeControllerDialogs : EpisodeControllerBase
 {
     public const string DIALOGS_ROOT = "_Dialogs";
     bool playing;
+    bool playingBlocking;
+    Dialog.DialogEndedCallback playingCallback;
 
     public bool DialogIsPlaying() {
         return playing;
@@ -12,6 +14,13 @@ public class EpisodeControllerDialogs : EpisodeControllerBase
 
     public void StopPlaying(){
         StopAllCoroutines();
+        if (playing) {
+            playing = false;
+            if (playingBlocking)
+                episodeController.UnblockGameplay("Dialogs");
+            if (playingCallback != null)
+                playingCallback();
+        }
         playing = false;
     }
 
@@ -38,6 +47,8 @@ public class EpisodeControllerDialogs : EpisodeControllerBase
 
     public IEnumerator PlayDialogVariationCor(Dialog.DialogVariation variation, bool blocking, Dialog.DialogEndedCallback callback) {
         playing = true;
+        playingBlocking = blocking;
+        playingCallback = callback;
 
         foreach (Dialog.DialogEntry dialogEntry in variation.entries) {
             ShowCorrectViewer(dialogEntry);
