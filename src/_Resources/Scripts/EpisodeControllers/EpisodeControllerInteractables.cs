@@ -61,7 +61,11 @@ public class EpisodeControllerInteractables : EpisodeControllerBase
             {
                 if (ignoreVisibility)
                 {
-                    resultList.Add(radius[i].GetComponent<InteractableObject>());
+                    InteractableObject io = radius[i].GetComponent<InteractableObject>();
+                    if (io != null)
+                    {
+                        resultList.Add(io);
+                    }
                 }
             }
         }
