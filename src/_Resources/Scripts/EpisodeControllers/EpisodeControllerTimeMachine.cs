@@ -6,6 +6,7 @@ public class EpisodeControllerTimeMachine : EpisodeControllerBase
 {
     bool isPaused;
     bool isSlowed;
+    float microSlowEndTime;
 
     public float levelStartTime;
     public bool smoothUnslow;
@@ -27,7 +28,7 @@ public class EpisodeControllerTimeMachine : EpisodeControllerBase
         }
         else
         {
-            if (smoothUnslow)
+            if (smoothUnslow || Time.realtimeSinceStartup < microSlowEndTime)
             {
                 return;
             }
@@ -81,6 +82,7 @@ public class EpisodeControllerTimeMachine : EpisodeControllerBase
         StopAllCoroutines();
 
         Time.timeScale = (1.0f - slowPower);
+        microSlowEndTime = Time.realtimeSinceStartup + slowTime;
         StartCoroutine(MicroSlowTimeCor(slowTime));
     }
 
