@@ -25,7 +25,7 @@ namespace NodeCanvas.Tasks.Actions
                 var temp = blackboard.GetVariable<List<CharacterBase>>(targetList).value;
 
 
-                temp = temp.Where(c => !c.gameObject.GetComponent<CharacterHealth>().IsDead() || !AllTheTags.HasTag(c.gameObject,"SPECIAL")).ToList();
+                temp = temp.Where(c => !c.gameObject.GetComponent<CharacterHealth>().IsDead() && !AllTheTags.HasTag(c.gameObject,"SPECIAL")).ToList();
                 if (temp.Count == 0)
                 {
                     EndAction(false);
