@@ -74,6 +74,7 @@ namespace NodeCanvas.Tasks.Actions
                     else
                     {
                         Debug.LogError(" LIFTED NOTHING ");
+                        EndAction(false);
                         return;
                     }
 
