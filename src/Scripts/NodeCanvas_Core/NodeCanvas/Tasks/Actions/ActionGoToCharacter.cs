@@ -23,6 +23,7 @@ namespace NodeCanvas.Tasks.Actions
 
         private Actor actor;
         private CharacterBase character;
+        private float currentStopDistance;
 
         protected override void OnExecute()
         {
@@ -41,9 +42,10 @@ namespace NodeCanvas.Tasks.Actions
             }
 
             character = actor.GetComponent<CharacterBase>();
+            currentStopDistance = stopAtDistance;
             if (random)
             {
-                stopAtDistance = 2 + UnityEngine.Random.Range(0, stopAtDistance);
+                currentStopDistance = 2 + UnityEngine.Random.Range(0, stopAtDistance);
             }
             actor.movement.MoveTo(target.value.transform, speed);
         }
@@ -57,7 +59,7 @@ namespace NodeCanvas.Tasks.Actions
                 return;
             }
 
-            if (Vector3.Distance(target.value.transform.position, actor.transform.position) > stopAtDistance)
+            if (Vector3.Distance(target.value.transform.position, actor.transform.position) > currentStopDistance)
             {
                 actor.movement.MoveTo(target.value.transform, speed);
             }
