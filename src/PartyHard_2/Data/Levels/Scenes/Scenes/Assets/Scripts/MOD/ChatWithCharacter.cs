@@ -58,6 +58,10 @@ public class ChatWithCharacter : NodeCanvas.Framework.ActionTask<Actor> {
         if (dialogCor != null) {
             StopCoroutine(dialogCor);
         }
+        if (!target.isNull && target.value.ai.interlocutor == agent) {
+            target.value.sensor.blockIntruders = false;
+            target.value.ai.interlocutor = null;
+        }
         dialogIndex = 0;
         active = false;
         target.value.movement.Resume();
@@ -66,6 +70,7 @@ public class ChatWithCharacter : NodeCanvas.Framework.ActionTask<Actor> {
     protected override void OnUpdate() {
         if (target.value.health.IsDead() || target.value.health.IsUnconcious()) {
             EndAction(false);
+            return;
         }
 
         if (target.value.ai.interlocutor != agent)
