@@ -79,8 +79,9 @@ public class PoliceTests
         EngineLoop.RunSeconds(0.5f);
         Assert.Equal("ProcessDeadBodyDiscoveryTaskFsm", witness.ai.owner.behaviour.name);
     }
-    // The other world events: the cops of two raids killed (two a car), their car leaves empty; the next report calls a police
-    // helicopter besides the police, as more than two cops died; a carpet message sends the flying carpet, which crosses the
+    // The other world events: the cops of two raids killed (two a car), their car leaves empty (the first raid is sent to catch a
+    // guest: his catcher killed, the other cop takes the task over); the next report calls a police helicopter besides the police,
+    // as more than two cops died, and its cop shows the police badge; a carpet message sends the flying carpet, which crosses the
     // level, drops an item over the party and ends its event at the far side.
     [Fact]
     public void DeadCopsBringTheHelicopterAndTheCarpetDropsAnItem()
@@ -89,12 +90,20 @@ public class PoliceTests
         var events = EpisodeController.instance.events;
         for (int raid = 0; raid < 2; raid++)
         {
-            Messenger.episode.Publish(new PoliceReportMessage(null, null, player, false)); // the cops search the territory
+            // the first raid is to catch a guest, the second searches the territory
+            Messenger.episode.Publish(new PoliceReportMessage(null, null, raid == 0 ? Guest("Guest_Witness") : player, raid == 0));
             var car = events.policeEvent.currentTransport;
             Until(() => EpisodeController.instance.characters.GetAllActors().Count(a => a.sourceTransport == car && a.gameObject.HasTag("POLICE")) == 2,
                 "no cops came by the police car");
             EngineLoop.RunSeconds(0.5f); // out of the car
-            foreach (Actor cop in EpisodeController.instance.characters.GetAllActors().Where(a => a.sourceTransport == car).ToList())
+            var cops = EpisodeController.instance.characters.GetAllActors().Where(a => a.sourceTransport == car).ToList();
+            if (raid == 0) // the cop running after the guest is killed: the other takes his task over
+            {
+                Actor catcher = cops.Single(c => c.ai.owner.behaviour.name == "CatchSuspectTaskFsm");
+                catcher.health.ReceiveDamage(1000, DamageType.PHYSICAL, true);
+                Assert.Equal("CatchSuspectTaskFsm", cops.Single(c => c != catcher).ai.owner.behaviour.name);
+            }
+            foreach (Actor cop in cops.Where(c => !c.health.IsDead()))
             {
                 cop.health.ReceiveDamage(1000, DamageType.PHYSICAL, true);
             }
@@ -105,6 +114,9 @@ public class PoliceTests
         Assert.NotNull(events.policeEvent);
         var helicopter = Assert.IsType<HelicopterEvent>(events.helicopterEvent);
         Until(() => EpisodeController.instance.characters.GetAllActors().Any(a => a.sourceTransport == helicopter.currentTransport), "the helicopter brought nobody");
+        Actor heliCop = EpisodeController.instance.characters.GetAllActors().First(a => a.sourceTransport == helicopter.currentTransport);
+        Until(() => IngameUi.instance.GetComponentsInChildren<Ui.Ingame.Hud.CharacterHudUi>().Any(h => h.toFollow == heliCop.hud.hudHook
+            && h.emotionsRoot.Find("EmotionIcon_POLICE(Clone)") != null), "the helicopter's cop shows no police badge");
 
         // The carpet drops its item when it passes a random point of its section, which a fast pass can miss: a few carpets.
         int bottles = Object.FindObjectsOfType<Interactables.Items.BoozeItem>().Length;
