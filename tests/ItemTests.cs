@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Audio;
+using Interactables.Base;
 using Interactables.Base.Interactions;
 using Interactables.Items;
 using Interactables.Items.Base;
@@ -101,15 +102,18 @@ public class ItemTests
         Assert.Equal(4, player.inventory.GetItemsCount());
     }
 
-    // Booze and a lighter craft a molotov when one of them is selected and Use is held: both are spent.
+    // Booze and a lighter craft a molotov when one of them is selected and Use is held: both are spent, a spare bottle is kept.
     [Fact]
     public void BoozeAndLighterCraftAMolotov()
     {
         PlayerCharacter player = Start();
         var booze = Lying<BoozeItem>();
         var lighter = Lying<LighterItem>();
+        var spare = Object.Instantiate(booze, new Vector3(-9f, 0f, 3f), Quaternion.identity);
+        EpisodeController.instance.interactables.RegisterInteractabe(spare.GetComponent<InteractableObject>());
         PickUp(player, booze);
         PickUp(player, lighter);
+        PickUp(player, spare);
         player.transform.position = new Vector3(-2f, 0f, -5f);
         EngineLoop.RunSeconds(0.2f);
         Hold("Use", 1.2f);
@@ -119,8 +123,9 @@ public class ItemTests
         Assert.True(player.inventory.inventoryCraftController.ReadyForCraft);
         Hold("Use", 1.2f);
         Assert.Contains(player.inventory.items, i => i is MolotovItem);
-        Assert.DoesNotContain(player.inventory.items, i => i is BoozeItem || i is LighterItem);
+        Assert.DoesNotContain(player.inventory.items, i => i is LighterItem);
         Assert.True(booze == null && lighter == null);
+        Assert.Contains(spare, player.inventory.items);
     }
 
     // Pills poison the air vent; while its gas works, more pills are refused, and taken again once it ends.
