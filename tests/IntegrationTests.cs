@@ -58,6 +58,9 @@ public class IntegrationTests
 
         chat.Say("Dave", "streamer", "#2");
         Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<Item>().Any(i => i.TwitchUserID == TwitchController.OfflineUser), 2000), "the chat's vote spawned nothing");
+        chat.Say("Eve", "streamer", "#hello"); // chat, not a vote
+        chat.Say("Eve", "streamer", "#2 ");    // a vote with a trailing space
+        Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<Item>().Count(i => i.TwitchUserID == TwitchController.OfflineUser) == 2, 2000), "Eve's vote spawned nothing");
     }
 
     // A login without an OAuth key is refused by the server: Twitch stays off and the menu says so.
