@@ -23,8 +23,7 @@ namespace Interactables.Traps
 		{
 			if (this.victumList.Count == 0 || this.isUsed)
 			{
-				List<Interactables.Base.Interactions.Interaction> result = new List<Interactables.Base.Interactions.Interaction>();
-				return result;
+				return new List<Interactables.Base.Interactions.Interaction>();
 			}
 			return new List<Interactables.Base.Interactions.Interaction>
 			{
@@ -38,14 +37,14 @@ namespace Interactables.Traps
 			{
 				if (characterHealth != null && characterHealth.gameObject != null)
 				{
-					Interactables.Base.InteractableObject component = characterHealth.gameObject.GetComponent<Interactables.Base.InteractableObject>();
-					Liftable component2 = characterHealth.GetComponent<Liftable>();
-					if (component2 != null && component2.lifted)
+					Interactables.Base.InteractableObject interactable = characterHealth.gameObject.GetComponent<Interactables.Base.InteractableObject>();
+					Liftable liftable = characterHealth.GetComponent<Liftable>();
+					if (liftable != null && liftable.lifted)
 					{
 						this.victum = characterHealth;
 						break;
 					}
-					if (component != null && component.isActive)
+					if (interactable != null && interactable.isActive)
 					{
 						this.victum = characterHealth;
 					}
@@ -54,10 +53,10 @@ namespace Interactables.Traps
 			if (this.victum != null)
 			{
 				this.io.DestroyHud();
-				ItemHighlight[] componentsInChildren = base.GetComponentsInChildren<ItemHighlight>();
-				for (int i = 0; i < componentsInChildren.Length; i++)
+				ItemHighlight[] highlights = base.GetComponentsInChildren<ItemHighlight>();
+				for (int i = 0; i < highlights.Length; i++)
 				{
-					componentsInChildren[i].Disable();
+					highlights[i].Disable();
 				}
 				if (!this.victum.IsDead())
 				{
@@ -85,26 +84,26 @@ namespace Interactables.Traps
 
 		private void OnTriggerEnter(Collider other)
 		{
-			CharacterHealth component = other.gameObject.GetComponent<CharacterHealth>();
-			if (component == null)
+			CharacterHealth health = other.gameObject.GetComponent<CharacterHealth>();
+			if (health == null)
 			{
 				return;
 			}
-			if (!this.victumList.Contains(component) && !EpisodeController.instance.characters.IsPlayer(other.gameObject))
+			if (!this.victumList.Contains(health) && !EpisodeController.instance.characters.IsPlayer(other.gameObject))
 			{
-				this.victumList.Add(component);
-				this.victum = component;
+				this.victumList.Add(health);
+				this.victum = health;
 			}
 		}
 
 		private void OnTriggerExit(Collider other)
 		{
-			CharacterHealth component = other.gameObject.GetComponent<CharacterHealth>();
-			if (component == null || this.victumList.Count <= 0)
+			CharacterHealth health = other.gameObject.GetComponent<CharacterHealth>();
+			if (health == null || this.victumList.Count <= 0)
 			{
 				return;
 			}
-			if (this.victumList.Remove(component) && this.victumList.Count > 0)
+			if (this.victumList.Remove(health) && this.victumList.Count > 0)
 			{
 				this.victum = this.victumList[0];
 			}
@@ -120,10 +119,10 @@ namespace Interactables.Traps
 		public override void DisarmTrap()
 		{
 			this.SetUsed(null, true);
-			ItemHighlight[] componentsInChildren = base.GetComponentsInChildren<ItemHighlight>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			ItemHighlight[] highlights = base.GetComponentsInChildren<ItemHighlight>();
+			for (int i = 0; i < highlights.Length; i++)
 			{
-				componentsInChildren[i].Disable();
+				highlights[i].Disable();
 			}
 			this.io.DestroyHud();
 		}

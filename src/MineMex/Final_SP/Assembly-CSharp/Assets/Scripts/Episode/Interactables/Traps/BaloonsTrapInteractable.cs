@@ -29,8 +29,7 @@ namespace Interactables.Traps
 		{
 			if (this.isUsed || this.peopleInTrigger.Count <= 0)
 			{
-				List<Interaction> result = new List<Interaction>();
-				return result;
+				return new List<Interaction>();
 			}
 			return new List<Interaction>
 			{
@@ -64,14 +63,14 @@ namespace Interactables.Traps
 		private CharacterHealth FindNearNpc()
 		{
 			CharacterHealth result = this.peopleInTrigger[0];
-			float num = Vector3.Distance(this.peopleInTrigger[0].transform.position, base.transform.position);
+			float nearestDistance = Vector3.Distance(this.peopleInTrigger[0].transform.position, base.transform.position);
 			for (int i = 0; i < this.peopleInTrigger.Count; i++)
 			{
 				float distance = Vector3.Distance(this.peopleInTrigger[i].transform.position, base.transform.position);
-				if (distance < num)
+				if (distance < nearestDistance)
 				{
 					result = this.peopleInTrigger[i];
-					num = distance;
+					nearestDistance = distance;
 				}
 			}
 			return result;
@@ -83,24 +82,24 @@ namespace Interactables.Traps
 			{
 				return;
 			}
-			CharacterHealth component = other.gameObject.GetComponent<CharacterHealth>();
-			if (component == null)
+			CharacterHealth health = other.gameObject.GetComponent<CharacterHealth>();
+			if (health == null)
 			{
 				return;
 			}
 			if (!EpisodeController.instance.characters.IsPlayer(other.gameObject))
 			{
-				this.peopleInTrigger.Add(component);
+				this.peopleInTrigger.Add(health);
 			}
 		}
 
 		public override void DisarmTrap()
 		{
 			this.SetUsed(null, true);
-			ItemHighlight[] componentsInChildren = base.GetComponentsInChildren<ItemHighlight>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			ItemHighlight[] highlights = base.GetComponentsInChildren<ItemHighlight>();
+			for (int i = 0; i < highlights.Length; i++)
 			{
-				componentsInChildren[i].Disable();
+				highlights[i].Disable();
 			}
 			if (this.io != null)
 			{
@@ -114,12 +113,12 @@ namespace Interactables.Traps
 			{
 				return;
 			}
-			CharacterHealth component = other.gameObject.GetComponent<CharacterHealth>();
-			if (component == null)
+			CharacterHealth health = other.gameObject.GetComponent<CharacterHealth>();
+			if (health == null)
 			{
 				return;
 			}
-			this.peopleInTrigger.Remove(component);
+			this.peopleInTrigger.Remove(health);
 		}
 
 		private IEnumerator GoUp(GameObject moveGO, Vector3 target, float delta, CharacterHealth actor)

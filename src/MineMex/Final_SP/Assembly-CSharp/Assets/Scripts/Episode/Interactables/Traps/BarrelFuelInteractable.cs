@@ -17,14 +17,14 @@ namespace Interactables.Traps
 		public void Awake()
 		{
 			base.Awake();
-			GameObject gameObject = (GameObject)Resources.Load("Effects/pref_GasSplash");
-			this.pref_gasSplash = gameObject.GetComponent<ParticleSystem>();
-			GameObject gameObject2 = (GameObject)Resources.Load("Effects/pref_WaterSplash");
-			this.pref_waterSplash = gameObject2.GetComponent<ParticleSystem>();
-			GameObject gameObject3 = (GameObject)Resources.Load("Effects/pref_acidSplash");
-			this.pref_acidSplash = gameObject3.GetComponent<ParticleSystem>();
-			GameObject gameObject4 = (GameObject)Resources.Load("Effects/pref_drawerLine");
-			this.drawerPref = gameObject4.GetComponent<Drawer>();
+			GameObject gasSplash = (GameObject)Resources.Load("Effects/pref_GasSplash");
+			this.pref_gasSplash = gasSplash.GetComponent<ParticleSystem>();
+			GameObject waterSplash = (GameObject)Resources.Load("Effects/pref_WaterSplash");
+			this.pref_waterSplash = waterSplash.GetComponent<ParticleSystem>();
+			GameObject acidSplash = (GameObject)Resources.Load("Effects/pref_acidSplash");
+			this.pref_acidSplash = acidSplash.GetComponent<ParticleSystem>();
+			GameObject drawerLine = (GameObject)Resources.Load("Effects/pref_drawerLine");
+			this.drawerPref = drawerLine.GetComponent<Drawer>();
 			this.explode = base.GetComponent<Explodable>();
 			if (this.liquidType != DecalFXObj.DecalE.Oil)
 			{
@@ -60,11 +60,11 @@ namespace Interactables.Traps
 
 		private void UpdateBar()
 		{
-			float num = this.curCapasity / this.MaxCapasity;
-			this.io.hud.SetSliderValue(num);
+			float fill = this.curCapasity / this.MaxCapasity;
+			this.io.hud.SetSliderValue(fill);
 			if (this.explode != null && this.explode.drawerList.Count > 0)
 			{
-				this.explode.drawerList.FirstOrDefault<Drawer>().STAMP_SIZE = this.cashedStampSize * num;
+				this.explode.drawerList.FirstOrDefault<Drawer>().STAMP_SIZE = this.cashedStampSize * fill;
 			}
 		}
 
@@ -72,8 +72,7 @@ namespace Interactables.Traps
 		{
 			if (this.isBroke)
 			{
-				List<Interaction> result = new List<Interaction>();
-				return result;
+				return new List<Interaction>();
 			}
 			this.user = user;
 			Item currentItem = user.inventory.GetCurrentItem();
@@ -81,37 +80,34 @@ namespace Interactables.Traps
 			if (canisterItem == null && this.isRefillProcess)
 			{
 				this.StopRefillProcess();
-				List<Interaction> result;
-				return result = new List<Interaction>();
+				return new List<Interaction>();
 			}
 			this.canisterItem = canisterItem;
 			if (currentItem == null)
 			{
-				List<Interaction> result;
-				return result = new List<Interaction>
+				return new List<Interaction>
 				{
 					new GenericInteraction(this.contextHelpDLString.Value, InteractionType.USE, this.io, new GenericInteraction.InteractionActivationCallback(this.NoSelectItem), 5)
 				};
 			}
 			if (canisterItem == null)
 			{
-				List<Interaction> result;
-				return result = new List<Interaction>
+				return new List<Interaction>
 				{
 					new GenericInteraction(this.contextHelpDLString.Value, InteractionType.USE, this.io, new GenericInteraction.InteractionActivationCallback(this.NoFuelItem), 5)
 				};
 			}
 			if (canisterItem.liquidType != DecalFXObj.DecalE.No && canisterItem.liquidType != this.liquidType)
 			{
-				List<Interaction> result;
-				return result = new List<Interaction>
+				return new List<Interaction>
 				{
 					new GenericInteraction(this.contextHelpDLString.Value, InteractionType.USE, this.io, new GenericInteraction.InteractionActivationCallback(this.NoTypeLiquid), 5)
 				};
 			}
-			List<Interaction> result2 = new List<Interaction>();
-			result2.Add(new GenericInteraction(this.contextHelpDLString.Value, InteractionType.USE, this.io, new GenericInteraction.InteractionActivationCallback(this.FillUp), 5));
-			return result2;
+			return new List<Interaction>
+			{
+				new GenericInteraction(this.contextHelpDLString.Value, InteractionType.USE, this.io, new GenericInteraction.InteractionActivationCallback(this.FillUp), 5)
+			};
 		}
 
 		public void Broke()
@@ -232,10 +228,10 @@ namespace Interactables.Traps
 			EpisodeController.instance.interactables.RegisterInteractabe(newItem.GetComponent<InteractableObject>());
 			inventory.TakeItem(newItem, true);
 			inventory.SelectItem(currentItemIndex);
-			CanisterItem component = newItem.GetComponent<CanisterItem>();
-			component.currentCapasity = 0f;
-			component.liquidType = this.liquidType;
-			return component;
+			CanisterItem canister = newItem.GetComponent<CanisterItem>();
+			canister.currentCapasity = 0f;
+			canister.liquidType = this.liquidType;
+			return canister;
 		}
 
 		public override void DisarmTrap()
