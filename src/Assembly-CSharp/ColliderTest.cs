@@ -33,11 +33,11 @@ public class ColliderTest : MonoBehaviour
 
 	public static void DrawCube(Vector3 position, Quaternion rotation, Vector3 scale)
 	{
-		Matrix4x4 matrix4x = Matrix4x4.TRS(position, rotation, scale);
-		Matrix4x4 matrix = Gizmos.matrix;
-		Gizmos.matrix *= matrix4x;
+		Matrix4x4 cubeMatrix = Matrix4x4.TRS(position, rotation, scale);
+		Matrix4x4 previousMatrix = Gizmos.matrix;
+		Gizmos.matrix *= cubeMatrix;
 		Gizmos.DrawCube(Vector3.zero, Vector3.one);
-		Gizmos.matrix = matrix;
+		Gizmos.matrix = previousMatrix;
 	}
 
 	private Collider col;

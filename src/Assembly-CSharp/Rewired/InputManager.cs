@@ -22,8 +22,8 @@ namespace Rewired
 			this.platform = Platform.Unknown;
 			this.webplayerPlatform = WebplayerPlatform.None;
 			this.isEditor = false;
-			string text = SystemInfo.deviceName ?? string.Empty;
-			string text2 = SystemInfo.deviceModel ?? string.Empty;
+			string deviceName = SystemInfo.deviceName ?? string.Empty;
+			string deviceModel = SystemInfo.deviceModel ?? string.Empty;
 			this.platform = Platform.Windows;
 		}
 

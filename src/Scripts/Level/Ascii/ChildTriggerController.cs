@@ -18,15 +18,15 @@ public class ChildTriggerController : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		Actor component = other.gameObject.GetComponent<Actor>();
-		if (component != null && !actors.Contains(component) && !EpisodeController.instance.characters.IsPlayer(component.gameObject))
+		Actor actor = other.gameObject.GetComponent<Actor>();
+		if (actor != null && !actors.Contains(actor) && !EpisodeController.instance.characters.IsPlayer(actor.gameObject))
 		{
-			actors.Add(component);
+			actors.Add(actor);
 		}
-		InteractableObject componentInChildren = other.gameObject.GetComponentInChildren<InteractableObject>();
-		if (componentInChildren != null && !ioList.Contains(componentInChildren))
+		InteractableObject io = other.gameObject.GetComponentInChildren<InteractableObject>();
+		if (io != null && !ioList.Contains(io))
 		{
-			ioList.Add(componentInChildren);
+			ioList.Add(io);
 		}
 		if (other.gameObject.CompareTag("PlayerCharacter"))
 		{
@@ -44,10 +44,10 @@ public class ChildTriggerController : MonoBehaviour
 		{
 			subwayTrainArrivalController.OnBossExit();
 		}
-		Actor component = other.gameObject.GetComponent<Actor>();
-		if (actors.Contains(component))
+		Actor actor = other.gameObject.GetComponent<Actor>();
+		if (actors.Contains(actor))
 		{
-			actors.Remove(component);
+			actors.Remove(actor);
 		}
 	}
 }

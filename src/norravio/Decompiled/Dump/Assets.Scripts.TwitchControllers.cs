@@ -181,18 +181,18 @@ namespace Assets.Scripts.TwitchControllers
 
 		public override void Spawn()
 		{
-			Item component = UnityEngine.Object.Instantiate(Prefab, Vector3.one, Quaternion.identity).GetComponent<Item>();
-			TwitchController.Instance.TwitchCoordsConverter.SetCorrectPosition(x, z, component.gameObject, false);
-			component.TwitchUserID = UserName;
-			EpisodeController.instance.interactables.RegisterInteractabe(component.GetComponent<InteractableObject>());
+			Item item = UnityEngine.Object.Instantiate(Prefab, Vector3.one, Quaternion.identity).GetComponent<Item>();
+			TwitchController.Instance.TwitchCoordsConverter.SetCorrectPosition(x, z, item.gameObject, false);
+			item.TwitchUserID = UserName;
+			EpisodeController.instance.interactables.RegisterInteractabe(item.GetComponent<InteractableObject>());
 		}
 
 		public override void SpawnRandom()
 		{
-			Item component = UnityEngine.Object.Instantiate(Prefab, Vector3.one, Quaternion.identity).GetComponent<Item>();
-			TwitchController.Instance.TwitchCoordsConverter.SetCorrectPosition(x, z, component.gameObject, false);
-			component.TwitchUserID = UserName;
-			EpisodeController.instance.interactables.RegisterInteractabe(component.GetComponent<InteractableObject>());
+			Item item = UnityEngine.Object.Instantiate(Prefab, Vector3.one, Quaternion.identity).GetComponent<Item>();
+			TwitchController.Instance.TwitchCoordsConverter.SetCorrectPosition(x, z, item.gameObject, false);
+			item.TwitchUserID = UserName;
+			EpisodeController.instance.interactables.RegisterInteractabe(item.GetComponent<InteractableObject>());
 		}
 	}
 
@@ -212,18 +212,18 @@ namespace Assets.Scripts.TwitchControllers
 
 		public override void Spawn()
 		{
-			TrapBase component = UnityEngine.Object.Instantiate(Prefab, Vector3.one, Quaternion.identity).GetComponent<TrapBase>();
-			TwitchController.Instance.TwitchCoordsConverter.SetCorrectPosition(x, z, component.gameObject, true);
-			component.TwitchUserID = UserName;
-			EpisodeController.instance.interactables.RegisterInteractabe(component.GetComponent<InteractableObject>());
+			TrapBase trap = UnityEngine.Object.Instantiate(Prefab, Vector3.one, Quaternion.identity).GetComponent<TrapBase>();
+			TwitchController.Instance.TwitchCoordsConverter.SetCorrectPosition(x, z, trap.gameObject, true);
+			trap.TwitchUserID = UserName;
+			EpisodeController.instance.interactables.RegisterInteractabe(trap.GetComponent<InteractableObject>());
 		}
 
 		public override void SpawnRandom()
 		{
-			TrapBase component = UnityEngine.Object.Instantiate(Prefab, Vector3.one, Quaternion.identity).GetComponent<TrapBase>();
-			TwitchController.Instance.TwitchCoordsConverter.SetCorrectPosition(x, z, component.gameObject, true);
-			component.TwitchUserID = UserName;
-			EpisodeController.instance.interactables.RegisterInteractabe(component.GetComponent<InteractableObject>());
+			TrapBase trap = UnityEngine.Object.Instantiate(Prefab, Vector3.one, Quaternion.identity).GetComponent<TrapBase>();
+			TwitchController.Instance.TwitchCoordsConverter.SetCorrectPosition(x, z, trap.gameObject, true);
+			trap.TwitchUserID = UserName;
+			EpisodeController.instance.interactables.RegisterInteractabe(trap.GetComponent<InteractableObject>());
 		}
 	}
 

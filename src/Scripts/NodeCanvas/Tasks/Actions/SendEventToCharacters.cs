@@ -19,10 +19,10 @@ public class SendEventToCharacters : ActionTask
 		{
 			if (item != null)
 			{
-				GraphOwner component = item.GetComponent<GraphOwner>();
-				if (component != null)
+				GraphOwner owner = item.GetComponent<GraphOwner>();
+				if (owner != null)
 				{
-					component.SendEvent(eventName.value);
+					owner.SendEvent(eventName.value);
 				}
 			}
 		}
@@ -49,10 +49,10 @@ public class SendEventToCharacters<T> : ActionTask
 			{
 				continue;
 			}
-			GraphOwner component = item.GetComponent<GraphOwner>();
-			if (component != null)
+			GraphOwner owner = item.GetComponent<GraphOwner>();
+			if (owner != null)
 			{
-				component.SendEvent(eventName.value, eventValue.value);
+				owner.SendEvent(eventName.value, eventValue.value);
 			}
 		}
 		EndAction();

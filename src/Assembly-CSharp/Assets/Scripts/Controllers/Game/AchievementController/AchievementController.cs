@@ -95,8 +95,8 @@ namespace Assets.Scripts.Controllers.Game.AchievementController
 			}
 			try
 			{
-				StatsAndAchievements.EClientGameState id2 = (StatsAndAchievements.EClientGameState)System.Enum.Parse(typeof(StatsAndAchievements.EClientGameState), id);
-				this.ProcessAchievement(id2);
+				StatsAndAchievements.EClientGameState gameState = (StatsAndAchievements.EClientGameState)System.Enum.Parse(typeof(StatsAndAchievements.EClientGameState), id);
+				this.ProcessAchievement(gameState);
 			}
 			catch (ArgumentException)
 			{
