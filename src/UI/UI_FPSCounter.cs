@@ -37,10 +37,9 @@ namespace Ui
             {
                 if (!_fixedDeltaTime.HasValue)
                 {
-                    _fixedDeltaTime = new float?(Time.fixedDeltaTime);
+                    _fixedDeltaTime = Time.fixedDeltaTime;
                 }
-                float? num = _fixedDeltaTime;
-                return num.Value;
+                return _fixedDeltaTime.Value;
             }
         }
 
@@ -87,9 +86,9 @@ namespace Ui
         {
             if (timePassed >= _interval)
             {
-                float num = (float)(Time.frameCount - XGUIAbstract.framesPassed) / XGUIAbstract.timePassed;
+                float fps = (Time.frameCount - XGUIAbstract.framesPassed) / XGUIAbstract.timePassed;
                 XGUIAbstract.framesPassed = Time.frameCount;
-                XGUIAbstract.framesPerSecond = num;
+                XGUIAbstract.framesPerSecond = fps;
                 XGUIAbstract.timePassed = 0f;
             }
             return framesPerSecond.ToString();

@@ -62,7 +62,7 @@ namespace Assets.Scripts.TwitchControllers {
             string[] split = msg.Split(';');
             
             int displayNameIndex = split[2].IndexOf('=') + 1;
-            return (string)split[2].Substring(displayNameIndex);
+            return split[2].Substring(displayNameIndex);
             
         }
 

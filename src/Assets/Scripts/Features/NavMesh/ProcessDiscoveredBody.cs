@@ -27,7 +27,7 @@ namespace NodeCanvas.Tasks.Actions
 
             if (actor == null)
             {
-                EndAction(new bool?(false));
+                EndAction(false);
                 return;
             }
 

@@ -14,19 +14,19 @@ namespace NodeCanvas.Tasks.Actions
     protected override void OnExecute()
     {
       this.actor = EpisodeControllerCharacters.GetActor(this.agent.gameObject);
-      if ((Object) this.actor == (Object) null)
-        this.EndAction(new bool?(false));
+      if (this.actor == null)
+        this.EndAction(false);
       else
       {
-        Liftable component = this.actor.GetComponent<Liftable>();
-        Debug.Log((object) "CheckPlayerCarrierAndSendAttackAction liftable");
-        if ((Object) component != (Object) null && (Object) component.ownerCarrier != (Object) null)
+        Liftable liftable = this.actor.GetComponent<Liftable>();
+        Debug.Log("CheckPlayerCarrierAndSendAttackAction liftable");
+        if (liftable != null && liftable.ownerCarrier != null)
         {
-          Debug.Log((object) ("CheckPlayerCarrierAndSendAttackAction liftable" + (component.ownerCarrier == (Object) null).ToString()));
-          if (component.ownerCarrier.CompareTag("PlayerCharacter"))
-            this.actor.ai.SendAttackedEvent(component.ownerCarrier);
+          Debug.Log("CheckPlayerCarrierAndSendAttackAction liftable" + (liftable.ownerCarrier == null).ToString());
+          if (liftable.ownerCarrier.CompareTag("PlayerCharacter"))
+            this.actor.ai.SendAttackedEvent(liftable.ownerCarrier);
         }
-        this.EndAction(new bool?(true));
+        this.EndAction(true);
       }
     }
   }
