@@ -242,7 +242,7 @@ namespace Interactables.Traps
 
         }
 
-        private void ShowLightСallBack(GameObject activator, Interaction interaction)
+        private void ShowLightCallBack(GameObject activator, Interaction interaction)
         {
             light.SetActive(!light.activeSelf);
         }
