@@ -9,7 +9,7 @@ public class PlayerDecalsFinder : MonoBehaviour
     private PlayerCharacter _player;
     private GameObject _audioRoot;
 
-    public LayerMask DecalMask = 1 << 28;
+    public LayerMask DecalMask = 1 << Drawer.DECALS;
     private float _radius = 8f;
     private float _callDelay = 2.5f;
 
