@@ -1,5 +1,5 @@
-// Stand-in of the INIParser asset script: an INI file opened from a TextAsset; the parsing is handed on to the ini-parser package.
-// What is written is kept in "<asset name>.ini" under the persistent data path and read back instead of the asset the next time.
+// Stand-in of the INIParser asset script: an INI file opened from a path, or read-only from a TextAsset; the parsing is handed on
+// to the ini-parser package. What is written to a file opened by path is saved there on Close.
 using System.Globalization;
 using System.IO;
 using IniParser.Model;
@@ -12,17 +12,27 @@ public class INIParser
     private string savePath;
     private bool modified;
 
+    public void Open(string path)
+    {
+        savePath = path;
+        Parse(File.Exists(path) ? File.ReadAllText(path) : string.Empty);
+    }
+
     public void Open(TextAsset asset)
     {
-        savePath = Path.Combine(Application.persistentDataPath, (asset != null ? asset.name : "settings") + ".ini");
-        string text = File.Exists(savePath) ? File.ReadAllText(savePath) : (asset != null ? asset.text : string.Empty);
+        savePath = null;
+        Parse(asset != null ? asset.text : string.Empty);
+    }
+
+    private void Parse(string text)
+    {
         data = new IniDataParser().Parse(text ?? string.Empty);
         modified = false;
     }
 
     public void Close()
     {
-        if (data != null && modified)
+        if (data != null && modified && savePath != null)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(savePath));
             File.WriteAllText(savePath, data.ToString());

@@ -185,7 +185,7 @@ public class Options
     {
         PrintValues();
 
-        TextAsset ini = Resources.Load<TextAsset>("UserSettings");
+        string ini = System.IO.Path.Combine(Application.persistentDataPath, OPTIONS_SAVE_FILE_NAME);
 
         // open
         INIParser ini2 = new INIParser();
@@ -225,10 +225,11 @@ public class Options
         values = new OptionsValues();
 
         TextAsset ini = Resources.Load<TextAsset>("UserSettings");
+        string savedIni = System.IO.Path.Combine(Application.persistentDataPath, OPTIONS_SAVE_FILE_NAME);
 
         // open
         INIParser ini2 = new INIParser();
-        ini2.Open(ini);
+        if (System.IO.File.Exists(savedIni)) ini2.Open(savedIni); else ini2.Open(ini);
 
         values.resolution = ini2.ReadValue(VIDEO_SECTION, RESOLUTION_KEY, GetNativeScreenWight() + "x" + GetNativeScreenHeight());
         values.screenMode = ini2.ReadValue(VIDEO_SECTION, SCREENMODE_KEY, DEFAULT_SCREENMODE);
