@@ -17,10 +17,10 @@ public class PayTargetWithTag : ObjectiveBase
         if (obj.goItem.gameObject.HasTag("PAYED") && obj.goItem.gameObject.HasTag(tag))
         {
             ShowTask();
-        }
-        isFinished = true;
-        OnUpdate();
+            isFinished = true;
+            OnUpdate();
 
-        Messenger.episode.Unsubscribe<PayActorMessage>(token);
+            Messenger.episode.Unsubscribe<PayActorMessage>(token);
+        }
     }
 }
