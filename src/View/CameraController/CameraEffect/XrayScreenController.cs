@@ -30,8 +30,8 @@ public class XrayScreenController : MonoBehaviour
         XrayGreyscaleCamera = this.transform.Find("XrayGrayscaleCamera");
         XrayGrayscaleCameraPredator = this.transform.Find("XrayGrayscaleCameraPredator");
 
-        SetEnable(false, false);
         isInit = true;
+        SetEnable(false, false);
     }
 
     public void SetEnable(bool state, bool isPredator)
