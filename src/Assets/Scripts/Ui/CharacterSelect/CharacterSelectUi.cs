@@ -50,8 +50,8 @@ namespace Assets.Scripts.Ui.CharacterSelect
 
         public override void Awake()
         {
-            InitSingleton();
             gameObject.name = "CharacterSelectUi";
+            InitSingleton();
             base.Awake();
             InitObjective();
 
