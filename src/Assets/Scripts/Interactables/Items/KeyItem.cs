@@ -38,10 +38,10 @@ namespace Interactables.Items
             base.DropCallback(activator, interaction);
 
             cardCount = 0;
-            var objList = EpisodeController.instance.characters.GetPlayerCharacter(0).inventory.items.ToList();
+            var objList = activator.GetComponent<CharacterInventory>().items.ToList();
             foreach (var item in objList)
             {
-                if(item != null && item.GetType().ToString() == "Interactables.Items.KeyItem")
+                if(item != null && item.GetType().ToString() == "Interactables.Items.KeyItem" && ((KeyItem)item).tagToAdd == tagToAdd)
                 {
                     cardCount++;
                 }
