@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -56,7 +58,14 @@ namespace Assets.Scripts.TwitchControllers
             try
             {
                 client.Connect(host, hostPort);
-                NetworkStream stream = client.GetStream();
+                Stream stream = client.GetStream();
+                // The token leaves this machine only inside TLS, checked against the server's name.
+                if (!IPAddress.IsLoopback(((IPEndPoint)client.Client.RemoteEndPoint).Address))
+                {
+                    SslStream ssl = new SslStream(stream);
+                    ssl.AuthenticateAsClient(host);
+                    stream = ssl;
+                }
                 StreamReader reader = new StreamReader(stream, new UTF8Encoding(false));
                 lock (_writeLock)
                 {
